@@ -1,0 +1,64 @@
+using System;
+using System.Runtime.CompilerServices;
+using ElriNia;
+
+namespace LanmeTra {
+    /// <summary>
+    /// Point in double coordinates, with value equality on both coordinates.
+    /// </summary>
+    public struct SUIMGPROC_DPOINT {
+        public double dX;
+        public double dY;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SUIMGPROC_DPOINT(double dX, double dY) {
+            this.dX = dX;
+            this.dY = dY;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SUIMGPROC_DPOINT(SUIMGPROC_DPOINT pnt) {
+            dX = pnt.dX;
+            dY = pnt.dY;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SUIMGPROC_DPOINT(StPoint pnt) {
+            dX = pnt.X;
+            dY = pnt.Y;
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override bool Equals(object obj) {
+            if (!(obj is SUIMGPROC_DPOINT)) {
+                return false;
+            } else {
+                var g = (SUIMGPROC_DPOINT)obj;
+
+                // Exact double comparison: NaN never equals itself, and 0.0 equals -0.0.
+                return dX == g.dX && dY == g.dY;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override int GetHashCode() {
+            // Uses the default struct hash rather than one built from dX and dY alone.
+            return base.GetHashCode();
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool operator ==(SUIMGPROC_DPOINT st1, SUIMGPROC_DPOINT st2) {
+            return st1.Equals(st2);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool operator !=(SUIMGPROC_DPOINT st1, SUIMGPROC_DPOINT st2) {
+            return !st1.Equals(st2);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public StPoint ToGeometryPoint() {
+            return new StPoint(dX, dY);
+        }
+    }
+}

@@ -1,0 +1,192 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+namespace LanmeTra
+{
+	/// <summary>
+	/// Owns one native grabber handle in _pImpl; every member passes it to the native library, and
+	/// after Dispose the handle is zero.
+	/// </summary>
+	public class SuVideologyDirectShowGrabber : SuImgProcDllObject
+	{
+		[DllImport("SuImgProc2.dll")]
+		private static extern IntPtr SUIMGPROC_CreateVidGrab(IntPtr p0);
+
+		[DllImport("SuImgProc2.dll")]
+		private static extern void SUIMGPROC_DestroyVidGrab(IntPtr p0);
+
+		[DllImport("SuImgProc2.dll")]
+		private static extern SUIMGPROC_HEADCAMTYPE SUIMGPROC_GetCamType(IntPtr p0);
+
+		[DllImport("SuImgProc2.dll")]
+		private static extern int SUIMGPROC_GetCaptureHeight(IntPtr p0);
+
+		[DllImport("SuImgProc2.dll")]
+		private static extern int SUIMGPROC_GetCaptureWidth(IntPtr p0);
+
+		[DllImport("SuImgProc2.dll")]
+		private static extern double SUIMGPROC_GetCurrentTime(IntPtr p0);
+
+		[DllImport("SuImgProc2.dll")]
+		private static extern int SUIMGPROC_GetVideoHeight(IntPtr p0);
+
+		[DllImport("SuImgProc2.dll")]
+		private static extern int SUIMGPROC_GetVideoWidth(IntPtr p0);
+
+		[DllImport("SuImgProc2.dll")]
+		[return : MarshalAs(UnmanagedType.I1)]
+		private static extern bool SUIMGPROC_IsDeviceConnected(IntPtr p0);
+
+		[DllImport("SuImgProc2.dll")]
+		private static extern void SUIMGPROC_SetColorFilterSettings(IntPtr p0, ref SUIMGPROC_COLORFILTERSETTINGS p1);
+
+		[DllImport("SuImgProc2.dll")]
+		private static extern void SUIMGPROC_SetDeinterlacingEnabled(IntPtr p0, bool p1);
+
+		[DllImport("SuImgProc2.dll")]
+		private static extern void SUIMGPROC_SetOnFrameCaptureCB(IntPtr p0, [MarshalAs(UnmanagedType.FunctionPtr)] FrameCapturedEventHandler p1);
+
+		[DllImport("SuImgProc2.dll")]
+		[return : MarshalAs(UnmanagedType.I1)]
+		private static extern bool SUIMGPROC_Start(IntPtr p0);
+
+		[DllImport("SuImgProc2.dll")]
+		private static extern void SUIMGPROC_Stop(IntPtr p0);
+
+		[DllImport("SuImgProc2.dll")]
+		[return : MarshalAs(UnmanagedType.I1)]
+		private static extern bool SUIMGPROC_HasRollingShutter(IntPtr p0);
+
+		/// <summary>
+		/// Runs Dispose on collection so the native grabber is destroyed even when the caller never
+		/// disposed it.
+		/// </summary>
+		~SuVideologyDirectShowGrabber()
+		{
+			Dispose();
+		}
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public override void Dispose()
+		{
+			if (_pImpl != IntPtr.Zero)
+			{
+				SUIMGPROC_DestroyVidGrab(_pImpl);
+				// Zeroing the handle makes a second Dispose, including the one from the finalizer,
+				// skip the native destroy call.
+				_pImpl = IntPtr.Zero;
+			}
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public SUIMGPROC_HEADCAMTYPE GetCamType()
+		{
+			if (_pImpl == IntPtr.Zero)
+			{
+				// A disposed grabber reports Other instead of calling into native code.
+				return SUIMGPROC_HEADCAMTYPE.Other;
+			}
+			return SUIMGPROC_GetCamType(_pImpl);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public int GetCaptureHeight()
+		{
+			if (_pImpl == IntPtr.Zero)
+			{
+				// Zero stands for "no grabber", so callers sizing buffers from this must handle a
+				// zero height.
+				return 0;
+			}
+			return SUIMGPROC_GetCaptureHeight(_pImpl);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public int GetCaptureWidth()
+		{
+			if (_pImpl == IntPtr.Zero)
+			{
+				return 0;
+			}
+			return SUIMGPROC_GetCaptureWidth(_pImpl);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public double GetCurrentTimeMs()
+		{
+			// Unlike the size and camera-type getters, this passes the handle without a zero
+			// check, so after Dispose the native call receives a zero handle.
+			return SUIMGPROC_GetCurrentTime(_pImpl);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public int GetVideoHeight()
+		{
+			if (_pImpl == IntPtr.Zero)
+			{
+				return 0;
+			}
+			return SUIMGPROC_GetVideoHeight(_pImpl);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public int GetVideoWidth()
+		{
+			if (_pImpl == IntPtr.Zero)
+			{
+				return 0;
+			}
+			return SUIMGPROC_GetVideoWidth(_pImpl);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool HasRollingShutter()
+		{
+			return SUIMGPROC_HasRollingShutter(_pImpl);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool IsDeviceConnected()
+		{
+			return SUIMGPROC_IsDeviceConnected(_pImpl);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool IsValid()
+		{
+			return _pImpl != IntPtr.Zero;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetColorFilterSettings(SUIMGPROC_COLORFILTERSETTINGS stSettings)
+		{
+			SUIMGPROC_SetColorFilterSettings(_pImpl, ref stSettings);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetDeinterlacingEnabled(bool bDeinterlacingEnabled)
+		{
+			SUIMGPROC_SetDeinterlacingEnabled(_pImpl, bDeinterlacingEnabled);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void SetOnFrameCaptureCB(FrameCapturedEventHandler frameCapturedHandler)
+		{
+			// Native code keeps this function pointer; the caller must hold a reference to the
+			// delegate for as long as capture can fire, or it may be collected while still called.
+			SUIMGPROC_SetOnFrameCaptureCB(_pImpl, frameCapturedHandler);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public bool Start()
+		{
+			// Returns the native result; false means capture did not start.
+			return SUIMGPROC_Start(_pImpl);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public void Stop()
+		{
+			SUIMGPROC_Stop(_pImpl);
+		}
+	}
+}

@@ -1,0 +1,15 @@
+using Microsoft.EntityFrameworkCore;
+using Microsoft.EntityFrameworkCore.Metadata.Builders;
+using Taltevan.GoData.Entities.Model;
+
+namespace Taltevan.GoData.Data.EntityUpdates
+{
+	/// <summary>
+	/// Hook that applies property changes to one entity of type T.
+	/// </summary>
+	public interface ISuEntityPropertyUpdateService<T>
+	{
+		void UpdateEntity(T entity);
+	}
+
+}

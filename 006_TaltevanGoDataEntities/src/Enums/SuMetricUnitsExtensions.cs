@@ -1,0 +1,25 @@
+using System;
+using System.ComponentModel;
+
+namespace Taltevan.GoData.Entities.Enums
+{
+    public static class SuMetricUnitsExtensions
+    {
+        /// <summary>
+        /// Enum-specific twin of the generic GetDescription; it falls back to the member name the
+        /// same way.
+        /// </summary>
+        public static string GetDescription(this SuMetricUnits value)
+        {
+            // GetField returns null for a value that is not a defined member, and the attribute
+            // lookup is not guarded against that.
+            var description = (DescriptionAttribute)Attribute.GetCustomAttribute(value.GetType().GetField(value.ToString()), typeof(DescriptionAttribute));
+            if (description != null)
+            {
+                return description.Description;
+            }
+
+            return value.ToString();
+        }
+    }
+}

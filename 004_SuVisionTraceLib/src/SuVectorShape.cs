@@ -16,6 +16,11 @@ public class SuVectorShape
 
 	private IntPtr m_vector_shape;
 
+	public SuVectorShape(IntPtr vectorShape)
+	{
+		m_vector_shape = vectorShape;
+	}
+
 	private IntPtr GetVectorShapeHandle()
 	{
 		return m_vector_shape;

@@ -18,6 +18,11 @@ public class SuVectorShapeCollection : IDisposable
 
 	private IntPtr m_collection;
 
+	public SuVectorShapeCollection(IntPtr collection)
+	{
+		SetCollectionHandle(collection);
+	}
+
 	private IntPtr GetCollectionHandle()
 	{
 		return m_collection;

@@ -31,6 +31,11 @@ public class SuVisionTracer : IDisposable
 
 	private IntPtr m_tracer;
 
+	public SuVisionTracer()
+	{
+		SetTracerHandle(SUVT_CreateTracer());
+	}
+
 	private IntPtr GetTracerHandle()
 	{
 		return m_tracer;

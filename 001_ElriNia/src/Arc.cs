@@ -12,6 +12,13 @@ public partial class Arc
     private StPoint _center;
     private StPoint _startPoint;
 
+    public Arc(StPoint start, StPoint center, double sweepDegrees)
+    {
+        _startPoint = start;
+        _center = center;
+        _sweepAngle = sweepDegrees;
+    }
+
     /// <summary>
     /// Both halves share the center and half the sweep; the second starts at the midpoint, so
     /// together they cover the same path.

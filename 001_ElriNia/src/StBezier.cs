@@ -17,6 +17,24 @@ namespace ElriNia
         private StPoint _endPoint;
         private StRect _boundingBox;
 
+        public StBezier()
+        {
+            _boundingBoxDirty = true;
+        }
+
+        public StBezier(StBezier bezier) : this(bezier.PntFirst, bezier.ControlPoint2, bezier.ControlPoint3, bezier.EndPoint)
+        {
+        }
+
+        public StBezier(StPoint start, StPoint control2, StPoint control3, StPoint end)
+        {
+            _controlPoint1 = start;
+            _controlPoint2 = control2;
+            _controlPoint3 = control3;
+            _endPoint = end;
+            _boundingBoxDirty = true;
+        }
+
         /// <summary>
         /// Finds crossings by recursive subdivision. Whenever the two pieces' boxes overlap, both
         /// are halved at 0.5. [t0,t1] tracks the piece of bezier1 being searched, and [u0,u1] the
@@ -133,10 +151,12 @@ namespace ElriNia
             suTransform.Transform(segm2);
             // bForX false solves y(t) = 0. bCheckEndPoints true also admits curve ends that lie
             // within dCalcConst of the axis.
-            segm2.AddAxisCrossingTvalues(lstTvalues, false, true, dCalcConst);
-            CleanupTvalues(lstTvalues, dCalcConst);
-            List<double> lstDoubles = new List<double>(lstTvalues.Count);
-            foreach (double tValue in lstTvalues)
+            // Only this line's crossings are filtered; values found on earlier lines stay.
+            List<double> lstLineTvalues = new List<double>();
+            segm2.AddAxisCrossingTvalues(lstLineTvalues, false, true, dCalcConst);
+            CleanupTvalues(lstLineTvalues, dCalcConst);
+            List<double> lstDoubles = new List<double>(lstLineTvalues.Count);
+            foreach (double tValue in lstLineTvalues)
             {
                 StPoint position = segm2.GetPosition(tValue);
                 // A crossing is dropped when its X lies on the same side of both line ends,
@@ -147,7 +167,8 @@ namespace ElriNia
                     lstDoubles.Add(tValue);
             }
             foreach (double item in lstDoubles)
-                lstTvalues.Remove(item);
+                lstLineTvalues.Remove(item);
+            lstTvalues.AddRange(lstLineTvalues);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -17,6 +17,17 @@ namespace ElriNia
 
 		#endregion
 
+		public StEllipticalArc(StPoint startPoint, StPoint endPoint, double rx, double ry, double xAxisRotationDegrees, bool isLargeArc, bool clockwise)
+		{
+			_StartPoint = startPoint;
+			_EndPoint = endPoint;
+			_Rx = rx;
+			_Ry = ry;
+			_XaxisRotationDegrees = xAxisRotationDegrees;
+			_LargeArcFlag = isLargeArc;
+			_SweepFlag = clockwise;
+		}
+
 		#region Public properties
 
 		/// <summary>

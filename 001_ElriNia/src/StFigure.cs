@@ -288,6 +288,10 @@ namespace ElriNia
 		/// Constructor.
 		/// </summary>
 		/// <param name="lstSegments">List of segments.</param>
+		public StFigure() : this(new List<StSegment>())
+		{
+		}
+
 		public StFigure(List<StSegment> lstSegments)
 		{
 			_LstSegments = lstSegments;

@@ -8,6 +8,14 @@ namespace ElriNia {
     public partial class StLine : StSegment {
         private StPoint pntFirst;
         private StPoint pntLast;
+
+        public StLine(StPoint first, StPoint last) {
+            pntFirst = first;
+            pntLast = last;
+        }
+
+        public StLine(StLine line) : this(line.PntFirst, line.PntLast) { }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private List<StSegment> SplitAtPoints(List<StPoint> points, double dCalculationErrorConstant) {
             var segments = new List<StSegment>();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using xGoUON1jpOT5jpoOAZ;
 
 namespace ElriNia
 

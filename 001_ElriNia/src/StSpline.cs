@@ -17,7 +17,7 @@ namespace ElriNia
             bool bFinish = false;
             foreach (var line in lstLine1)
             {
-                if (line.IsReady() == false)
+                if (line.IsReady == false)
                 {
                     bFinish = true;
                     break;
@@ -28,10 +28,10 @@ namespace ElriNia
             // resolves none, so an unresolvable solver cannot loop forever.
             while (bFinish)
             {
-                int nCount1 = lstLine1.Count(x => x.IsReady() == false);
+                int nCount1 = lstLine1.Count(x => x.IsReady == false);
                 foreach (var line in lstLine1)
                 {
-                    if (line.IsReady() == false)
+                    if (line.IsReady == false)
                     {
                         if (line.TryInterpolate(lstLine2))
                         {
@@ -41,11 +41,11 @@ namespace ElriNia
                         }
                     }
                 }
-                int nCount2 = lstLine1.Count(x => x.IsReady() == false);
+                int nCount2 = lstLine1.Count(x => x.IsReady == false);
                 bFinish = false;
                 foreach (var line in lstLine1)
                 {
-                    if (line.IsReady() == false)
+                    if (line.IsReady == false)
                     {
                         bFinish = true;
                     }
@@ -94,7 +94,7 @@ namespace ElriNia
                     {
                         // A solver whose coordinates match a source solver takes that solver's
                         // location directly; when several match, the last one wins.
-                        line1.Resolve(line2.Location());
+                        line1.Resolve(line2.Location);
                     }
                 }
             }
@@ -117,9 +117,9 @@ namespace ElriNia
                         // https://itwiki.kr/w/bezier_curve
                         // https://scipy-cookbook.readthedocs.io/items/Bezier.html
 
-                        StPoint ptBezierBegin = lstLine1[i].Location();
-                        StPoint ptControlPoint = lstLine1[i + 1].Location();
-                        StPoint ptBezierEnd1 = lstLine1[i + 2].Location();
+                        StPoint ptBezierBegin = lstLine1[i].Location;
+                        StPoint ptControlPoint = lstLine1[i + 1].Location;
+                        StPoint ptBezierEnd1 = lstLine1[i + 2].Location;
 
                         StPoint ptBezierBegin2 = ptBezierBegin;
                         // Degree elevation of a quadratic to a cubic: each inner control point
@@ -133,7 +133,7 @@ namespace ElriNia
                         lstBezier.Add(new StBezier(ptBezierBegin2, ptControlPoint2, ptControlPoint3, ptBezierEnd2));
                         break;
                     case 3:
-                        lstBezier.Add(new StBezier(lstLine1[i].Location(), lstLine1[i + 1].Location(), lstLine1[i + 2].Location(), lstLine1[i + 3].Location()));
+                        lstBezier.Add(new StBezier(lstLine1[i].Location, lstLine1[i + 1].Location, lstLine1[i + 2].Location, lstLine1[i + 3].Location));
                         break;
                     default:
                         // Any degree other than 2 or 3 gives null, even when segments were already
@@ -243,21 +243,21 @@ namespace ElriNia
             // the bounds later passed to RemoveInterChangeLine.
             List<double> lstDouble1 = new List<double>
             {
-                lstLine.First().FirstCoordinate(), lstLine.First().SecondCoordinate()
+                lstLine.First().FirstCoordinate, lstLine.First().SecondCoordinate
             };
             if (iDegree == 3)
             {
-                lstDouble1.Add(lstLine.First().ThirdCoordinate());
+                lstDouble1.Add(lstLine.First().ThirdCoordinate);
             }
             double dMax1 = lstDouble1.Max();
 
             List<double> lstDouble2 = new List<double>
             {
-                lstLine.Last().FirstCoordinate(), lstLine.Last().SecondCoordinate()
+                lstLine.Last().FirstCoordinate, lstLine.Last().SecondCoordinate
             };
             if (iDegree == 3)
             {
-                lstDouble2.Add(lstLine.Last().ThirdCoordinate());
+                lstDouble2.Add(lstLine.Last().ThirdCoordinate);
             }
             double dMin2 = lstDouble2.Min();
 

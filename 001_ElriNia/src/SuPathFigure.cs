@@ -13,6 +13,12 @@ namespace ElriNia
     private SuPathPoint endPnt;
     private SuPathPoint startPnt;
 
+    public SuPathFigure(StPoint start)
+    {
+      startPnt = new SuPathPoint(start, SuPathPointType.End);
+      endPnt = startPnt;
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     private static void AddChamferPoints(double distance, List<SuPathPoint> points, SuPathPoint corner, double startAngle, double stopAngle)
     {
@@ -324,7 +330,7 @@ namespace ElriNia
       if (point == startPnt && point == endPnt)
       {
         SuPathPoint suPathPoint2 = point.NextMo;
-        while (suPathPoint2 == null || !suPathPoint2.IsEndPoint())
+        while (suPathPoint2 != null && !suPathPoint2.IsEndPoint())
         {
           suPathPoint2 = suPathPoint2.NextMo;
         }
@@ -350,6 +356,7 @@ namespace ElriNia
       while (IsInvalidVector(vector) && suPathPoint != null && suPathPoint != origin)
       {
         suPathPoint = (reversed ? suPathPoint.PrevMo : suPathPoint.NextMo);
+        if (suPathPoint == null) break;
         vector = suPathPoint.Value - origin.Value;
       }
       return vector;
@@ -1018,14 +1025,14 @@ namespace ElriNia
     public void PocketConnect(SuPathFigure moFigure, SuPocketConnectMode eMode)
     {
       // This figure's end is replaced by a copy, and so is the end of the other figure, so that
-      // closed rings become open before they are spliced. ClosestPoint turns the other figure so
+      // closed rings become open before they are spliced. ClosestPossibleStartPoint turns the other figure so
       // it starts at its nearest end point; EndPoint reverses it.
       SuPathPoint suPathPoint = endPnt;
       endPnt = endPnt.PrevMo;
       endPnt.DisconnectFromNext();
       endPnt.Append(new SuPathPoint(suPathPoint.Value, suPathPoint.PointType));
       endPnt = endPnt.NextMo;
-      if (eMode == SuPocketConnectMode.ClosestPoint)
+      if (eMode == SuPocketConnectMode.ClosestPossibleStartPoint)
       {
         SuPathPoint item = moFigure.FindClosestPointOnFigure(endPnt.Value);
         moFigure.SetStartPnt(item);

@@ -15,6 +15,12 @@ namespace ElriNia
 
         private SuPathPointType pointType;
 
+        public SuPathPoint(StPoint value, SuPathPointType type)
+        {
+            pointValue = value;
+            pointType = type;
+        }
+
         public StPoint Value
         {
             get { return pointValue; }

@@ -1,4 +1,5 @@
 using System;
+using xGoUON1jpOT5jpoOAZ;
 
 namespace ElriNia
 {

@@ -18,6 +18,28 @@ namespace Geometry.Solving
         private readonly double secondCoordinate;
         private readonly double thirdCoordinate;
 
+        internal BracketSolver(double first, double second) : this(first, second, 0.0, 2) { }
+
+        internal BracketSolver(double first, double second, double third) : this(first, second, third, 3) { }
+
+        internal BracketSolver(StPoint location, double first, double second) : this(first, second)
+        {
+            Resolve(location);
+        }
+
+        internal BracketSolver(StPoint location, double first, double second, double third) : this(first, second, third)
+        {
+            Resolve(location);
+        }
+
+        private BracketSolver(double first, double second, double third, int dimension)
+        {
+            firstCoordinate = first;
+            secondCoordinate = second;
+            thirdCoordinate = third;
+            this.dimension = dimension;
+        }
+
         internal bool IsReady
         {
             get
@@ -187,10 +209,9 @@ namespace Geometry.Solving
                 double num = upper.GetCoordinateSum() - lower.GetCoordinateSum();
                 double num2 = this.GetCoordinateSum() - lower.GetCoordinateSum();
                 double num3 = num2 / num;
-                StPoint value = upper.Location - lower.Location;
+                StVector value = upper.Location - lower.Location;
                 value *= num3;
-                value = lower.Location + value;
-                Resolve(value);
+                Resolve(lower.Location + value);
                 result = true;
             }
             return result;

@@ -4,6 +4,7 @@ public static class Program
 {
     public static void Main()
     {
+        ElriNiaExample.Run();
         TaltevanCommonExample.Run();
         SuVisionTraceLibExample.Run();
     }

@@ -5,6 +5,7 @@ public static class Program
     public static void Main()
     {
         ElriNiaExample.Run();
+        LanmeTraExample.Run();
         TaltevanCommonExample.Run();
         SuVisionTraceLibExample.Run();
     }

@@ -77,8 +77,8 @@ public class SuByteMatrix: SuImgProcDllObject {
          double dGaussBlurSigma);
 
    /// <summary>
-   /// Nothing in this class ever sets this to true, so Dispose here never destroys the native
-   /// matrix.
+   /// Set by the constructors, which create the native matrix; Dispose destroys only a matrix
+   /// that this wrapper created.
    /// </summary>
    readonly bool _autoDispose = false;
    /// <summary>
@@ -89,12 +89,22 @@ public class SuByteMatrix: SuImgProcDllObject {
 
    // KONSTRUKTOR, DESTRUKTOR
 
+   public SuByteMatrix (int width, int height, bool zeroInit) {
+      _pImpl = SUIMGPROC_CreateByteMat (width, height, zeroInit);
+      _autoDispose = true;
+   }
+
+   public SuByteMatrix (SuByteMatrix matToCopy) {
+      _pImpl = SUIMGPROC_CreateByteMatCopy (matToCopy._pImpl);
+      _autoDispose = true;
+   }
+
    /***********************************************************************/
    /*! 
       ~SuByteMatrix
    */
    ~SuByteMatrix () {
-      // Because _autoDispose stays false, this finalizer never releases native memory.
+      // Releases the native matrix only when this wrapper created it (_autoDispose).
       Dispose ();
    }
 

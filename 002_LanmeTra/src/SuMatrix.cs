@@ -160,6 +160,24 @@ namespace LanmeTra
 			Dispose();
 		}
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public SuMatrix(int width, int height, bool bMsStrictOwnership)
+		{
+			_pImpl = SUIMGPROC_CreateMat(width, height, bMsStrictOwnership);
+			ownsPointer = true;
+			imgWidth = width;
+			imgHeight = height;
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public SuMatrix(SuMatrix matToCopy)
+		{
+			_pImpl = SUIMGPROC_CreateMatCopy(matToCopy._pImpl);
+			ownsPointer = true;
+			imgWidth = matToCopy.Width;
+			imgHeight = matToCopy.Height;
+		}
+
 		public int Height
 		{
 			[MethodImpl(MethodImplOptions.NoInlining)]

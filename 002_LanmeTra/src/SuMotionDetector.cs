@@ -23,6 +23,12 @@ namespace LanmeTra
 		#endregion
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
+		public SuMotionDetector(SuMatrix pattern, SuMatrix mask, int skipCount)
+		{
+			_pImpl = SUIMGPROC_CreateMotionDet(pattern.Impl, mask.Impl, skipCount);
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
 		~SuMotionDetector()
 		{
 			Dispose();

@@ -57,6 +57,12 @@ namespace LanmeTra
 		[return : MarshalAs(UnmanagedType.I1)]
 		private static extern bool SUIMGPROC_HasRollingShutter(IntPtr p0);
 
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public SuVideologyDirectShowGrabber(SuMatrix matCapture)
+		{
+			_pImpl = SUIMGPROC_CreateVidGrab(matCapture.Impl);
+		}
+
 		/// <summary>
 		/// Runs Dispose on collection so the native grabber is destroyed even when the caller never
 		/// disposed it.

@@ -21,6 +21,17 @@ public static class LanmeTraExample
 
         string bmp = Path.Combine(Path.GetTempPath(), "lanmetra-example.bmp");
         mat.WriteToBmpFile(bmp);
+        // The bright square, found as a square mark in the original image.
+        int stride = (width + 3) & ~3;
+        var rows = new byte[stride * height];
+        for (int y = 0; y < height; y++) Array.Copy(pixels, y * width, rows, y * stride, width);
+        using var image = new SuByteMatrix(width, height, false);
+        image.CopyDataFrom8bitPixelBuffer(rows);
+        using var detector = new SuCannyDetector(image, null, null, null, SUIMGPROC_CIRCLEDETECTIONMETHOD.LegacyTaltevan);
+        var mark = new SUIMGPROC_FEATUREMARK();
+        bool found = detector.DetectSquare(16, 10, ref mark);
+        Console.WriteLine($"LanmeTra: square mark found {found} at ({mark.pntMarkCenter.dX:0.#}, {mark.pntMarkCenter.dY:0.#}), size {mark.markWidth:0.#}");
+
         Console.WriteLine($"LanmeTra: thresholded {mat.GetWidth()} x {mat.GetHeight()} matrix, values {mat.GetLower()}..{mat.GetUpper()}, written to {bmp}");
     }
 }

@@ -96,7 +96,23 @@ public class SuCannyDetector: SuImgProcDllObject {
          [MarshalAs (UnmanagedType.I1)] bool useDesiredPosition, 
          SUIMGPROC_DPOINT pntDesired, ref SUIMGPROC_DPOINT pntCorner);
 
+   // The matrices handed to native code stay referenced as long as this detector lives.
+   readonly SuByteMatrix _byteMat;
+   readonly SuByteMatrix _debugByteMat;
+   readonly SuMatrix _matProc;
+   readonly SuMatrix _matAnalyze;
+
    // KONSTRUKTOR, DESTRUKTOR
+
+   public SuCannyDetector (SuByteMatrix byteMat, SuByteMatrix debugByteMat, SuMatrix matProc,
+         SuMatrix matAnalyze, SUIMGPROC_CIRCLEDETECTIONMETHOD circleMethod) {
+      _byteMat = byteMat;
+      _debugByteMat = debugByteMat;
+      _matProc = matProc;
+      _matAnalyze = matAnalyze;
+      _pImpl = SUIMGPROC_CreateCannyDet (byteMat.Impl, debugByteMat == null ? IntPtr.Zero : debugByteMat.Impl,
+            matProc == null ? IntPtr.Zero : matProc.Impl, matAnalyze == null ? IntPtr.Zero : matAnalyze.Impl, circleMethod);
+   }
 
    /***********************************************************************/
    /*! 

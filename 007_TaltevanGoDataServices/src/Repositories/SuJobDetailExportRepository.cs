@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using AutoMapper;
 using Microsoft.EntityFrameworkCore;
 using Taltevan.GoData.Data;
-using Taltevan.GoData.Entities.Exceptions;
 using Taltevan.GoData.Entities.ExportDataModel;
 using Taltevan.GoData.Entities.Helpers;
 using Taltevan.GoData.Entities.Model;

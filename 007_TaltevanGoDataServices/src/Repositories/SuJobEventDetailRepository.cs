@@ -62,6 +62,7 @@ namespace Taltevan.GoData.Services.Repositories
                                                                 SegmentCount = reallog.SegmentCount,
                                                                 JobKey = reallog.JobKey,
                                                                 JobID = reallog.JobID,
+                                                                MachineID = reallog.MachineID,
                                                                 MachineErrorDescription = reallog.MachineErrorDescription
                                                             }).OrderBy(sortParam == "" ? "LogStamp Asc" : sortParam).ToListAsync();
 
@@ -106,7 +107,8 @@ namespace Taltevan.GoData.Services.Repositories
                                                           MethodName = reallog.MethodName,
                                                           SegmentCount = reallog.SegmentCount,
                                                           JobKey = reallog.JobKey,
-                                                          JobID = reallog.JobID
+                                                          JobID = reallog.JobID,
+                                                          MachineID = reallog.MachineID
                                                       });
 
                 // An empty sort string falls back to "LogStamp Asc", matching GetAllEventErrors;

@@ -3,7 +3,6 @@ using Taltevan.GoData.Data;
 using Taltevan.GoData.Entities.ExportDataModel;
 using Taltevan.GoData.Entities.Helpers;
 using Taltevan.GoData.Entities.Model.ApiResponse;
-using Taltevan.GoData.Entities.Model.Request;
 using Taltevan.GoData.LoggerService;
 using Taltevan.GoData.Services.RepositoriesInterface;
 using System;

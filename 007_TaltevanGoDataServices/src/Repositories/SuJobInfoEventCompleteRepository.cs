@@ -24,6 +24,14 @@ namespace Taltevan.GoData.Services.Repositories
         public SuJobInfoEventCompleteRepository(SuGoDataDBContexts context, ISuLoggerManager logger, IMapper mapper) : base(context, logger, mapper) { }
 
         /// <summary>
+        /// One page of all joined job events in the default order (StartDate ascending).
+        /// </summary>
+        public override async Task<SuPageResults<SuJobInfoEventCompleteMo>> GetAll(int pageNumber, int pageSize)
+        {
+            return await GetAllJobEventData(null, null, pageNumber, pageSize);
+        }
+
+        /// <summary>
         /// Returns one page of joined job events; filter and sort apply to the projected model, so
         /// sort names must be its property names. On any exception the result is null, not an empty
         /// page.

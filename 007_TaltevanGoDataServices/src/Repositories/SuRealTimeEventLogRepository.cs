@@ -25,6 +25,23 @@ namespace Taltevan.GoData.Services.Repositories
         }
 
         /// <summary>
+        /// One page of all event log rows, oldest LogStamp first; null after a logged failure.
+        /// </summary>
+        public override async Task<SuPageResults<SuRealTimeEventLogMo>> GetAll(int pageNumber, int pageSize)
+        {
+            try
+            {
+                return await ExecutePagingResultAsync(_applicationDBContext.RealTimeEventLogs, pageNumber, pageSize,
+                    new Entities.Helpers.SuOrderExpression<SuRealTimeEventLogMo>(p => p.LogStamp, isDescending: false));
+            }
+            catch (Exception ex)
+            {
+                _logger.LogError($"Failed to get all real time event logs: {ex.Message.ToString()}");
+                return null;
+            }
+        }
+
+        /// <summary>
         /// This API would return the error status codes
         ///     1010 - Job Abort
         ///     1014 - Job Cancel Delete

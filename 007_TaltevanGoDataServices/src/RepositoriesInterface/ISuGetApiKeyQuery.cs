@@ -1,7 +1,6 @@
 using System.Linq.Expressions;
 using System.Threading.Tasks;
 using Taltevan.GoData.Entities.Model;
-using Taltevan.GoData.Entities.Interfaces;
 
 namespace Taltevan.GoData.Services.RepositoriesInterface
 {

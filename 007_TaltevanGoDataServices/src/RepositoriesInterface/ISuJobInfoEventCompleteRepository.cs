@@ -2,7 +2,6 @@ using System;
 using System.Linq.Expressions;
 using System.Threading.Tasks;
 using Microsoft.EntityFrameworkCore.Metadata.Internal;
-using Taltevan.GoData.Entities.Interfaces;
 using Taltevan.GoData.Entities.Model;
 using Taltevan.GoData.Entities.Model.ApiResponse;
 using Taltevan.GoData.Entities.Model.PageViewingModel;

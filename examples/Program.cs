@@ -8,5 +8,6 @@ public static class Program
         LanmeTraExample.Run();
         TaltevanCommonExample.Run();
         SuVisionTraceLibExample.Run();
+        GoDataExample.Run();
     }
 }

@@ -32,10 +32,6 @@ namespace Taltevan.GoData.ModelBinders.Converters
                 }
                 return null;
             }
-            if (reader.Value is DateTime value)
-            {
-                return value;
-            }
             string text = reader.Value?.ToString();
             if (!DateTime.TryParseExact(text, _format, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime result))
             {

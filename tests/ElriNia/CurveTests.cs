@@ -117,5 +117,14 @@ public class CurveTests
         Assert.Single(cubic);
         Assert.Equal(new StBezier(cubicControls[0], cubicControls[1], cubicControls[2], cubicControls[3]), cubic[0]);
         Assert.Null(new StSpline(controls, new List<double> { 0, 1 }, 4).ToBezier());
+
+        // An inner knot splits the curve; the joint is interpolated between its neighbours.
+        var four = new List<StPoint> { new StPoint(0, 0), new StPoint(2, 4), new StPoint(4, 0), new StPoint(6, 4) };
+        List<StBezier> pieces = new StSpline(four, new List<double> { 0, 0, 1, 2, 2 }, 2).ToBezier();
+        Assert.Equal(2, pieces.Count);
+        Near(new StPoint(3, 2), pieces[0].EndPoint);
+        Near(new StPoint(3, 2), pieces[1].PntFirst);
+        Near(new StPoint(3 + 2.0 / 3, 2.0 / 3), pieces[1].ControlPoint2);
+        Near(new StPoint(6, 4), pieces[1].EndPoint);
     }
 }

@@ -24,39 +24,12 @@ namespace Taltevan.GoData.Services.Repositories
         { }
 
         /// <summary>
-        /// The timeline over every date, with the same projection, event filter and ordering as
-        /// the date queries.
+        /// The timeline over every date: the date range query with no bounds, so the projection,
+        /// event filter and ordering are the same.
         /// </summary>
-        public override async Task<SuPageResults<SuJobTimeLineDataMo>> GetAll(int pageNumber, int pageSize)
+        public override Task<SuPageResults<SuJobTimeLineDataMo>> GetAll(int pageNumber, int pageSize)
         {
-            try
-            {
-                var query = _applicationDBContext.RealTimeEventLogs
-                    .Join(_applicationDBContext.JobInfoLogs,
-                    reallog => reallog.JobKey,
-                    jobInfo => jobInfo.JobKey,
-                    (reallog, jobInfo) => new SuJobTimeLineDataMo
-                    {
-                        JobName = jobInfo.JobName,
-                        LogDateTimeStamp = reallog.LogStamp,
-                        AppName = jobInfo.AppName,
-                        AppVersion = jobInfo.AppVersion,
-                        MachineModel = jobInfo.MachineModel,
-                        MachineID = jobInfo.MachineID,
-                        JobKey = jobInfo.JobKey,
-                        eventID = reallog.EventID
-                    });
-
-                System.Linq.Expressions.Expression<Func<SuJobTimeLineDataMo, bool>> predicate
-                    = p => p.eventID == 1001 || p.eventID == 1002 || p.eventID == 1012 || p.eventID == 1013 || p.eventID == 1021 || p.eventID == 1022 || p.eventID == 1023 || p.eventID == 1024;
-
-                return await ExecutePagingResultAsync(query, pageNumber, pageSize, new Entities.Helpers.SuOrderExpression<SuJobTimeLineDataMo>(p => p.LogDateTimeStamp, true), predicate);
-            }
-            catch (Exception ex)
-            {
-                _logger.LogError($"Failed to get all time line jobs: {ex.Message.ToString()}");
-                return null;
-            }
+            return GetJobTimeLineEventByDateRange(DateTime.MinValue, DateTime.MaxValue, pageNumber, pageSize);
         }
 
         public async Task<SuPageResults<SuJobTimeLineDataMo>> GetJobTimeLineEventByDate(DateTime dateFilter,int pageNumber,

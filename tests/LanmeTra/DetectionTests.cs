@@ -10,7 +10,7 @@ using Xunit;
 public class DetectionTests
 {
     // A width x height image of 'background' with a size x size square of 'square' from (x0, y0).
-    private static SuMatrix SquareImage(int background, int square, int x0, int y0, int size, int width = 12, int height = 12)
+    internal static SuMatrix SquareImage(int background, int square, int x0, int y0, int size, int width = 12, int height = 12)
     {
         var mat = new SuMatrix(width, height, true);
         for (int y = 0; y < height; y++)

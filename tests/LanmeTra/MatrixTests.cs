@@ -24,16 +24,6 @@ public class MatrixTests
         return row;
     }
 
-    // A 9x9 image: value 'background' with a 'size' x 'size' square of 'square' from (x0, y0).
-    private static SuMatrix SquareImage(int background, int square, int x0, int y0, int size, int width = 9, int height = 9)
-    {
-        var mat = new SuMatrix(width, height, true);
-        for (int y = 0; y < height; y++)
-            for (int x = 0; x < width; x++)
-                mat.Set(x >= x0 && x < x0 + size && y >= y0 && y < y0 + size ? square : background, x, y);
-        return mat;
-    }
-
     [Fact]
     public void CreateSetIncrementReadAndClear()
     {
@@ -142,7 +132,7 @@ public class MatrixTests
         Assert.Equal(new[] { 30, 30 }, Row(interlaced, 3));
 
         // A dark horizontal line two pixels thick is filled in; the light image around it stays.
-        using SuMatrix line = SquareImage(200, 0, 0, 3, 9);
+        using SuMatrix line = DetectionTests.SquareImage(200, 0, 0, 3, 9, 9, 9);
         for (int x = 0; x < 9; x++) { line.Set(200, x, 5); line.Set(200, x, 6); line.Set(200, x, 7); line.Set(200, x, 8); }
         line.FilterThickLine(2, true, true);
         Assert.Equal(200, line.Get(4, 3));
@@ -170,7 +160,7 @@ public class MatrixTests
         Assert.Equal(new[] { 150, 150, 200, 400 }, Apply(SUIMGPROC_MATTHRESH.TruncateInverse, false, 150));
 
         // Adaptive: a pixel brighter than its neighbourhood's mean plus the constant is set.
-        using SuMatrix adaptive = SquareImage(50, 52, 4, 4, 1);
+        using SuMatrix adaptive = DetectionTests.SquareImage(50, 52, 4, 4, 1, 9, 9);
         adaptive.Set(120, 1, 1);
         adaptive.FilterThresholdAdaptive(2, 10);
         Assert.Equal(255, adaptive.Get(1, 1));

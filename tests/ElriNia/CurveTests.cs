@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using ElriNia;
 using Xunit;
+using static Approx;
 
 public class CurveTests
 {
-    private static void Near(double expected, double actual, double tol = 1e-6) => Assert.InRange(actual, expected - tol, expected + tol);
-    private static void Near(StPoint expected, StPoint actual, double tol = 1e-6) { Near(expected.X, actual.X, tol); Near(expected.Y, actual.Y, tol); }
-
     // A quarter circle of radius 10 around the origin, from (10, 0) to (0, 10).
     private static StBezier QuarterCircle() => new StBezier(new StPoint(10, 0), new StPoint(10, 5.5228), new StPoint(5.5228, 10), new StPoint(0, 10));
 

@@ -2,12 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using ElriNia;
 using Xunit;
+using static Approx;
 
 public class PathFigureTests
 {
-    private static void Near(double expected, double actual, double tol = 1e-6) => Assert.InRange(actual, expected - tol, expected + tol);
-    private static void Near(StPoint expected, StPoint actual, double tol = 1e-6) { Near(expected.X, actual.X, tol); Near(expected.Y, actual.Y, tol); }
-
     private static SuPathFigure Square(double size)
     {
         var figure = new SuPathFigure(new StPoint(0, 0));

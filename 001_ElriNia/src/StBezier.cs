@@ -161,8 +161,8 @@ namespace ElriNia
                 StPoint position = segm2.GetPosition(tValue);
                 // A crossing is dropped when its X lies on the same side of both line ends,
                 // meaning outside the segment, unless it is within dCalcConst of an end. Removal
-                // is done in a second pass so that lstTvalues is not changed while it is being
-                // enumerated.
+                // is done in a second pass so that lstLineTvalues is not changed while it is
+                // being enumerated.
                 if ((position.X > segm1.PntFirst.X) == (position.X > segm1.PntLast.X) && position.DistanceTo(segm1.PntFirst) > dCalcConst && position.DistanceTo(segm1.PntLast) > dCalcConst)
                     lstDoubles.Add(tValue);
             }
@@ -574,17 +574,20 @@ namespace ElriNia
         protected override void AddIntersectionsWith(StRect rect, List<double> lstIntersectionTvalues, double dCalculationErrorConstant)
         {
             // Only edges whose coordinate falls within the curve's box can be crossed, so the
-            // others are skipped. Crossings found this way are not limited to the edge's length.
+            // others are skipped. Crossings off the edges' length are dropped.
             if (!HasBoundingBoxOverlapWith(rect))
                 return;
+            List<double> lstEdgeTvalues = new List<double>();
             if (IsWithinHorizontalRange(rect.Left))
-                AddIntersectionsWithVerticalLine(rect.Left, lstIntersectionTvalues);
+                AddIntersectionsWithVerticalLine(rect.Left, lstEdgeTvalues);
             if (IsWithinHorizontalRange(rect.Right))
-                AddIntersectionsWithVerticalLine(rect.Right, lstIntersectionTvalues);
+                AddIntersectionsWithVerticalLine(rect.Right, lstEdgeTvalues);
             if (IsWithinVerticalRange(rect.Top))
-                AddIntersectionsWithHorizontalLine(rect.Top, lstIntersectionTvalues);
+                AddIntersectionsWithHorizontalLine(rect.Top, lstEdgeTvalues);
             if (IsWithinVerticalRange(rect.Bottom))
-                AddIntersectionsWithHorizontalLine(rect.Bottom, lstIntersectionTvalues);
+                AddIntersectionsWithHorizontalLine(rect.Bottom, lstEdgeTvalues);
+            StRect edges = StRect.Inflate(rect, dCalculationErrorConstant, dCalculationErrorConstant);
+            lstIntersectionTvalues.AddRange(lstEdgeTvalues.Where(t => edges.Contains(GetPosition(t))));
             CleanupTvalues(lstIntersectionTvalues, dCalculationErrorConstant);
         }
 
@@ -860,7 +863,15 @@ namespace ElriNia
         public List<StPoint> Intersect(StLine line, bool bSegmentsOnly, double dCalculationErrorConstant)
         {
             List<double> lstTvalues = new List<double>();
-            CheckIntersectionWithAxisAlignedLine(line, lstTvalues, dCalculationErrorConstant);
+            StLine lineToCheck = line;
+            if (!bSegmentsOnly)
+            {
+                // The infinite line: the same two points, stretched across the bounding box.
+                StVector direction = line.PntLast - line.PntFirst;
+                direction *= ((BoundingBox.Center() - line.PntFirst).Length + new StVector(BoundingBox.Width, BoundingBox.Height).Length) / direction.Length;
+                lineToCheck = new StLine(line.PntFirst - direction, line.PntFirst + direction);
+            }
+            CheckIntersectionWithAxisAlignedLine(lineToCheck, lstTvalues, dCalculationErrorConstant);
             lstTvalues.Sort();
             List<StPoint> lstPoints = GetSortedPositions(lstTvalues);
             if (!bSegmentsOnly)

@@ -284,14 +284,14 @@ namespace ElriNia
 
 		#region Constructors
 
-		/// <summary>
-		/// Constructor.
-		/// </summary>
-		/// <param name="lstSegments">List of segments.</param>
 		public StFigure() : this(new List<StSegment>())
 		{
 		}
 
+		/// <summary>
+		/// Constructor.
+		/// </summary>
+		/// <param name="lstSegments">List of segments.</param>
 		public StFigure(List<StSegment> lstSegments)
 		{
 			_LstSegments = lstSegments;

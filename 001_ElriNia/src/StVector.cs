@@ -69,7 +69,7 @@ namespace ElriNia
         /// <summary>
         /// Folds the signed angle from AngleBetween (-180 to 180) into 0 to 90, so parallel,
         /// opposite and perpendicular pairs give 0, 0 and 90. For example -30 becomes 150 and then
-        /// 60.
+        /// 30.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static double AbsAngleBetweenFrom0to90(StVector v, StVector v2)
@@ -81,7 +81,7 @@ namespace ElriNia
             }
             if (num > 90.0)
             {
-                num -= 90.0;
+                num = 180.0 - num;
             }
             return num;
         }

@@ -356,7 +356,10 @@ namespace ElriNia
       while (IsInvalidVector(vector) && suPathPoint != null && suPathPoint != origin)
       {
         suPathPoint = (reversed ? suPathPoint.PrevMo : suPathPoint.NextMo);
-        if (suPathPoint == null) break;
+        if (suPathPoint == null)
+        {
+          break;
+        }
         vector = suPathPoint.Value - origin.Value;
       }
       return vector;

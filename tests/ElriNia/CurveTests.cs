@@ -32,6 +32,26 @@ public class CurveTests
         Assert.Equal(3, bezier.BreakAtIntersections(new StQuadrangle(rect), 1e-9).Count);
         Assert.Equal(3, bezier.BreakAtIntersections(new StQuadrangle(rect).GetLines(), 1e-9).Count);
         Assert.Single(bezier.Intersect(new StLine(new StPoint(-10, 2), new StPoint(10, 2)), true, 1e-9));
+
+        // Only crossings on the rect's edges break the curve; the edges' lines beyond it do not.
+        var arch = new StBezier(new StPoint(1, 1), new StPoint(2, 12), new StPoint(10, 14), new StPoint(14, 3));
+        Assert.Equal(5, arch.BreakAtIntersections(new StRect(new StPoint(3, 5), new StPoint(11, 9)), 1e-9).Count);
+        // Without bSegmentsOnly the line counts as infinite.
+        var shortLine = new StLine(new StPoint(6, 6), new StPoint(8, 6));
+        Assert.Empty(arch.Intersect(shortLine, true, 1e-9));
+        List<StPoint> crossings = arch.Intersect(shortLine, false, 1e-9);
+        Assert.Equal(2, crossings.Count);
+        Near(new StPoint(2.14, 6), crossings[0], 0.01);
+        Near(new StPoint(12.64, 6), crossings[1], 0.01);
+    }
+
+    [Fact]
+    public void BezierOverlapsItsOwnPiece()
+    {
+        var arch = new StBezier(new StPoint(1, 1), new StPoint(2, 12), new StPoint(10, 14), new StPoint(14, 3));
+        StSegment piece = arch.BreakAtTvalues(new[] { 0.3 })[1];
+        List<double> overlap = arch.GetIntersectionTvalues(piece, 1e-6);
+        Assert.Equal(new[] { 0.3, 1.0 }, overlap.OrderBy(t => t).Select(t => Math.Round(t, 6)));
     }
 
     [Fact]

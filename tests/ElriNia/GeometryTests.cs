@@ -16,6 +16,8 @@ public class GeometryTests
         Assert.Equal(b, a + v);
         Assert.Equal(5.0, a.DistanceTo(b));
         Near(90.0, StVector.AngleBetween(new StVector(1, 0), new StVector(0, 1)));
+        Near(0.0, StVector.AbsAngleBetweenFrom0to90(new StVector(1, 0), new StVector(-1, 0)));
+        Near(30.0, StVector.AbsAngleBetweenFrom0to90(new StVector(1, 0), new StVector(-3, 1.7320508075688772)));
         Near(new StPoint(0, 1), (StPoint)new StVector(1, 0).Rotate(90));
         Assert.Equal(new StSize(3, 4), (StSize)v);
     }

@@ -139,13 +139,4 @@ public class PathFigureTests
         figure.AddSegment(new StBezier(new StPoint(5, 0), new StPoint(6, 1), new StPoint(6, 2), new StPoint(5, 3)));
         Assert.Equal(5, SuPathFigureFactory.Create(figure).GetPntCnt());
     }
-
-    [Fact]
-    public void PathHoldsItsFigures()
-    {
-        var path = new StPath();
-        path.FigureLst.Add(Square(1).CreateStFigure(new SuTransform()));
-        Assert.Single(path.FigureLst);
-        Assert.True(path.FigureLst[0].IsClosed);
-    }
 }

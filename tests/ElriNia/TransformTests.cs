@@ -1,12 +1,10 @@
 using System;
 using ElriNia;
 using Xunit;
+using static Approx;
 
 public class TransformTests
 {
-    private static void Near(double expected, double actual, double tol = 1e-9) => Assert.InRange(actual, expected - tol, expected + tol);
-    private static void Near(StPoint expected, StPoint actual, double tol = 1e-9) { Near(expected.X, actual.X, tol); Near(expected.Y, actual.Y, tol); }
-
     [Fact]
     public void NewTransformIsTheIdentityAndTranslateKeepsTheLinearPart()
     {

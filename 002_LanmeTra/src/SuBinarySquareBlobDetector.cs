@@ -28,6 +28,10 @@ public class SuBinarySquareBlobDetector: SuImgProcDllObject {
 
    // KONSTRUKTOR, DESTRUKTOR
 
+   /***********************************************************************/
+   /*! 
+      SuBinarySquareBlobDetector
+   */
    public SuBinarySquareBlobDetector (SuMatrix image, int threshold) {
       _pImpl = SUIMGPROC_CreateBinarySquareBlobDet (image.Impl, threshold);
    }

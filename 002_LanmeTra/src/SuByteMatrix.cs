@@ -89,11 +89,19 @@ public class SuByteMatrix: SuImgProcDllObject {
 
    // KONSTRUKTOR, DESTRUKTOR
 
+   /***********************************************************************/
+   /*! 
+      SuByteMatrix
+   */
    public SuByteMatrix (int width, int height, bool zeroInit) {
       _pImpl = SUIMGPROC_CreateByteMat (width, height, zeroInit);
       _autoDispose = true;
    }
 
+   /***********************************************************************/
+   /*! 
+      SuByteMatrix
+   */
    public SuByteMatrix (SuByteMatrix matToCopy) {
       _pImpl = SUIMGPROC_CreateByteMatCopy (matToCopy._pImpl);
       _autoDispose = true;

@@ -104,6 +104,10 @@ public class SuCannyDetector: SuImgProcDllObject {
 
    // KONSTRUKTOR, DESTRUKTOR
 
+   /***********************************************************************/
+   /*! 
+      SuCannyDetector
+   */
    public SuCannyDetector (SuByteMatrix byteMat, SuByteMatrix debugByteMat, SuMatrix matProc,
          SuMatrix matAnalyze, SUIMGPROC_CIRCLEDETECTIONMETHOD circleMethod) {
       _byteMat = byteMat;

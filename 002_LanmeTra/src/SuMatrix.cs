@@ -272,9 +272,9 @@ namespace LanmeTra
 
 			// Scale factor that maps the native value range onto 0..255. For a range of 0..1023 it
 			// is 1023 / 255 ≈ 4.01, so a pixel of 512 becomes Math.Round(127.7) = 128. Values are
-			// divided as they stand and are not shifted by GetLower(), so a range with a nonzero
-			// lower bound still maps as if it started at zero.
-			double dConstDiv = (GetUpper() - GetLower()) / 255.0;
+			// shifted by GetLower() first, so the lower bound maps to 0.
+			int iLower = GetLower();
+			double dConstDiv = (GetUpper() - iLower) / 255.0;
 
 			// A factor of exactly 1.0 means the range is already 255 wide, so values are cast
 			// directly and the rounding division is skipped. If the upper and lower bounds are
@@ -286,12 +286,12 @@ namespace LanmeTra
 				// IndexOutOfRangeException partway through and leaves the earlier bytes already
 				// written.
 				for (int i = 0; i < iPixCnt; i++)
-					pbtBuffer[i] = (byte)Math.Round(Get(i) / dConstDiv);
+					pbtBuffer[i] = (byte)Math.Round((Get(i) - iLower) / dConstDiv);
 			}
 			else
 			{
 				for (int i = 0; i < iPixCnt; i++)
-					pbtBuffer[i] = (byte)Get(i);
+					pbtBuffer[i] = (byte)(Get(i) - iLower);
 			}
 
 			return true;

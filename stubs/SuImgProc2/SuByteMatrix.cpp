@@ -57,11 +57,6 @@ SUIMGPROC_API uint8_t SUIMGPROC_GetByteMatValue2(SuByteMat* m, int x, int y)
     return m->data.at<uint8_t>(y, x);
 }
 
-SUIMGPROC_API void SUIMGPROC_SetByteMatValue2(SuByteMat* m, uint8_t value, int x, int y)
-{
-    if (m && x >= 0 && y >= 0 && x < m->data.cols && y < m->data.rows) m->data.at<uint8_t>(y, x) = value;
-}
-
 SUIMGPROC_API void SUIMGPROC_FilterByteMatAvg(SuByteMat* m, int radius)
 {
     if (m && radius > 0) cv::blur(m->data, m->data, cv::Size(2 * radius + 1, 2 * radius + 1), cv::Point(-1, -1), cv::BORDER_REPLICATE);

@@ -230,8 +230,8 @@ SUIMGPROC_API bool SUIMGPROC_DetectCross2(SuCannyDet* det, double expectedSize, 
 }
 
 // The media is the dark (or light) region of the image's Otsu threshold; its corner of the asked
-// orientation is a vertex of its outline, away from the image border, with a horizontal and a
-// vertical edge of at least iMinLineLengthPix leaving it towards the media. The one closest to the
+// orientation is a vertex of its outline that points out of it, away from the image border, with a
+// horizontal and a vertical edge of at least iMinLineLengthPix leaving it. The one closest to the
 // desired position wins.
 SUIMGPROC_API bool SUIMGPROC_DetectMediaCorner(SuCannyDet* det, int contrast, int minLineLength, int orientation, SUIMGPROC_DPOINT* desired, SUIMGPROC_DPOINT* corner)
 {
@@ -260,6 +260,7 @@ SUIMGPROC_API bool SUIMGPROC_DetectMediaCorner(SuCannyDet* det, int contrast, in
                 cv::Point horizontal = std::abs(a.y) * 5 <= std::abs(a.x) ? a : b, vertical = horizontal == a ? b : a;
                 if (std::abs(horizontal.y) * 5 > std::abs(horizontal.x) || std::abs(vertical.x) * 5 > std::abs(vertical.y)) continue;
                 if (horizontal.x * dirX < minLineLength || vertical.y * dirY < minLineLength) continue;
+                if (!media.at<uchar>(v.y + dirY, v.x + dirX)) continue; // the outline turns inward here
                 double distance = std::hypot(v.x - desired->dX, v.y - desired->dY);
                 if (found && distance >= bestDistance) continue;
                 found = true;
@@ -393,8 +394,9 @@ static const T* Pick(const std::vector<T>& candidates, int criterium, cv::Point2
     return best;
 }
 
-// Pairs of edges (top above bottom) that overlap, with the band between them darker or lighter
-// than both outsides, and a thickness within the limits (a maximum of 0 sets none).
+// Pairs of edges (top above bottom) that overlap with no other edge between them over that range,
+// with the band between them darker or lighter than both outsides, and a thickness within the
+// limits (a maximum of 0 sets none).
 struct EdgePair
 {
     EdgeLine top, bottom;
@@ -410,6 +412,10 @@ static std::vector<EdgePair> FindPairs(const std::vector<EdgeLine>& lines, int t
             const EdgeLine &top = lines[i], &bottom = lines[j];
             double from = std::max(top.left.x, bottom.left.x), to = std::min(top.right.x, bottom.right.x);
             if (to <= from || top.Length() + 1 < topMinLength || bottom.Length() + 1 < bottomMinLength) continue;
+            bool between = false;
+            for (size_t k = i + 1; k < j && !between; ++k)
+                between = std::max(from, lines[k].left.x) < std::min(to, lines[k].right.x);
+            if (between) continue;
             double thickness = bottom.YAt((from + to) / 2) - top.YAt((from + to) / 2);
             if (thickness < std::max(minThickness, 1) || (maxThickness > 0 && thickness > maxThickness)) continue;
             int contrast = top.below < top.above && bottom.above < bottom.below ? CONTRAST_DARK

@@ -42,7 +42,7 @@ SUIMGPROC_API bool SUIMGPROC_DetectMotion(SuMotionDet* det, int thresh, int crit
 }
 
 // Finds square blobs in the image thresholded at 'thresh': connected regions whose bounding box is
-// nearly square and nearly filled.
+// nearly square and nearly filled. Regions touching the image border are background.
 struct SuBlobDet
 {
     SuMat* image;
@@ -65,7 +65,9 @@ SUIMGPROC_API bool SUIMGPROC_DetectBinarySquareBlob(SuBlobDet* det, int criteriu
     std::vector<cv::Point2d> squares;
     for (int i = 1; i < count; ++i)
     {
+        int left = stats.at<int>(i, cv::CC_STAT_LEFT), top = stats.at<int>(i, cv::CC_STAT_TOP);
         double w = stats.at<int>(i, cv::CC_STAT_WIDTH), h = stats.at<int>(i, cv::CC_STAT_HEIGHT);
+        if (left == 0 || top == 0 || left + w == binary.cols || top + h == binary.rows) continue;
         double fill = stats.at<int>(i, cv::CC_STAT_AREA) / (w * h);
         if (w >= 2 && h >= 2 && std::min(w, h) / std::max(w, h) >= 0.8 && fill >= 0.8)
             squares.emplace_back(centroids.at<double>(i, 0), centroids.at<double>(i, 1));

@@ -1,6 +1,7 @@
 // Stand-in for the native SuImgProc2 library (see README.md, "stubs"): the int matrix (SuMatrix),
 // its filters and its BMP output, computed from the matrix data with OpenCV.
 #include "SuImgProc2.h"
+#include <algorithm>
 #include <cmath>
 #include <cstdio>
 #include <string>
@@ -179,20 +180,20 @@ SUIMGPROC_API void SUIMGPROC_FilterAvg(SuMat* m, int radius)
 SUIMGPROC_API void SUIMGPROC_FilterMedian(SuMat* m, int radius)
 {
     if (!m || radius <= 0) return;
-    double lower, upper;
-    Range(m, lower, upper);
-    cv::Mat img;
-    if (lower >= 0 && upper <= 255)
-    {
-        m->data.convertTo(img, CV_8U);
-        cv::medianBlur(img, img, 2 * radius + 1);
-    }
-    else
-    {
-        img = AsFloat(m); // OpenCV takes float images only up to a 5x5 window
-        cv::medianBlur(img, img, std::min(2 * radius + 1, 5));
-    }
-    img.convertTo(m->data, CV_32S);
+    // OpenCV's median takes float images only up to a 5x5 window, so the whole window is sorted here.
+    cv::Mat src;
+    cv::copyMakeBorder(m->data, src, radius, radius, radius, radius, cv::BORDER_REPLICATE);
+    std::vector<int> window;
+    for (int y = 0; y < m->data.rows; y++)
+        for (int x = 0; x < m->data.cols; x++)
+        {
+            window.clear();
+            for (int dy = 0; dy <= 2 * radius; dy++)
+                for (int dx = 0; dx <= 2 * radius; dx++)
+                    window.push_back(src.at<int>(y + dy, x + dx));
+            std::nth_element(window.begin(), window.begin() + window.size() / 2, window.end());
+            m->data.at<int>(y, x) = window[window.size() / 2];
+        }
 }
 
 SUIMGPROC_API void SUIMGPROC_FilterGaussBlur(SuMat* m, double sigma)
@@ -235,11 +236,13 @@ SUIMGPROC_API void SUIMGPROC_FilterThresholdAdaptive(SuMat* m, int radius, int c
 }
 
 // Removes lines of the given thickness: a closing takes away dark lines, an opening light ones,
-// with a structuring element across the line that is longer than the line is thick.
+// with a structuring element across the line that is longer than the line is thick. Its size is
+// odd, so that it is centred and the lines that stay are not shifted.
 SUIMGPROC_API void SUIMGPROC_FilterThickLine(SuMat* m, int thickness, int32_t darkLine, int32_t horizontal)
 {
     if (!m || thickness <= 0) return;
-    cv::Size across = horizontal ? cv::Size(1, thickness + 2) : cv::Size(thickness + 2, 1);
+    int size = (thickness + 2) | 1;
+    cv::Size across = horizontal ? cv::Size(1, size) : cv::Size(size, 1);
     cv::Mat f = AsFloat(m);
     cv::morphologyEx(f, f, darkLine ? cv::MORPH_CLOSE : cv::MORPH_OPEN, cv::getStructuringElement(cv::MORPH_RECT, across),
                      cv::Point(-1, -1), 1, cv::BORDER_REPLICATE);

@@ -76,8 +76,8 @@ SUVT_API void SUVT_SetMarginCols(SuTracer* tracer, bool leftWhite, bool rightWhi
 SUVT_API SuShapeCollection* SUVT_Trace(SuTracer* tracer, int seedX, int seedY, int threshold,
                                        bool fudgePixels, int depixelizationLengthPix, int* iError)
 {
+    if (!tracer || tracer->image.empty()) { *iError = SUVT_ERR_NO_IMAGE; return nullptr; }
     tracer->cancelled = false;
-    if (tracer->image.empty()) { *iError = SUVT_ERR_NO_IMAGE; return nullptr; }
     const int w = tracer->image.cols, h = tracer->image.rows;
     if (seedX < 0 || seedY < 0 || seedX >= w || seedY >= h) { *iError = SUVT_ERR_SEED_OUTSIDE; return nullptr; }
 

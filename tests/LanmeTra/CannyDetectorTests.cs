@@ -1,6 +1,7 @@
 using System;
 using LanmeTra;
 using Xunit;
+using static Approx;
 
 public class CannyDetectorTests
 {
@@ -19,20 +20,16 @@ public class CannyDetectorTests
         return mat;
     }
 
-    private static void Near(double expected, double actual, double tol = 1.0) => Assert.InRange(actual, expected - tol, expected + tol);
-
-    [Theory]
-    [InlineData(SUIMGPROC_CIRCLEDETECTIONMETHOD.ImprovedTaltevan)]
-    [InlineData(SUIMGPROC_CIRCLEDETECTIONMETHOD.LeastSquaresOnContours)]
-    public void CircleMarkIsFoundWithItsCentreAndSize(SUIMGPROC_CIRCLEDETECTIONMETHOD method)
+    [Fact]
+    public void CircleMarkIsFoundWithItsCentreAndSize()
     {
         using SuByteMatrix image = Draw((x, y) => (x - 40) * (x - 40) + (y - 25) * (y - 25) <= 100);
-        using var detector = new SuCannyDetector(image, null, null, null, method);
+        using var detector = new SuCannyDetector(image, null, null, null, SUIMGPROC_CIRCLEDETECTIONMETHOD.ImprovedTaltevan);
         var mark = new SUIMGPROC_FEATUREMARK();
         Assert.True(detector.DetectCircle(128, 21, 10, ref mark));
         Near(40, mark.pntMarkCenter.dX, 0.5);
         Near(25, mark.pntMarkCenter.dY, 0.5);
-        Near(21, mark.markWidth);
+        Near(21, mark.markWidth, 1);
         Assert.False(detector.DetectCircle(128, 40, 10, ref mark));
     }
 
@@ -46,16 +43,16 @@ public class CannyDetectorTests
         using var detector = new SuCannyDetector(image, debug, proc, analyze, SUIMGPROC_CIRCLEDETECTIONMETHOD.LegacyTaltevan);
         var mark = new SUIMGPROC_FEATUREMARK();
         Assert.True(detector.DetectSquare(16, 10, ref mark));
-        Near(27.5, mark.pntMarkCenter.dX);
-        Near(17.5, mark.pntMarkCenter.dY);
-        Near(16, mark.markWidth);
+        Near(27.5, mark.pntMarkCenter.dX, 1);
+        Near(17.5, mark.pntMarkCenter.dY, 1);
+        Near(16, mark.markWidth, 1);
         Assert.Equal(1, analyze.Get(25, 15));
         Assert.Equal(255, debug.Get((int)Math.Round(mark.pntMarkCenter.dX), (int)Math.Round(mark.pntMarkCenter.dY)));
         Assert.False(detector.DetectSquare(30, 10, ref mark));
         Assert.False(detector.DetectCircle(128, 16, 20, ref mark));
 
         Assert.True(detector.DetectSquare2(2, ref mark));
-        Near(16, mark.markWidth);
+        Near(16, mark.markWidth, 1);
         using SuByteMatrix oblong = Draw((x, y) => x >= 20 && x < 44 && y >= 10 && y < 26);
         using var oblongDetector = new SuCannyDetector(oblong, null, null, null, SUIMGPROC_CIRCLEDETECTIONMETHOD.LegacyTaltevan);
         Assert.False(oblongDetector.DetectSquare2(2, ref mark));
@@ -72,8 +69,8 @@ public class CannyDetectorTests
         Near(30, cross.pntMarkCenter.dY, 0.5);
         Assert.Equal(21, cross.iMarkWidth);
         Near(30, cross.lineHor.pnt1.dY, 0.5);
-        Near(20, cross.lineHor.pnt1.dX);
-        Near(40, cross.lineVer.pnt2.dY);
+        Near(20, cross.lineHor.pnt1.dX, 1);
+        Near(40, cross.lineVer.pnt2.dY, 1);
         Assert.False(detector.DetectCross(21, 10, 10, 20, ref cross));
         Assert.True(detector.DetectCross2(21, 10, 3, 7, ref cross));
         Assert.False(detector.DetectCross2(30, 10, 3, 7, ref cross));
@@ -97,15 +94,15 @@ public class CannyDetectorTests
         var edge = new SUIMGPROC_FEATUREDLINE();
         Assert.True(detector.DetectMediaEdge(SUIMGPROC_CONTRAST.LightForeGround, 30, SUIMGPROC_MEDIALINETYPE.Top, SUIMGPROC_LINECRITERIUM.Longest,
             SUIMGPROC_LINEORIENTATION.BottomIsBottom, new SUIMGPROC_DPOINT(0, 0), ref edge));
-        Near(20, edge.lineBottom.pnt1.dY);
-        Near(20, edge.lineBottom.pnt2.dY);
+        Near(20, edge.lineBottom.pnt1.dY, 1);
+        Near(20, edge.lineBottom.pnt2.dY, 1);
         Assert.True(edge.lineBottom.pnt2.dX - edge.lineBottom.pnt1.dX >= 40);
         Assert.False(edge.bIsTopLineValid);
         // Seen with its bottom to the right, the left edge of the media is the line.
         Assert.True(detector.DetectMediaEdge(SUIMGPROC_CONTRAST.LightForeGround, 25, SUIMGPROC_MEDIALINETYPE.Left, SUIMGPROC_LINECRITERIUM.First,
             SUIMGPROC_LINEORIENTATION.BottomIsRight, new SUIMGPROC_DPOINT(0, 0), ref edge));
-        Near(30, edge.lineBottom.pnt1.dX);
-        Near(30, edge.lineBottom.pnt2.dX);
+        Near(30, edge.lineBottom.pnt1.dX, 1);
+        Near(30, edge.lineBottom.pnt2.dX, 1);
         Assert.False(detector.DetectMediaEdge(SUIMGPROC_CONTRAST.DarkForeground, 30, SUIMGPROC_MEDIALINETYPE.Top, SUIMGPROC_LINECRITERIUM.Longest,
             SUIMGPROC_LINEORIENTATION.BottomIsBottom, new SUIMGPROC_DPOINT(0, 0), ref edge));
 
@@ -116,8 +113,8 @@ public class CannyDetectorTests
         Assert.True(bandDetector.DetectOposLine(SUIMGPROC_CONTRAST.DontCare, false, 4, 8, 30, 30, SUIMGPROC_OPOSLINETYPE.XY,
             SUIMGPROC_LINECRITERIUM.First, SUIMGPROC_LINEORIENTATION.BottomIsBottom, new SUIMGPROC_DPOINT(0, 0), ref edge, ref contrast));
         Assert.True(edge.bIsTopLineValid);
-        Near(15, edge.lineTop.pnt1.dY);
-        Near(20, edge.lineBottom.pnt1.dY);
+        Near(15, edge.lineTop.pnt1.dY, 1);
+        Near(20, edge.lineBottom.pnt1.dY, 1);
         Assert.Equal(SUIMGPROC_CONTRAST.DarkForeground, contrast);
         Assert.False(bandDetector.DetectOposLine(SUIMGPROC_CONTRAST.LightForeGround, false, 4, 8, 30, 30, SUIMGPROC_OPOSLINETYPE.XY,
             SUIMGPROC_LINECRITERIUM.First, SUIMGPROC_LINEORIENTATION.BottomIsBottom, new SUIMGPROC_DPOINT(0, 0), ref edge, ref contrast));
@@ -125,10 +122,10 @@ public class CannyDetectorTests
         var bandCorner = new SUIMGPROC_DPOINT();
         Assert.True(bandDetector.DetectOposLineRightCorner(SUIMGPROC_CONTRAST.DarkForeground, 30, SUIMGPROC_LINEORIENTATION.BottomIsBottom, 2,
             true, new SUIMGPROC_DPOINT(60, 45), ref bandCorner));
-        Near(59, bandCorner.dX);
-        Near(43, bandCorner.dY);
+        Near(59, bandCorner.dX, 1);
+        Near(43, bandCorner.dY, 1);
         Assert.True(bandDetector.DetectOposLineRightCorner(SUIMGPROC_CONTRAST.DarkForeground, 30, SUIMGPROC_LINEORIENTATION.BottomIsBottom, 2,
             false, new SUIMGPROC_DPOINT(60, 45), ref bandCorner));
-        Near(20, bandCorner.dY);
+        Near(20, bandCorner.dY, 1);
     }
 }

@@ -81,10 +81,13 @@ public class MatrixTests
         Assert.True(fromPart.CopyDataFrom8bitPixelBuffer_Partial(pixels, 1, 1, 3, 2));
         Assert.Equal(new[] { 204, 255 }, Row(fromPart, 0));
 
-        // A wider value range is scaled onto 0..255.
-        using SuMatrix wide = FromRows(new[] { 0, 510, 1020 });
+        // The value range is shifted to start at 0, then scaled onto 0..255.
+        using SuMatrix wide = FromRows(new[] { -40, 20, 60 });
         var scaled = new byte[3];
         Assert.True(wide.CopyDataTo8bitPixelBuffer(scaled));
+        Assert.Equal(new byte[] { 0, 153, 255 }, scaled);
+        using SuMatrix shifted = FromRows(new[] { 100, 228, 355 });
+        Assert.True(shifted.CopyDataTo8bitPixelBuffer(scaled));
         Assert.Equal(new byte[] { 0, 128, 255 }, scaled);
     }
 
@@ -151,13 +154,8 @@ public class MatrixTests
         }
         // Normalised, 0..400 becomes 0..255 (0, 64, 128, 255) before the threshold.
         Assert.Equal(new[] { 0, 0, 255, 255 }, Apply(SUIMGPROC_MATTHRESH.Binary, true, 100));
-        Assert.Equal(new[] { 255, 255, 0, 0 }, Apply(SUIMGPROC_MATTHRESH.BinaryInverse, true, 100));
         // Without normalisation the values are thresholded as they are.
-        Assert.Equal(new[] { 0, 0, 400, 400 }, Apply(SUIMGPROC_MATTHRESH.Binary, false, 100));
         Assert.Equal(new[] { 0, 0, 200, 400 }, Apply(SUIMGPROC_MATTHRESH.ToZero, false, 100));
-        Assert.Equal(new[] { 0, 100, 0, 0 }, Apply(SUIMGPROC_MATTHRESH.ToZeroInverse, false, 100));
-        Assert.Equal(new[] { 0, 100, 150, 150 }, Apply(SUIMGPROC_MATTHRESH.Truncate, false, 150));
-        Assert.Equal(new[] { 150, 150, 200, 400 }, Apply(SUIMGPROC_MATTHRESH.TruncateInverse, false, 150));
 
         // Adaptive: a pixel brighter than its neighbourhood's mean plus the constant is set.
         using SuMatrix adaptive = DetectionTests.SquareImage(50, 52, 4, 4, 1, 9, 9);

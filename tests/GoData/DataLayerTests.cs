@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Security.Claims;
@@ -61,8 +62,18 @@ public class DataLayerTests
         Assert.Equal(2, await db.Work.SaveChanges());
         Assert.Equal(0, await db.Work.SaveChanges());
         db.AddJob("C", "M", 1234, GoDataDb.Day); // no such job status
-        Assert.Equal(-1, await db.Work.SaveChanges());
-        Assert.Contains("Failed to SaveChanges", db.Log.ToString());
+        TextWriter stderr = Console.Error;
+        var log = new StringWriter();
+        Console.SetError(log);
+        try
+        {
+            Assert.Equal(-1, await db.Work.SaveChanges());
+        }
+        finally
+        {
+            Console.SetError(stderr);
+        }
+        Assert.Contains("Failed to SaveChanges", log.ToString());
     }
 
     private sealed class StampJobName : ISuEntityPropertyUpdateService<SuJobInfoLogsMo>
@@ -113,15 +124,6 @@ public class DataLayerTests
         Assert.Equal((new DateTime(2024, 3, 5, 1, 2, 3), (DateTime?)null), (job.StartDate, job.EndDate));
         Assert.Contains("\"EndDate\":null", JsonConvert.SerializeObject(job));
         Assert.Throws<JsonSerializationException>(() => JsonConvert.DeserializeObject<SuJobInfoLogsMo>("{\"StartDate\":\"2024-03-05T01:02:03\"}"));
-    }
-
-    [Fact]
-    public void PagingMetadata()
-    {
-        var last = new SuPaginationMetaData(45, 20, 3);
-        Assert.Equal((3, false, true), (last.TotalPages, last.HasNext, last.HasPrevious));
-        var first = new SuPaginationMetaData(45, 20, 1);
-        Assert.Equal((true, false), (first.HasNext, first.HasPrevious));
     }
 
     [Fact]

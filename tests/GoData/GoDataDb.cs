@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using Microsoft.Data.Sqlite;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
@@ -18,7 +17,6 @@ public sealed class GoDataDb : IDisposable
     public static readonly DateTime Day = new DateTime(2024, 3, 5);
 
     private readonly SqliteConnection _connection = new SqliteConnection("Data Source=:memory:");
-    public readonly StringWriter Log = new StringWriter();
     public readonly SuGoDataDBContexts Context;
     public readonly SuUnitOfWork Work;
 
@@ -28,7 +26,7 @@ public sealed class GoDataDb : IDisposable
         var options = new DbContextOptionsBuilder<SuGoDataDBContexts>().UseSqlite(_connection).Options;
         Context = new SuGoDataDBContexts(options, new SuEntityUpdateService(services ?? new ServiceCollection().BuildServiceProvider()));
         Context.Database.EnsureCreated();
-        Work = new SuUnitOfWork(Context, new SuLoggerManager(Log), null);
+        Work = new SuUnitOfWork(Context, new SuLoggerManager(), null);
     }
 
     public SuJobInfoLogsMo AddJob(string name, string machine, int status, DateTime start, DateTime? end = null, string model = "M1")

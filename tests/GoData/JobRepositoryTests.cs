@@ -42,7 +42,8 @@ public class JobRepositoryTests
         Assert.Equal(1, (await repo.GetAllEventsDataByMachineIDsAndDate(new List<string> { "MB" }, GoDataDb.Day, GoDataDb.Day.AddDays(3), 1, 10)).Pagination.TotalCount);
         Assert.Single(await repo.GetAllEventDataByDate(GoDataDb.Day.AddDays(1).AddHours(5)));
         Assert.Equal(2, (await repo.GetAllEventDataByDateRange(GoDataDb.Day, GoDataDb.Day.AddDays(1))).Count);
-        Assert.Equal(3, (await repo.GetAllEventDataByDateMonth(GoDataDb.Day.AddMonths(1), -1)).Count);
+        // The month adjustment shifts the year too: March a year later, less 12 months.
+        Assert.Equal(3, (await repo.GetAllEventDataByDateMonth(GoDataDb.Day.AddYears(1), -12)).Count);
         Assert.Empty(await repo.GetAllEventDataByDateYear(GoDataDb.Day, 1));
     }
 
@@ -67,7 +68,7 @@ public class JobRepositoryTests
         Assert.True(await repo.UpdateJobInfoLogAtStartOfOutput("Banner", job.JobKey, update));
         Assert.False(await repo.UpdateJobInfoLogAtStartOfOutput("Other", job.JobKey, update));
         db.AddEvent(job, 1002, GoDataDb.Day.AddMinutes(3)); // output started
-        Assert.True(await db.Work.SaveChanges() > 0, db.Log.ToString());
+        Assert.True(await db.Work.SaveChanges() > 0);
         Assert.Equal(1, await repo.CheckJobInfoIfOutputStarted(job.JobKey, "Banner"));
         Assert.Equal(("MZ", "Paper", (DateTime?)null), (job.MachineID, job.MaterialName, job.EndDate));
 

@@ -216,9 +216,8 @@ namespace Taltevan.GoData.Services.Repositories
         }
 
         /// <summary>
-        /// The month comes from dateMonth shifted by monthAdjustment, but the year comes from the
-        /// unshifted dateMonth. For example, March with an adjustment of -1 selects February of the
-        /// same year as dateMonth.
+        /// The month and the year come from dateMonth shifted by monthAdjustment. For example,
+        /// January with an adjustment of -1 selects December of the year before.
         /// </summary>
         public async Task<List<SuJobInfoLogsMo>> GetAllEventDataByDateMonth(DateTime dateMonth, int monthAdjustment)
         {
@@ -226,7 +225,7 @@ namespace Taltevan.GoData.Services.Repositories
             {
                 return await _applicationDBContext.JobInfoLogs
                    
-                  .Where(p => p.StartDate.Date.Month == dateMonth.AddMonths(monthAdjustment).Date.Month && p.StartDate.Date.Year == dateMonth.Date.Year)
+                  .Where(p => p.StartDate.Date.Month == dateMonth.AddMonths(monthAdjustment).Date.Month && p.StartDate.Date.Year == dateMonth.AddMonths(monthAdjustment).Date.Year)
                     .ToListAsync();
             }
             catch(Exception ex)

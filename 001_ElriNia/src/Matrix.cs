@@ -148,11 +148,8 @@ namespace xGoUON1jpOT5jpoOAZ
 		internal static void Transform(ref StRect rect, ref Matrix matrix)
 		{
 			if (rect.IsEmpty) return;
-			StPoint a = matrix.MuOO5NQfL1(rect.TopLeft), b = matrix.MuOO5NQfL1(rect.TopRight);
-			StPoint c = matrix.MuOO5NQfL1(rect.BottomLeft), d = matrix.MuOO5NQfL1(rect.BottomRight);
-			rect = new StRect(
-				new StPoint(Math.Min(Math.Min(a.X, b.X), Math.Min(c.X, d.X)), Math.Min(Math.Min(a.Y, b.Y), Math.Min(c.Y, d.Y))),
-				new StPoint(Math.Max(Math.Max(a.X, b.X), Math.Max(c.X, d.X)), Math.Max(Math.Max(a.Y, b.Y), Math.Max(c.Y, d.Y))));
+			rect = StRect.Create(new[] { matrix.MuOO5NQfL1(rect.TopLeft), matrix.MuOO5NQfL1(rect.TopRight),
+				matrix.MuOO5NQfL1(rect.BottomLeft), matrix.MuOO5NQfL1(rect.BottomRight) });
 		}
 	}
 }

@@ -281,18 +281,11 @@ static void StoreOptional(SuMat* out, const cv::Mat& f)
     if (out && out->data.size() == f.size()) StoreRounded(out, f);
 }
 
-// The matrix becomes the gradient magnitude in the asked direction; the direction (degrees, 0..359)
-// and the X and Y gradients go to the outputs that are given.
-SUIMGPROC_API void SUIMGPROC_FilterGradient(SuMat* m, int radius, int direction, SuMat* outDir, SuMat* outGx, SuMat* outGy)
+// The direction (degrees, 0..359) and the X and Y gradients go to the outputs that are given.
+static void StoreGradients(const cv::Mat& gx, const cv::Mat& gy, SuMat* outDir, SuMat* outGx, SuMat* outGy)
 {
-    if (!m) return;
-    cv::Mat gx, gy, magnitude, angle;
-    Sobel(m, radius, gx, gy);
-    if (direction == FILTERDIR_X) magnitude = cv::abs(gx);
-    else if (direction == FILTERDIR_Y) magnitude = cv::abs(gy);
-    else cv::magnitude(gx, gy, magnitude);
+    cv::Mat angle;
     cv::phase(gx, gy, angle, true);
-    StoreRounded(m, magnitude);
     if (outDir && outDir->data.size() == angle.size())
     {
         angle.convertTo(outDir->data, CV_32S);
@@ -300,6 +293,20 @@ SUIMGPROC_API void SUIMGPROC_FilterGradient(SuMat* m, int radius, int direction,
     }
     StoreOptional(outGx, gx);
     StoreOptional(outGy, gy);
+}
+
+// The matrix becomes the gradient magnitude in the asked direction; the gradients go to the outputs
+// that are given.
+SUIMGPROC_API void SUIMGPROC_FilterGradient(SuMat* m, int radius, int direction, SuMat* outDir, SuMat* outGx, SuMat* outGy)
+{
+    if (!m) return;
+    cv::Mat gx, gy, magnitude;
+    Sobel(m, radius, gx, gy);
+    if (direction == FILTERDIR_X) magnitude = cv::abs(gx);
+    else if (direction == FILTERDIR_Y) magnitude = cv::abs(gy);
+    else cv::magnitude(gx, gy, magnitude);
+    StoreRounded(m, magnitude);
+    StoreGradients(gx, gy, outDir, outGx, outGy);
 }
 
 // Keeps a pixel only where it is a local maximum along X, along Y, or along either for Both.
@@ -364,21 +371,14 @@ SUIMGPROC_API void SUIMGPROC_FilterCanny(SuMat* m, SUIMGPROC_CANNYFILTERSETTINGS
     SUIMGPROC_FilterMedian(m, settings->iMedianRadius);
     if (settings->iTruncate > 0) cv::min(m->data, settings->iTruncate, m->data);
     SUIMGPROC_FilterGaussBlur(m, settings->dGaussBlurSigma);
-    cv::Mat gx, gy, angle, edges;
+    cv::Mat gx, gy, edges;
     Sobel(m, settings->iEdgeDetRadius, gx, gy);
     cv::Mat dx, dy;
     gx.convertTo(dx, CV_16S);
     gy.convertTo(dy, CV_16S);
     cv::Canny(dx, dy, edges, settings->iThresholdHigh / 2.0, settings->iThresholdHigh, true);
     edges.convertTo(m->data, CV_32S, 1.0 / 255);
-    cv::phase(gx, gy, angle, true);
-    if (outDir && outDir->data.size() == angle.size())
-    {
-        angle.convertTo(outDir->data, CV_32S);
-        outDir->data.setTo(0, outDir->data >= 360);
-    }
-    StoreOptional(outGx, gx);
-    StoreOptional(outGy, gy);
+    StoreGradients(gx, gy, outDir, outGx, outGy);
 }
 
 static std::string Utf16ToUtf8(const char16_t* text)

@@ -755,7 +755,7 @@ namespace ElriNia
             double tStart = 0.0;
             double tEnd = 1.0;
             StBezier first = null;
-            StBezier second = null;
+            StBezier second = new StBezier(this);
             StBezier remaining = this;
             StRect rect;
             foreach (double tValue in lstTvalues.OrderBy(x => x))
@@ -778,7 +778,7 @@ namespace ElriNia
                     }
                 }
             }
-            // Without any split, second stays null and the result is empty.
+            // Without any split, second is still a copy of this curve, which comes back whole.
             if (second != null)
             {
                 rect = new StRect(second.PntFirst, second.EndPoint);

@@ -195,7 +195,7 @@ namespace ElriNia {
             double dTlast = 0;
             double dTnext = 1;
             StLine lineO = null;
-            StLine lineN = null;
+            StLine lineN = new StLine(this);
             StLine line = this;
             foreach (double tone in lstTvalues.OrderBy((a) => { return a; })) {
                 if (!bBreakAtEndPoints && (tone == 0 || tone == 1)) {
@@ -222,8 +222,8 @@ namespace ElriNia {
                 }
             }
 
-            // The final remainder is added only after the loop. If no t value was used, lineN
-            // stays null and the result is empty rather than a copy of this line.
+            // The final remainder is added only after the loop. If no t value was used, lineN is
+            // still a copy of this line, so the whole line comes back as one piece.
             if (lineN != null) {
                 var lbb = new StRect(lineN.PntFirst, lineN.PntLast);
                 if (lbb.Width > 0 || lbb.Height > 0) {

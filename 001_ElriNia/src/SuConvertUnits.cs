@@ -418,9 +418,8 @@ public static class SuConvertUnits
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static StRect SpaceUnitToSpaceUnit(StRect rect, SpaceUnit eUnitFrom, SpaceUnit eUnitTo)
     {
-        // Only Width and Height are converted; the result is built from a size alone, so the
-        // position of the input rectangle is not carried over.
-        return new StRect(new StSize(SpaceUnitToSpaceUnit(rect.Width, eUnitFrom, eUnitTo), SpaceUnitToSpaceUnit(rect.Height, eUnitFrom, eUnitTo)));
+        // The position and the size are both converted.
+        return new StRect(new StPoint(SpaceUnitToSpaceUnit(rect.Left, eUnitFrom, eUnitTo), SpaceUnitToSpaceUnit(rect.Top, eUnitFrom, eUnitTo)), new StSize(SpaceUnitToSpaceUnit(rect.Width, eUnitFrom, eUnitTo), SpaceUnitToSpaceUnit(rect.Height, eUnitFrom, eUnitTo)));
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]

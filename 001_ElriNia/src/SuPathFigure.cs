@@ -158,8 +158,8 @@ namespace ElriNia
     [MethodImpl(MethodImplOptions.NoInlining)]
     private static void JoinIfClose(List<SuPathFigure> figures, double margin, StPoint start, StPoint end)
     {
-      // The last figure is moved into slot 0 after the joining attempt whenever the ends are
-      // within margin, even if CanClose refused, so the count drops by one.
+      // When the ends are within margin and CanClose allows it, the last figure takes in the
+      // first and moves into slot 0, so the count drops by one.
       if ((start - end).Length <= margin)
       {
         int index = figures.Count - 1;
@@ -169,9 +169,9 @@ namespace ElriNia
         if (suPathFigure.CanClose(suPathFigure2))
         {
           suPathFigure.Close(suPathFigure2, false, true);
+          figures[num] = figures[index];
+          figures.RemoveAt(index);
         }
-        figures[num] = figures[index];
-        figures.RemoveAt(index);
       }
     }
 

@@ -143,9 +143,8 @@ namespace ElriNia
 		/// </summary>
 		public override int GetHashCode()
 		{
-			// Uses the reference hash while Equals compares matrix values, so equal transforms may
-			// still hash differently in hash-based collections.
-			return base.GetHashCode();
+			// Built from the matrix values that Equals compares, so equal transforms hash alike.
+			return _matrix.GetHashCode();
 		}
 
 

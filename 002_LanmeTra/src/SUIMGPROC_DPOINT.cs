@@ -42,8 +42,8 @@ namespace LanmeTra {
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override int GetHashCode() {
-            // Uses the default struct hash rather than one built from dX and dY alone.
-            return base.GetHashCode();
+            // Built from dX and dY, which Equals compares; 0.0 and -0.0 hash alike.
+            return HashCode.Combine(dX, dY);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -57,6 +57,9 @@ namespace LanmeTra
 		[return : MarshalAs(UnmanagedType.I1)]
 		private static extern bool SUIMGPROC_HasRollingShutter(IntPtr p0);
 
+		// Native code keeps a pointer to this delegate, so it must stay referenced while capture runs.
+		private FrameCapturedEventHandler _frameCapturedHandler;
+
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public SuVideologyDirectShowGrabber(SuMatrix matCapture)
 		{
@@ -177,8 +180,9 @@ namespace LanmeTra
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetOnFrameCaptureCB(FrameCapturedEventHandler frameCapturedHandler)
 		{
-			// Native code keeps this function pointer; the caller must hold a reference to the
-			// delegate for as long as capture can fire, or it may be collected while still called.
+			// Native code keeps this function pointer, so the grabber holds the delegate until it
+			// is replaced.
+			_frameCapturedHandler = frameCapturedHandler;
 			SUIMGPROC_SetOnFrameCaptureCB(_pImpl, frameCapturedHandler);
 		}
 

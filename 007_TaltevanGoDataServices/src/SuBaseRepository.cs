@@ -116,13 +116,13 @@ namespace Taltevan.GoData.Services
         {
             try
             {
-                // Failures are logged, not rethrown, so callers learn of them only through
-                // SaveChanges.
+                // Failures are logged and rethrown, so callers learn that the entity is not tracked.
                 await _applicationDBContext.Set<T>().AddAsync(entity);
             }
             catch (Exception ex)
             {
                 _logger.LogError($"Failed to add entity: {ex.Message.ToString()}");
+                throw;
             }
         }
 
@@ -135,6 +135,7 @@ namespace Taltevan.GoData.Services
             catch (Exception ex)
             {
                 _logger.LogError($"Failed to add range entity: {ex.Message.ToString()}");
+                throw;
             }
         }
 

@@ -31,6 +31,8 @@ public class CurveTests
         Assert.Equal(3, bezier.BreakAtIntersections(rect, 1e-9).Count);
         Assert.Equal(3, bezier.BreakAtIntersections(new StQuadrangle(rect), 1e-9).Count);
         Assert.Equal(3, bezier.BreakAtIntersections(new StQuadrangle(rect).GetLines(), 1e-9).Count);
+        // A curve that crosses nothing comes back whole.
+        Assert.Equal(bezier, Assert.Single(bezier.BreakAtIntersections(new StRect(20, 20, 1, 1), 1e-9)));
         Assert.Single(bezier.Intersect(new StLine(new StPoint(-10, 2), new StPoint(10, 2)), true, 1e-9));
 
         // Only crossings on the rect's edges break the curve; the edges' lines beyond it do not.

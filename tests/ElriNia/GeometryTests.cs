@@ -80,5 +80,6 @@ public class GeometryTests
         Near(new StPoint(2.5, 0), horizontal.GetPosition(0.25));
         List<StSegment> pieces = horizontal.BreakAtIntersections(new StRect(2, -1, 4, 2), 1e-9);
         Assert.Equal(new[] { 2.0, 6.0, 10.0 }, pieces.Select(p => ((StLine)p).PntLast.X));
+        Assert.Equal(horizontal, Assert.Single(horizontal.BreakAtTvalues(new[] { 0.0, 1.0 })));
     }
 }

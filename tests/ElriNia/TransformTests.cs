@@ -107,7 +107,8 @@ public class TransformTests
         Near(1, SuConvertUnits.SpaceUnitToSpaceUnit(25.4, SpaceUnit.Mm, SpaceUnit.Inch));
         Near(2.5, SuConvertUnits.SpaceUnitToMm(100, SpaceUnit.MmTwentyFiveThousandth));
         Near(180, SuConvertUnits.RadiansToDegrees(Math.PI));
-        StRect inInch = SuConvertUnits.SpaceUnitToSpaceUnit(new StRect(0, 0, 254, 127), SpaceUnit.Mm, SpaceUnit.Inch);
+        StRect inInch = SuConvertUnits.SpaceUnitToSpaceUnit(new StRect(254, 127, 254, 127), SpaceUnit.Mm, SpaceUnit.Inch);
+        Near(new StPoint(10, 5), inInch.Location);
         Near(10, inInch.Width);
         Near(5, inInch.Height);
         Assert.Throws<NotSupportedException>(() => SuConvertUnits.SpaceUnitToMm(1, SpaceUnit.Undefined));

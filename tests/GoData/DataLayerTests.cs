@@ -37,6 +37,9 @@ public class DataLayerTests
         db.Context.ChangeTracker.Clear();
         SuConfigurationMo stored = (await config.GetAll(1, 10)).Items.Single();
         Assert.Equal((5, true, 2), (stored.JobTimelineRefreshRate, stored.EnableJobTimeline, stored.MaterialChartDefaultMetricUnit));
+        // A second entity with the same key is refused, not silently left out of the save.
+        await Assert.ThrowsAsync<InvalidOperationException>(() => config.Add(new SuConfigurationMo { ConfigKey = 1 }));
+        await Assert.ThrowsAsync<InvalidOperationException>(() => config.AddRange(new[] { new SuConfigurationMo { ConfigKey = 1 } }));
     }
 
     [Fact]
@@ -61,6 +64,7 @@ public class DataLayerTests
         db.AddJob("B", "M", 2001, GoDataDb.Day);
         Assert.Equal(2, await db.Work.SaveChanges());
         Assert.Equal(0, await db.Work.SaveChanges());
+        Assert.Throws<ArgumentNullException>(() => new Taltevan.GoData.Services.UnitOfWork.SuUnitOfWork(null, new Taltevan.GoData.LoggerService.SuLoggerManager(), null));
         db.AddJob("C", "M", 1234, GoDataDb.Day); // no such job status
         TextWriter stderr = Console.Error;
         var log = new StringWriter();
@@ -149,6 +153,7 @@ public class DataLayerTests
 
         Assert.Equal("mm2 - square millimeter", SuMetricUnits.SquareMillimeter.GetDescription());
         Assert.Equal("42", SuEnumExtensions.GetDescription((SuMetricUnits)42));
+        Assert.Equal("0", default(SuMetricUnits).GetDescription());
         Assert.Throws<ArgumentException>(() => 5.GetDescription());
     }
 }

@@ -62,7 +62,7 @@ public class JobRepositoryTests
         Assert.Equal(1, await repo.CheckIfJobNameExists("Banner"));
         var update = new Taltevan.GoData.Entities.UpdateObjects.SuJobInfoLogsForUpdateDTO
         {
-            MachineID = "MZ", MaterialName = "Paper", JobStatus = 2001, EndDate = GoDataDb.Day.AddHours(1), HorizontalCopySize = 7, HorizontalJobSize = 8,
+            MachineID = "MZ", MaterialName = "Paper", JobStatus = 2001, EndDate = DateTime.MinValue, HorizontalCopySize = 7, HorizontalJobSize = 8,
             Unit = "cm", AppName = "App", AppVersion = "2.0", MachineFirmwareID = "FW", MachineModel = "M1", MachineRomRevision = "R2"
         };
         Assert.True(await repo.UpdateJobInfoLogAtStartOfOutput("Banner", job.JobKey, update));
@@ -73,6 +73,7 @@ public class JobRepositoryTests
         Assert.Equal(("MZ", "Paper", (DateTime?)null), (job.MachineID, job.MaterialName, job.EndDate));
 
         update.JobStatus = 2005;
+        update.EndDate = GoDataDb.Day.AddHours(1);
         Assert.True(await repo.UpdateJobInfoLogStatusAndEndDate("Banner", job.JobKey, update));
         Assert.True(await repo.UpdateJobInfoLogTotalJobOutputDone("Banner", job.JobKey));
         Assert.True(await repo.UpdateJobInfoLogTotalJobOutputDone("Banner", job.JobKey));

@@ -155,8 +155,16 @@ public class DetectionTests
         int frames = 0;
         IntPtr seenMatrix = IntPtr.Zero;
         using var received = new SemaphoreSlim(0);
-        FrameCapturedEventHandler handler = (mat, bgr, time) => { seenMatrix = mat; Interlocked.Increment(ref frames); received.Release(); };
-        grabber.SetOnFrameCaptureCB(handler);
+        WeakReference Listen()
+        {
+            FrameCapturedEventHandler handler = (mat, bgr, time) => { seenMatrix = mat; Interlocked.Increment(ref frames); received.Release(); };
+            grabber.SetOnFrameCaptureCB(handler);
+            return new WeakReference(handler);
+        }
+        WeakReference handler = Listen();
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        Assert.True(handler.IsAlive); // the grabber alone keeps it for the native callback
         Assert.True(grabber.Start());
         Assert.True(received.Wait(5000) && received.Wait(5000));
         grabber.Stop();
@@ -165,7 +173,6 @@ public class DetectionTests
         Assert.Equal(stoppedAt, Volatile.Read(ref frames));
         Assert.Equal(capture.Impl, seenMatrix);
         Assert.True(capture.GetUpper() > 0);
-        GC.KeepAlive(handler);
         grabber.Dispose();
         Assert.False(grabber.IsValid());
         Assert.Equal(0, grabber.GetCaptureWidth());

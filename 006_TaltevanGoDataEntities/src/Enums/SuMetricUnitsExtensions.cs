@@ -11,9 +11,10 @@ namespace Taltevan.GoData.Entities.Enums
         /// </summary>
         public static string GetDescription(this SuMetricUnits value)
         {
-            // GetField returns null for a value that is not a defined member, and the attribute
-            // lookup is not guarded against that.
-            var description = (DescriptionAttribute)Attribute.GetCustomAttribute(value.GetType().GetField(value.ToString()), typeof(DescriptionAttribute));
+            // GetField returns null for a value that is not a defined member, such as the default
+            // zero; such a value falls back to its name.
+            var field = value.GetType().GetField(value.ToString());
+            var description = field == null ? null : (DescriptionAttribute)Attribute.GetCustomAttribute(field, typeof(DescriptionAttribute));
             if (description != null)
             {
                 return description.Description;

@@ -689,12 +689,6 @@ namespace Taltevan.GoData.Services.Repositories
                 var updateRealTimeEventLog = await _applicationDBContext.JobInfoLogs.
                     FirstOrDefaultAsync(pkey => pkey.JobName == jobName && pkey.JobKey == jobKey);
 
-                // An unset EndDate (DateTime.MinValue) rejects the update, even though this method
-                // never writes EndDate. The database lookup has already run by this point.
-                if (updateEntity.EndDate == DateTime.MinValue)
-                {
-                    return false;
-                }
                 // No matching log gives false without an error.
                 if(updateRealTimeEventLog != null)
                 {

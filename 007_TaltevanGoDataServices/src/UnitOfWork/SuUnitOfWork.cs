@@ -25,8 +25,7 @@ namespace Taltevan.GoData.Services.UnitOfWork
         {
             try
             {
-                // A null context throws here, but the catch below swallows it, leaving an object
-                // whose repositories are all null.
+                // A null context throws here, and the catch below passes it on to the caller.
                 _applicationDBContext = applicationDBContext ?? throw new ArgumentNullException(nameof(applicationDBContext));
                 _logger = logger;
                 _mapper = mapper;
@@ -54,6 +53,7 @@ namespace Taltevan.GoData.Services.UnitOfWork
             }
             catch (Exception)
             {
+                throw;
             }
 
         }

@@ -1,9 +1,5 @@
-using System.IO.Pipes;
-
 namespace SuVisionTraceLib
 {
-    #region INTERFACES
-
     /* Represents a point in 2d using its x and y "integer" coordinates: top-left origin, downwards and to the right axis */
     public struct SuIntPoint
     {
@@ -13,8 +9,4 @@ namespace SuVisionTraceLib
         public int x;
         public int y;
     }
-    #endregion
-
-
-
 }

@@ -93,11 +93,11 @@ public class SuVisionTracer : IDisposable
 	/// </summary>
 	public SuVectorShapeCollection Trace(int seedX, int seedY, int threshold, bool fudgePixels, int depixelizationLengthPix, ref int iError)
 	{
-		IntPtr intPtr = SUVT_Trace(GetTracerHandle(), seedX, seedY, threshold, fudgePixels, depixelizationLengthPix, ref iError);
-		if (intPtr == IntPtr.Zero)
+		IntPtr collection = SUVT_Trace(GetTracerHandle(), seedX, seedY, threshold, fudgePixels, depixelizationLengthPix, ref iError);
+		if (collection == IntPtr.Zero)
 		{
 			return null;
 		}
-		return new SuVectorShapeCollection(intPtr);
+		return new SuVectorShapeCollection(collection);
 	}
 }

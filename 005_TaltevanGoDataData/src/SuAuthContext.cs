@@ -1,3 +1,4 @@
+using System.Security.Claims;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Identity.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore;
@@ -23,6 +24,6 @@ namespace Taltevan.GoData.Data
         /// Reads the name identifier claim of the signed-in user. Throws outside a request or when
         /// the claim is absent, since HttpContext or the claim is then null.
         /// </summary>
-        public string CurrentUser => _httpContextAccessor.HttpContext.User.FindFirst("http://schemas.xmlsoap.org/ws/2005/05/identity/claims/nameidentifier").Value;
+        public string CurrentUser => _httpContextAccessor.HttpContext.User.FindFirst(ClaimTypes.NameIdentifier).Value;
     }
 }

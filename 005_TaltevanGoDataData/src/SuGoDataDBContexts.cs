@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Microsoft.EntityFrameworkCore;
 using Taltevan.GoData.Data.EntityUpdates;
 using Taltevan.GoData.Entities.Model;
-using Taltevan.GoData.Entities.Model.PageViewingModel;
 
 namespace Taltevan.GoData.Data
 {

@@ -1,7 +1,3 @@
-using Microsoft.EntityFrameworkCore;
-using Microsoft.EntityFrameworkCore.Metadata.Builders;
-using Taltevan.GoData.Entities.Model;
-
 namespace Taltevan.GoData.Data.EntityUpdates
 {
 	/// <summary>

@@ -4,8 +4,8 @@ using System.Threading.Tasks;
 namespace Taltevan.GoData.Data.EntityUpdates
 {
 	/// <summary>
-	/// Hook that processes the entities tracked by the given change tracker, presumably before
-	/// changes are saved.
+	/// Hook that processes the entities tracked by the given change tracker before changes are
+	/// saved.
 	/// </summary>
 	public interface ISuEntityUpdateService
 	{

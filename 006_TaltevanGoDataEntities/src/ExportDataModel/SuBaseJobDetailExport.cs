@@ -37,7 +37,7 @@ namespace Taltevan.GoData.Entities.ExportDataModel
         /// </summary>
         [Description("Date and time the detail event was captured")]
         [DataMember]
-        [JsonConverter(typeof(SuCustomDateTimeConverter), new object[] { "yyyy-MM-dd-HH-mm-ss" })]
+        [JsonConverter(typeof(SuCustomDateTimeConverter), "yyyy-MM-dd-HH-mm-ss")]
         public DateTime LogStamp { get; set; }
 
         [Description("Code for the type of event")]

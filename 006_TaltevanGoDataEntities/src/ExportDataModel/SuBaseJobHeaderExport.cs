@@ -36,7 +36,7 @@ namespace Taltevan.GoData.Entities.ExportDataModel
         /// </summary>
         [Description("Start date and time from when a job is outputed/imported")]
         [DataMember]
-        [JsonConverter(typeof(SuCustomDateTimeConverter), new object[] { "yyyy-MM-dd-HH-mm-ss" })]
+        [JsonConverter(typeof(SuCustomDateTimeConverter), "yyyy-MM-dd-HH-mm-ss")]
         [JsonProperty(Order = -2)]
         public DateTime StartDate { get; set; }
 
@@ -45,7 +45,7 @@ namespace Taltevan.GoData.Entities.ExportDataModel
         /// </summary>
         [Description("End date and time of the job output")]
         [DataMember]
-        [JsonConverter(typeof(SuCustomDateTimeConverter), new object[] { "yyyy-MM-dd-HH-mm-ss" })]
+        [JsonConverter(typeof(SuCustomDateTimeConverter), "yyyy-MM-dd-HH-mm-ss")]
         [JsonProperty(Order = -2)]
         public DateTime? EndDate { get; set; }
 

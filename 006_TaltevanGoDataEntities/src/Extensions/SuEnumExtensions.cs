@@ -24,11 +24,11 @@ namespace Taltevan.GoData.Entities.Extensions
             MemberInfo[] memberInfo = type.GetMember(enumerationValue.ToString());
             if (memberInfo.Length > 0)
             {
-                object[] _attrs = memberInfo[0].GetCustomAttributes(typeof(DescriptionAttribute), false);
+                object[] attributes = memberInfo[0].GetCustomAttributes(typeof(DescriptionAttribute), false);
 
-                if (_attrs.Length > 0)
+                if (attributes.Length > 0)
                 {
-                    return ((DescriptionAttribute)_attrs[0]).Description;
+                    return ((DescriptionAttribute)attributes[0]).Description;
                 }
             }
             // Combined flag values or undefined numbers find no member and come back as their

@@ -51,26 +51,21 @@ namespace Taltevan.GoData.Entities.Model
         public override double NumberOfJobs { get; set; }
 
         /// <summary>
+        /// Starting time of the job to MTC.
+        /// Format: datetime
         /// Newtonsoft.Json passes the format string to the converter's constructor. The layout is
         /// dash-separated year, month, day, 24-hour hour, minute and second.
         /// </summary>
         [JsonConverter(typeof(ModelBinders.Converters.SuCustomDateTimeConverter), "yyyy-MM-dd-HH-mm-ss")]
         [Required]
-        /// <summary>
-        /// Starting time of the job to MTC.
-        /// Format: datetime
-        /// </summary>
         public override DateTime StartDate { get; set; }
 
-        /// <summary>
-        /// Unit applies to the four size values below.
-        /// </summary>
-        [Required]
         /// <summary>
         /// The unit for the size parameters.
         /// "cm" or "inch"
         /// Format: nvarchar with length 10
         /// </summary>
+        [Required]
         public override string Unit { get; set; }
 
         /// <summary>

@@ -35,7 +35,6 @@ namespace Taltevan.GoData.Services
             // Counted after the filter but before paging, so the total covers every matching row,
             // not just this page.
             var totalCount = await query.CountAsync();
-            List<T> _data;
             // Check and apply order
             if (orderBy != null)
             {
@@ -56,9 +55,9 @@ namespace Taltevan.GoData.Services
 
             // Pages are 1-based: page 3 with size 20 skips 40 rows and takes 20. Without an order
             // the database row order decides which rows land on each page.
-            _data = await query.Skip((pageNumber - 1) * pageSize).Take(pageSize).ToListAsync();
+            var data = await query.Skip((pageNumber - 1) * pageSize).Take(pageSize).ToListAsync();
 
-            return PageResults(totalCount, pageSize, pageNumber, _data);
+            return PageResults(totalCount, pageSize, pageNumber, data);
         }
         private SuPageResults<T> PageResults(int totalCount, int pageSize, int pageNumber, List<T> items)
         {
@@ -106,7 +105,7 @@ namespace Taltevan.GoData.Services
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to initialize base repository : {ex.Message.ToString()}");
+                _logger.LogError($"Failed to initialize base repository : {ex.Message}");
             }
         }
         /// <summary>
@@ -121,7 +120,7 @@ namespace Taltevan.GoData.Services
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to add entity: {ex.Message.ToString()}");
+                _logger.LogError($"Failed to add entity: {ex.Message}");
                 throw;
             }
         }
@@ -134,7 +133,7 @@ namespace Taltevan.GoData.Services
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to add range entity: {ex.Message.ToString()}");
+                _logger.LogError($"Failed to add range entity: {ex.Message}");
                 throw;
             }
         }
@@ -172,13 +171,12 @@ namespace Taltevan.GoData.Services
         {
             try
             {
-                int updatedRow = await _applicationDBContext.SaveChangesAsync();
-                return updatedRow;
+                return await _applicationDBContext.SaveChangesAsync();
 
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to SaveChanges in base repository : {ex.Message.ToString()}");
+                _logger.LogError($"Failed to SaveChanges in base repository : {ex.Message}");
                 return -1;
             }
         }

@@ -31,7 +31,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to get config: {ex.Message.ToString()}");
+                _logger.LogError($"Failed to get config: {ex.Message}");
                 return null;
             }
         }
@@ -69,7 +69,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to update configuration settings : {ex.Message.ToString()}");
+                _logger.LogError($"Failed to update configuration settings : {ex.Message}");
                 update_res= false;
             }
             return update_res;

@@ -45,11 +45,11 @@ namespace Taltevan.GoData.Services.Repositories
         /// Adds and saves straight away, so any other pending changes on the shared context are
         /// saved too. True only when at least one row was written.
         /// </summary>
-        public async Task<bool> SaveKey(SuApiKeyMo _apiKey)
+        public async Task<bool> SaveKey(SuApiKeyMo apiKey)
         {
             try
             {
-                await Add(_apiKey);
+                await Add(apiKey);
                 // SaveChanges returns -1 on failure, which also gives false here.
                 return await SaveChanges() > 0;
             }
@@ -68,11 +68,11 @@ namespace Taltevan.GoData.Services.Repositories
         {
             try
             {
-                SuApiKeyMo _apiKey = await _applicationDBContext.ApiKeys.Where(k => k.Key == providedApiKey).FirstOrDefaultAsync();
-                if (_apiKey != null)
+                SuApiKeyMo apiKey = await _applicationDBContext.ApiKeys.Where(k => k.Key == providedApiKey).FirstOrDefaultAsync();
+                if (apiKey != null)
                 {
-                    _apiKey.Created = DateTime.Now;
-                    _applicationDBContext.Entry(_apiKey).State = EntityState.Modified;
+                    apiKey.Created = DateTime.Now;
+                    _applicationDBContext.Entry(apiKey).State = EntityState.Modified;
                     return await SaveChanges() > 0;
                 }
                 else

@@ -52,7 +52,7 @@ namespace Taltevan.GoData.Services.Repositories
                                 JobKey = reallog.JobKey,
                                 EventID = reallog.EventID
                             });
-                // Newest first, by LogStamp, with the false flag as passed here. The null
+                // Oldest first, by LogStamp, as the false flag asks. The null
                 // predicate means no filter, so this pages over every joined log row.
                 return await ExecutePagingResultAsync(data, pageNumber, pageSize, new SuOrderExpression<SuBaseJobDetailExport>(p => p.LogStamp, false), null);
             }
@@ -60,7 +60,7 @@ namespace Taltevan.GoData.Services.Repositories
             {
                 // Only the message is logged, not the stack trace or inner exception, so the root
                 // cause of a database failure may need more detail than this line gives.
-                _logger.LogError($"Failed to get all real time event logs: {e.Message.ToString()}");
+                _logger.LogError($"Failed to get all real time event logs: {e.Message}");
                 // A failure returns null rather than an empty page. Callers must tell null (the
                 // query failed) apart from a page with no items (nothing matched).
                 return null;
@@ -68,7 +68,7 @@ namespace Taltevan.GoData.Services.Repositories
         }
 
         /// <summary>
-        /// Logs for one job, newest first. JobID is compared as an exact string match.
+        /// Logs for one job, oldest first. JobID is compared as an exact string match.
         /// </summary>
         public async Task<SuPageResults<SuBaseJobDetailExport>> GetDetailEventLogByJobID(string jobID, int pageNumber, int pageSize)
         {
@@ -98,13 +98,13 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception e)
             {
-                _logger.LogError($"Failed to get real time event logs by job id: {e.Message.ToString()}");
+                _logger.LogError($"Failed to get real time event logs by job id: {e.Message}");
                 return null;
             }
         }
 
         /// <summary>
-        /// Logs for one job within a time range, newest first. All three conditions must hold for a
+        /// Logs for one job within a time range, oldest first. All three conditions must hold for a
         /// row to match.
         /// </summary>
         public async Task<SuPageResults<SuBaseJobDetailExport>> GetDetailEventLogByJobIDAndLogStamp(string jobId, DateTime logStampStart, DateTime logStampEnd, int pageNumber, int pageSize)
@@ -136,13 +136,13 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception e)
             {
-                _logger.LogError($"Failed to get real time event logs by log stamp and job id: {e.Message.ToString()}");
+                _logger.LogError($"Failed to get real time event logs by log stamp and job id: {e.Message}");
                 return null;
             }
         }
 
         /// <summary>
-        /// Logs where both the job and the machine match exactly, newest first.
+        /// Logs where both the job and the machine match exactly, oldest first.
         /// </summary>
         public async Task<SuPageResults<SuBaseJobDetailExport>> GetDetailEventLogByJobIDAndMachineID(string jobID, string machineID, int pageNumber, int pageSize)
         {
@@ -170,13 +170,13 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception e)
             {
-                _logger.LogError($"Failed to get real time event logs by job id and machine id: {e.Message.ToString()}");
+                _logger.LogError($"Failed to get real time event logs by job id and machine id: {e.Message}");
                 return null;
             }
         }
 
         /// <summary>
-        /// Logs for one job on one machine within a time range, newest first. This is the narrowest
+        /// Logs for one job on one machine within a time range, oldest first. This is the narrowest
         /// of the lookups.
         /// </summary>
         public async Task<SuPageResults<SuBaseJobDetailExport>> GetDetailEventLogByJobIdMachineIdAndLogStamp(string jobId, string machineID, DateTime logStampStart, DateTime logStampEnd, int pageNumber, int pageSize)
@@ -206,14 +206,14 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception e)
             {
-                _logger.LogError($"Failed to get real time event logs by log stamp, jobid and machine id: {e.Message.ToString()}");
+                _logger.LogError($"Failed to get real time event logs by log stamp, jobid and machine id: {e.Message}");
                 return null;
             }
 
         }
 
         /// <summary>
-        /// Logs with the given JobKey, newest first. The key is a Guid, so matching is by exact
+        /// Logs with the given JobKey, oldest first. The key is a Guid, so matching is by exact
         /// value, not by the JobID string.
         /// </summary>
         public async Task<SuPageResults<SuBaseJobDetailExport>> GetDetailEventLogByJobKey(Guid jobKey, int pageNumber, int pageSize)
@@ -241,13 +241,13 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception e)
             {
-                _logger.LogError($"Failed to get real time event logs by jobkey : {e.Message.ToString()}");
+                _logger.LogError($"Failed to get real time event logs by jobkey : {e.Message}");
                 return null;
             }
         }
 
         /// <summary>
-        /// Logs from every job and machine within a time range, newest first.
+        /// Logs from every job and machine within a time range, oldest first.
         /// </summary>
         public async Task<SuPageResults<SuBaseJobDetailExport>> GetDetailEventLogByLogStamp(DateTime logStampStart, DateTime logStampEnd, int pageNumber, int pageSize)
         {
@@ -276,13 +276,13 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception e)
             {
-                _logger.LogError($"Failed to get real time event logs by log stamp: {e.Message.ToString()}");
+                _logger.LogError($"Failed to get real time event logs by log stamp: {e.Message}");
                 return null;
             }
         }
 
         /// <summary>
-        /// Logs for one machine across all jobs, newest first.
+        /// Logs for one machine across all jobs, oldest first.
         /// </summary>
         public async Task<SuPageResults<SuBaseJobDetailExport>> GetDetailEventLogByMachineID(string machineID, int pageNumber, int pageSize)
         {
@@ -309,13 +309,13 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception e)
             {
-                _logger.LogError($"Failed to get real time event logs by machine id: {e.Message.ToString()}");
+                _logger.LogError($"Failed to get real time event logs by machine id: {e.Message}");
                 return null;
             }
         }
 
         /// <summary>
-        /// Logs for one machine within a time range, across all jobs, newest first.
+        /// Logs for one machine within a time range, across all jobs, oldest first.
         /// </summary>
         public async Task<SuPageResults<SuBaseJobDetailExport>> GetDetailEventLogByMachineIDAndLogStamp(string machineID, DateTime logStampStart, DateTime logStampEnd, int pageNumber, int pageSize)
         {
@@ -344,7 +344,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception e)
             {
-                _logger.LogError($"Failed to get real time event logs by log stamp and machine id: {e.Message.ToString()}");
+                _logger.LogError($"Failed to get real time event logs by log stamp and machine id: {e.Message}");
                 return null;
             }
         }

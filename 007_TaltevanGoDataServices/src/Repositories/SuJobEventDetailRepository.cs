@@ -71,7 +71,7 @@ namespace Taltevan.GoData.Services.Repositories
             catch (Exception ex)
             {
                 //Logger Service
-                _logger.LogError($"Failed to get all event errors : {ex.Message.ToString()}");
+                _logger.LogError($"Failed to get all event errors : {ex.Message}");
 
                 // Callers get null, not an empty list, when the query fails, so they must check
                 // for null before enumerating.
@@ -121,7 +121,7 @@ namespace Taltevan.GoData.Services.Repositories
             catch (Exception ex)
             {
                 //Logger Service
-                _logger.LogError($"Failed to get real time event logs by job id: {ex.Message.ToString()}");
+                _logger.LogError($"Failed to get real time event logs by job id: {ex.Message}");
 
                 // A failure returns null in place of a page result; the exception message is only
                 // logged.

@@ -78,7 +78,7 @@ namespace Taltevan.GoData.Services.Repositories
             {
                 // Only the exception message is logged. The stack trace and any inner exception
                 // are not kept.
-                _logger.LogError($"Failed to get all job info logs: {ex.Message.ToString()}");
+                _logger.LogError($"Failed to get all job info logs: {ex.Message}");
                 // Null is the failure signal for the whole class. It differs from a successful
                 // page that holds no rows.
                 return null;
@@ -133,7 +133,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to get all job info logs by date : {ex.Message.ToString()}");
+                _logger.LogError($"Failed to get all job info logs by date : {ex.Message}");
                 return null;
             }
         }
@@ -181,7 +181,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to get all job info logs by job name: {ex.Message.ToString()}");
+                _logger.LogError($"Failed to get all job info logs by job name: {ex.Message}");
                 return null;
             }
         }
@@ -229,7 +229,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to get all job info logs by job name and date : {ex.Message.ToString()}");
+                _logger.LogError($"Failed to get all job info logs by job name and date : {ex.Message}");
                 return null;
             }
         }
@@ -277,7 +277,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to get all job info logs by jobname and machine id: {ex.Message.ToString()}");
+                _logger.LogError($"Failed to get all job info logs by jobname and machine id: {ex.Message}");
                 return null;
             }
         }
@@ -326,7 +326,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to get all job info logs by jobname,machine id and date: {ex.Message.ToString()}");
+                _logger.LogError($"Failed to get all job info logs by jobname,machine id and date: {ex.Message}");
                 return null;
             }
         }
@@ -374,7 +374,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to get all job info logs by machine id: {ex.Message.ToString()}");
+                _logger.LogError($"Failed to get all job info logs by machine id: {ex.Message}");
                 return null;
             }
         }
@@ -422,7 +422,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to get all job info logs by machine id and date: {ex.Message.ToString()}");
+                _logger.LogError($"Failed to get all job info logs by machine id and date: {ex.Message}");
                 return null;
             }
         }

@@ -88,7 +88,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception exp)
             {
-                _logger.LogError($"Failed to  GetAllJobEventData: {exp.Message.ToString()}");
+                _logger.LogError($"Failed to  GetAllJobEventData: {exp.Message}");
                 // Callers must handle a null result; the error is only logged, not rethrown.
                 LOJobInfoEventPageRes = null;
             }

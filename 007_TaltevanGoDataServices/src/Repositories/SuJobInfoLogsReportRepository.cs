@@ -104,7 +104,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to get {what}: {ex.Message.ToString()}");
+                _logger.LogError($"Failed to get {what}: {ex.Message}");
                 return null;
             }
         }

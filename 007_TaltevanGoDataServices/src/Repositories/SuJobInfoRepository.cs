@@ -47,7 +47,7 @@ namespace Taltevan.GoData.Services.Repositories
 
             catch (Exception ex)
             {
-                _logger.LogError(String.Format("Failed to check job info output started  : {0}", ex.Message.ToString()));
+                _logger.LogError(String.Format("Failed to check job info output started  : {0}", ex.Message));
                 // -1 is the error signal. A successful count is never negative.
                 return -1;
             }
@@ -70,7 +70,7 @@ namespace Taltevan.GoData.Services.Repositories
 
             catch (Exception ex)
             {
-                _logger.LogError(String.Format("Failed to check if job name exists  : {0}", ex.Message.ToString()));
+                _logger.LogError(String.Format("Failed to check if job name exists  : {0}", ex.Message));
                 return -1;
             }
         }
@@ -103,7 +103,7 @@ namespace Taltevan.GoData.Services.Repositories
 
                 catch (Exception ex)
                 {
-                    _logger.LogError(String.Format("Failed to delete all real time event logs: {0}", ex.Message.ToString()));
+                    _logger.LogError(String.Format("Failed to delete all real time event logs: {0}", ex.Message));
                     await transaction.RollbackAsync();
                     return false;
                 }
@@ -125,7 +125,7 @@ namespace Taltevan.GoData.Services.Repositories
                 return (result > 0);
             }
 
-            catch (Exception ex)
+            catch (Exception)
             {
                 throw;
             }
@@ -144,7 +144,7 @@ namespace Taltevan.GoData.Services.Repositories
                 return (result > 0);
             }
 
-            catch (Exception ex)
+            catch (Exception)
             {
                 throw;
             }
@@ -166,7 +166,7 @@ namespace Taltevan.GoData.Services.Repositories
             catch (Exception ex)
             {
                 //Log any errors, return null if exception is thrown    
-                _logger.LogError(String.Format("Failed to GetAll JobInfo: {0}", ex.Message.ToString()));
+                _logger.LogError(String.Format("Failed to GetAll JobInfo: {0}", ex.Message));
                 return null;
             }
         }
@@ -189,7 +189,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError(String.Format("Failed to get all event data logs: {0}", ex.Message.ToString()));
+                _logger.LogError(String.Format("Failed to get all event data logs: {0}", ex.Message));
                 return null;
             }
 
@@ -209,7 +209,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError(String.Format("Failed to get all event data by date: {0}", ex.Message.ToString()));
+                _logger.LogError(String.Format("Failed to get all event data by date: {0}", ex.Message));
                 return null;
             }
 
@@ -230,7 +230,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch(Exception ex)
             {
-                _logger.LogError(String.Format("Failed to get all event data by date month: {0}", ex.Message.ToString()));
+                _logger.LogError(String.Format("Failed to get all event data by date month: {0}", ex.Message));
                 return null;
             }
             
@@ -252,7 +252,7 @@ namespace Taltevan.GoData.Services.Repositories
                
             catch (Exception ex)
             {
-                _logger.LogError(String.Format("Failed to get all event data by date range: {0}", ex.Message.ToString()));
+                _logger.LogError(String.Format("Failed to get all event data by date range: {0}", ex.Message));
                 return null;
             }
 
@@ -271,7 +271,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch(Exception ex)
             {
-                _logger.LogError(String.Format("Failed to get all event data by date year: {0}", ex.Message.ToString()));
+                _logger.LogError(String.Format("Failed to get all event data by date year: {0}", ex.Message));
                 return null;
             }
 
@@ -294,7 +294,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError(String.Format("Failed to get all event data logs by jobname: {0}", ex.Message.ToString()));
+                _logger.LogError(String.Format("Failed to get all event data logs by jobname: {0}", ex.Message));
                 return null;
             }
 
@@ -317,7 +317,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError(String.Format("Failed to get all event data logs by job name and machine id: {0}", ex.Message.ToString()));
+                _logger.LogError(String.Format("Failed to get all event data logs by job name and machine id: {0}", ex.Message));
                 return null;
             }
 
@@ -340,7 +340,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError(String.Format("Failed to get all event data logs by multiple jobnames: {0}", ex.Message.ToString()));
+                _logger.LogError(String.Format("Failed to get all event data logs by multiple jobnames: {0}", ex.Message));
                 return null;
             }
 
@@ -362,7 +362,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError(String.Format("Failed to get all event data logs by multiple jobnames: {0}", ex.Message.ToString()));
+                _logger.LogError(String.Format("Failed to get all event data logs by multiple jobnames: {0}", ex.Message));
                 return null;
             }
 
@@ -384,7 +384,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError(String.Format("Failed to get all event data logs by multiple jobnames: {0}", ex.Message.ToString()));
+                _logger.LogError(String.Format("Failed to get all event data logs by multiple jobnames: {0}", ex.Message));
                 return null;
             }
         }
@@ -404,7 +404,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError(String.Format("Failed to get all event data logs by multiple jobnames: {0}", ex.Message.ToString()));
+                _logger.LogError(String.Format("Failed to get all event data logs by multiple jobnames: {0}", ex.Message));
                 return null;
             }
 
@@ -426,7 +426,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError(String.Format("Failed to get all event data logs by multiple jobname and machine id: {0}", ex.Message.ToString()));
+                _logger.LogError(String.Format("Failed to get all event data logs by multiple jobname and machine id: {0}", ex.Message));
                 return null;
             }
 
@@ -448,7 +448,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError(String.Format("Failed to get all event data logs by machineID: {0}", ex.Message.ToString()));
+                _logger.LogError(String.Format("Failed to get all event data logs by machineID: {0}", ex.Message));
                 return null;
             }
 
@@ -470,7 +470,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError(String.Format("Failed to get all event data logs by machine id: {0}", ex.Message.ToString()));
+                _logger.LogError(String.Format("Failed to get all event data logs by machine id: {0}", ex.Message));
                 return null;
             }
 
@@ -489,7 +489,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError(String.Format("Failed to get unique device machine id: {0}", ex.Message.ToString()));
+                _logger.LogError(String.Format("Failed to get unique device machine id: {0}", ex.Message));
                 return null;
             }
 
@@ -504,7 +504,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError(String.Format("Failed to get unique device models: {0}", ex.Message.ToString()));
+                _logger.LogError(String.Format("Failed to get unique device models: {0}", ex.Message));
                 return null;
             }
 
@@ -627,7 +627,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError(String.Format("Failed to GetTotalCountOfCompletedJobs : {0}", ex.Message.ToString()));
+                _logger.LogError(String.Format("Failed to GetTotalCountOfCompletedJobs : {0}", ex.Message));
                 return -1;
             }
 
@@ -648,7 +648,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError(String.Format("Failed to GetTotalCountOfIncompleteJobs : {0}", ex.Message.ToString()));
+                _logger.LogError(String.Format("Failed to GetTotalCountOfIncompleteJobs : {0}", ex.Message));
                 return -1;
             }
 
@@ -669,7 +669,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError(String.Format("Failed to GetTotalJobRun : {0}", ex.Message.ToString()));
+                _logger.LogError(String.Format("Failed to GetTotalJobRun : {0}", ex.Message));
                 return -1;
             }
            
@@ -721,7 +721,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError(String.Format("Failed to update jobinfologs EndDate : {0}", ex.Message.ToString()));
+                _logger.LogError(String.Format("Failed to update jobinfologs EndDate : {0}", ex.Message));
                 update_res = false;
             }
 
@@ -762,7 +762,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError(String.Format("Failed to update jobinfologs EndDate : {0}", ex.Message.ToString()));
+                _logger.LogError(String.Format("Failed to update jobinfologs EndDate : {0}", ex.Message));
                 update_res = false;
             }
 
@@ -796,7 +796,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError(String.Format("Failed to update jobinfologs TotalOutputJobCompleted : {0}", ex.Message.ToString()));
+                _logger.LogError(String.Format("Failed to update jobinfologs TotalOutputJobCompleted : {0}", ex.Message));
                 update_res = false;
             }
 

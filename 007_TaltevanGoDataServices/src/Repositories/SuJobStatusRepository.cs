@@ -38,7 +38,7 @@ namespace Taltevan.GoData.Services.Repositories
             {
                 // Failures are logged and swallowed; callers receive null instead of an exception
                 // and must check for it.
-                _logger.LogError($"Failed to GetAllJobStatusDesc: {ex.Message.ToString()}");
+                _logger.LogError($"Failed to GetAllJobStatusDesc: {ex.Message}");
                 return null;
             }
         }

@@ -68,7 +68,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to get time line jobs by date: {ex.Message.ToString()}");
+                _logger.LogError($"Failed to get time line jobs by date: {ex.Message}");
                 return null;
             }
         }
@@ -111,7 +111,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to get time line jobs by date month: {ex.Message.ToString()}");
+                _logger.LogError($"Failed to get time line jobs by date month: {ex.Message}");
                 return null;
             }
         }
@@ -151,7 +151,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to get time line jobs by date range: {ex.Message.ToString()}");
+                _logger.LogError($"Failed to get time line jobs by date range: {ex.Message}");
                 return null;
             }
         }
@@ -190,7 +190,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to get time line jobs by date year: {ex.Message.ToString()}");
+                _logger.LogError($"Failed to get time line jobs by date year: {ex.Message}");
                 return null;
             }
         }

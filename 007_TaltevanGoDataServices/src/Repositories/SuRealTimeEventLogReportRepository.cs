@@ -67,7 +67,7 @@ namespace Taltevan.GoData.Services.Repositories
             {
                 // Only the message is logged, so the stack trace and inner exception details are
                 // lost.
-                _logger.LogError($"Failed to get all real time event logs: {ex.Message.ToString()}");
+                _logger.LogError($"Failed to get all real time event logs: {ex.Message}");
                 // On failure the caller gets null, not an empty page, and must check for it. A
                 // query that matches nothing still returns a normal result.
                 return null;
@@ -106,7 +106,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to get real time event logs by job id: {ex.Message.ToString()}");
+                _logger.LogError($"Failed to get real time event logs by job id: {ex.Message}");
                 return null;
             }
         }
@@ -143,7 +143,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to get real time event logs by log stamp and job id: {ex.Message.ToString()}");
+                _logger.LogError($"Failed to get real time event logs by log stamp and job id: {ex.Message}");
                 return null;
             }
         }
@@ -179,7 +179,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to get real time event logs by job id and machine id: {ex.Message.ToString()}");
+                _logger.LogError($"Failed to get real time event logs by job id and machine id: {ex.Message}");
                 return null;
             }
         }
@@ -215,7 +215,7 @@ namespace Taltevan.GoData.Services.Repositories
             } 
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to get real time event logs by log stamp, jobid and machine id: {ex.Message.ToString()}");
+                _logger.LogError($"Failed to get real time event logs by log stamp, jobid and machine id: {ex.Message}");
                 return null;
             }
         }
@@ -250,7 +250,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch(Exception ex)
             {
-                _logger.LogError($"Failed to get real time event logs by jobkey : {ex.Message.ToString()}");
+                _logger.LogError($"Failed to get real time event logs by jobkey : {ex.Message}");
                 return null;
             }
         }
@@ -285,7 +285,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to get real time event logs by jobkey and eventdetailkey: {ex.Message.ToString()}");
+                _logger.LogError($"Failed to get real time event logs by jobkey and eventdetailkey: {ex.Message}");
                 return null;
             }
         }
@@ -319,7 +319,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to get real time event logs by log stamp: {ex.Message.ToString()}");
+                _logger.LogError($"Failed to get real time event logs by log stamp: {ex.Message}");
                 return null;
             }
         }
@@ -353,7 +353,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to get real time event logs by machine id: {ex.Message.ToString()}");
+                _logger.LogError($"Failed to get real time event logs by machine id: {ex.Message}");
                 return null;
             }
         }
@@ -388,7 +388,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to get real time event logs by log stamp and machine id: {ex.Message.ToString()}");
+                _logger.LogError($"Failed to get real time event logs by log stamp and machine id: {ex.Message}");
                 return null;
             }
         }

@@ -36,7 +36,7 @@ namespace Taltevan.GoData.Services.Repositories
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to get all real time event logs: {ex.Message.ToString()}");
+                _logger.LogError($"Failed to get all real time event logs: {ex.Message}");
                 return null;
             }
         }
@@ -68,7 +68,7 @@ namespace Taltevan.GoData.Services.Repositories
 
                 // Only the exception message is logged; callers get null rather than an empty list
                 // and must check for it.
-                _logger.LogError(string.Format("Failed to get all error records: {0}", ex.Message.ToString()));
+                _logger.LogError(string.Format("Failed to get all error records: {0}", ex.Message));
                 // Null here means the query failed, while an empty list means no error events were
                 // found.
                 return null;
@@ -111,7 +111,7 @@ namespace Taltevan.GoData.Services.Repositories
             catch (Exception ex)
             {
                 // A failed load is logged and reported as false, and no rows are marked.
-                _logger.LogError(string.Format("Failed to update total segment error records: {0}", ex.Message.ToString()));
+                _logger.LogError(string.Format("Failed to update total segment error records: {0}", ex.Message));
                 return false;
             }
         }

@@ -16,6 +16,6 @@ namespace Taltevan.GoData.Services.RepositoriesInterface
 
         Task<bool> UpdateKey(string providedApiKey); 
 
-        Task<bool> SaveKey(SuApiKeyMo _apiKey);
+        Task<bool> SaveKey(SuApiKeyMo apiKey);
     }
 }

@@ -86,12 +86,11 @@ namespace Taltevan.GoData.Services.UnitOfWork
         {
             try
             {
-                int value = await _applicationDBContext.SaveChangesAsync();
-                return value;
+                return await _applicationDBContext.SaveChangesAsync();
             }
             catch (Exception ex)
             {
-                _logger.LogError($"Failed to SaveChanges: {ex.Message.ToString()}");
+                _logger.LogError($"Failed to SaveChanges: {ex.Message}");
                 return -1;
             }
         }

@@ -1,7 +1,3 @@
-using System.Runtime.ConstrainedExecution;
-using System.Security;
-using System.Security.Permissions;
-
 namespace LanmeTra 
 {
     ///<summary cat="Categories.Manual">

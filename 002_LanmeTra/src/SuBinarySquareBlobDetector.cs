@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using ElriNia;
-using LanmeTra;
 
 namespace LanmeTra {
 

@@ -10,52 +10,52 @@ namespace LanmeTra
 	public class SuVideologyDirectShowGrabber : SuImgProcDllObject
 	{
 		[DllImport("SuImgProc2.dll")]
-		private static extern IntPtr SUIMGPROC_CreateVidGrab(IntPtr p0);
+		private static extern IntPtr SUIMGPROC_CreateVidGrab(IntPtr pMatCapture);
 
 		[DllImport("SuImgProc2.dll")]
-		private static extern void SUIMGPROC_DestroyVidGrab(IntPtr p0);
+		private static extern void SUIMGPROC_DestroyVidGrab(IntPtr pImpl);
 
 		[DllImport("SuImgProc2.dll")]
-		private static extern SUIMGPROC_HEADCAMTYPE SUIMGPROC_GetCamType(IntPtr p0);
+		private static extern SUIMGPROC_HEADCAMTYPE SUIMGPROC_GetCamType(IntPtr pImpl);
 
 		[DllImport("SuImgProc2.dll")]
-		private static extern int SUIMGPROC_GetCaptureHeight(IntPtr p0);
+		private static extern int SUIMGPROC_GetCaptureHeight(IntPtr pImpl);
 
 		[DllImport("SuImgProc2.dll")]
-		private static extern int SUIMGPROC_GetCaptureWidth(IntPtr p0);
+		private static extern int SUIMGPROC_GetCaptureWidth(IntPtr pImpl);
 
 		[DllImport("SuImgProc2.dll")]
-		private static extern double SUIMGPROC_GetCurrentTime(IntPtr p0);
+		private static extern double SUIMGPROC_GetCurrentTime(IntPtr pImpl);
 
 		[DllImport("SuImgProc2.dll")]
-		private static extern int SUIMGPROC_GetVideoHeight(IntPtr p0);
+		private static extern int SUIMGPROC_GetVideoHeight(IntPtr pImpl);
 
 		[DllImport("SuImgProc2.dll")]
-		private static extern int SUIMGPROC_GetVideoWidth(IntPtr p0);
-
-		[DllImport("SuImgProc2.dll")]
-		[return : MarshalAs(UnmanagedType.I1)]
-		private static extern bool SUIMGPROC_IsDeviceConnected(IntPtr p0);
-
-		[DllImport("SuImgProc2.dll")]
-		private static extern void SUIMGPROC_SetColorFilterSettings(IntPtr p0, ref SUIMGPROC_COLORFILTERSETTINGS p1);
-
-		[DllImport("SuImgProc2.dll")]
-		private static extern void SUIMGPROC_SetDeinterlacingEnabled(IntPtr p0, bool p1);
-
-		[DllImport("SuImgProc2.dll")]
-		private static extern void SUIMGPROC_SetOnFrameCaptureCB(IntPtr p0, [MarshalAs(UnmanagedType.FunctionPtr)] FrameCapturedEventHandler p1);
+		private static extern int SUIMGPROC_GetVideoWidth(IntPtr pImpl);
 
 		[DllImport("SuImgProc2.dll")]
 		[return : MarshalAs(UnmanagedType.I1)]
-		private static extern bool SUIMGPROC_Start(IntPtr p0);
+		private static extern bool SUIMGPROC_IsDeviceConnected(IntPtr pImpl);
 
 		[DllImport("SuImgProc2.dll")]
-		private static extern void SUIMGPROC_Stop(IntPtr p0);
+		private static extern void SUIMGPROC_SetColorFilterSettings(IntPtr pImpl, ref SUIMGPROC_COLORFILTERSETTINGS pstSettings);
+
+		[DllImport("SuImgProc2.dll")]
+		private static extern void SUIMGPROC_SetDeinterlacingEnabled(IntPtr pImpl, bool bDeinterlacingEnabled);
+
+		[DllImport("SuImgProc2.dll")]
+		private static extern void SUIMGPROC_SetOnFrameCaptureCB(IntPtr pImpl, [MarshalAs(UnmanagedType.FunctionPtr)] FrameCapturedEventHandler frameCapturedHandler);
 
 		[DllImport("SuImgProc2.dll")]
 		[return : MarshalAs(UnmanagedType.I1)]
-		private static extern bool SUIMGPROC_HasRollingShutter(IntPtr p0);
+		private static extern bool SUIMGPROC_Start(IntPtr pImpl);
+
+		[DllImport("SuImgProc2.dll")]
+		private static extern void SUIMGPROC_Stop(IntPtr pImpl);
+
+		[DllImport("SuImgProc2.dll")]
+		[return : MarshalAs(UnmanagedType.I1)]
+		private static extern bool SUIMGPROC_HasRollingShutter(IntPtr pImpl);
 
 		// Native code keeps a pointer to this delegate, so it must stay referenced while capture runs.
 		private FrameCapturedEventHandler _frameCapturedHandler;

@@ -1,6 +1,3 @@
-using System.Runtime.ConstrainedExecution;
-using System.Security;
-using System.Security.Permissions;
 using System.Runtime.InteropServices;
 
 namespace LanmeTra 

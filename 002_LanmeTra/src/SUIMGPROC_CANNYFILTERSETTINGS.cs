@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 
 namespace LanmeTra {
 	/// <summary>
@@ -14,7 +13,6 @@ namespace LanmeTra {
 		public int iThresholdHigh;
 		public int iTruncate;
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override bool Equals(object obj) {
 			if (!(obj is SUIMGPROC_CANNYFILTERSETTINGS)) {
 				return false;
@@ -31,18 +29,15 @@ namespace LanmeTra {
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override int GetHashCode() {
 			// Uses the default struct hash, not a hash built from the fields that Equals compares.
 			return base.GetHashCode();
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool operator ==(SUIMGPROC_CANNYFILTERSETTINGS st1, SUIMGPROC_CANNYFILTERSETTINGS st2) {
 			return st1.Equals(st2);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool operator !=(SUIMGPROC_CANNYFILTERSETTINGS st1, SUIMGPROC_CANNYFILTERSETTINGS st2) {
 			return !st1.Equals(st2);
 		}

@@ -1,5 +1,4 @@
 using ElriNia;
-using System.Runtime.CompilerServices;
 
 namespace LanmeTra {
 	/// <summary>
@@ -9,7 +8,6 @@ namespace LanmeTra {
 		public SUIMGPROC_DPOINT pnt1;
 		public SUIMGPROC_DPOINT pnt2;
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public StLine ToStLine() {
 			return new StLine(pnt1.ToGeometryPoint(), pnt2.ToGeometryPoint());
 		}

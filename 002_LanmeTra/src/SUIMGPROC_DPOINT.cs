@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using ElriNia;
 
 namespace LanmeTra {
@@ -10,25 +9,21 @@ namespace LanmeTra {
         public double dX;
         public double dY;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public SUIMGPROC_DPOINT(double dX, double dY) {
             this.dX = dX;
             this.dY = dY;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public SUIMGPROC_DPOINT(SUIMGPROC_DPOINT pnt) {
             dX = pnt.dX;
             dY = pnt.dY;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public SUIMGPROC_DPOINT(StPoint pnt) {
             dX = pnt.X;
             dY = pnt.Y;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool Equals(object obj) {
             if (!(obj is SUIMGPROC_DPOINT)) {
                 return false;
@@ -40,23 +35,19 @@ namespace LanmeTra {
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override int GetHashCode() {
             // Built from dX and dY, which Equals compares; 0.0 and -0.0 hash alike.
             return HashCode.Combine(dX, dY);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool operator ==(SUIMGPROC_DPOINT st1, SUIMGPROC_DPOINT st2) {
             return st1.Equals(st2);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool operator !=(SUIMGPROC_DPOINT st1, SUIMGPROC_DPOINT st2) {
             return !st1.Equals(st2);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StPoint ToGeometryPoint() {
             return new StPoint(dX, dY);
         }

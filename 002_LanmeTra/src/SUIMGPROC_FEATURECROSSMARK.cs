@@ -1,6 +1,5 @@
 using ElriNia;
 using System;
-using System.Runtime.CompilerServices;
 
 namespace LanmeTra {
 	/// <summary>
@@ -12,7 +11,6 @@ namespace LanmeTra {
 		public SUIMGPROC_DLINE lineHor;
 		public SUIMGPROC_DLINE lineVer;
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public SUIMGPROC_FEATURECROSSMARK(SUIMGPROC_DPOINT pntMarkCenter, int iMarkWidth, SUIMGPROC_DLINE lineHor, SUIMGPROC_DLINE lineVer) {
 			this.pntMarkCenter = new SUIMGPROC_DPOINT(pntMarkCenter);
 			this.iMarkWidth = iMarkWidth;
@@ -20,7 +18,6 @@ namespace LanmeTra {
 			this.lineVer = lineVer;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public SUIMGPROC_FEATURECROSSMARK(SUIMGPROC_FEATURECROSSMARK feature) {
 			pntMarkCenter = feature.pntMarkCenter;
 			lineHor = feature.lineHor;
@@ -28,7 +25,6 @@ namespace LanmeTra {
 			iMarkWidth = feature.iMarkWidth;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override bool Equals(object obj) {
 			if (!(obj is SUIMGPROC_FEATURECROSSMARK)) {
 				return false;
@@ -42,18 +38,15 @@ namespace LanmeTra {
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override int GetHashCode() {
 			// Uses the default struct hash, not one built from the fields that Equals compares.
 			return base.GetHashCode();
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool operator ==(SUIMGPROC_FEATURECROSSMARK st1, SUIMGPROC_FEATURECROSSMARK st2) {
 			return st1.Equals(st2);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool operator !=(SUIMGPROC_FEATURECROSSMARK st1, SUIMGPROC_FEATURECROSSMARK st2) {
 			return !st1.Equals(st2);
 		}

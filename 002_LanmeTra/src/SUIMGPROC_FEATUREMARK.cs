@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 
 namespace LanmeTra {
     /// <summary>
@@ -9,7 +8,6 @@ namespace LanmeTra {
         public SUIMGPROC_DPOINT pntMarkCenter;
         public double markWidth;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public SUIMGPROC_FEATUREMARK(SUIMGPROC_DPOINT pntMarkCenter, double markWidth) {
             // The center goes through the copy constructor; for a struct this gives the same
             // values as assigning it directly.
@@ -17,13 +15,11 @@ namespace LanmeTra {
             this.markWidth = markWidth;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public SUIMGPROC_FEATUREMARK(SUIMGPROC_FEATUREMARK feature) {
             pntMarkCenter = feature.pntMarkCenter;
             markWidth = feature.markWidth;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool Equals(object obj) {
             if (!(obj is SUIMGPROC_FEATUREMARK)) {
                 return false;
@@ -37,19 +33,16 @@ namespace LanmeTra {
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override int GetHashCode() {
             // Uses the default struct hash, not one built from the center and width that Equals
             // compares.
             return base.GetHashCode();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool operator ==(SUIMGPROC_FEATUREMARK st1, SUIMGPROC_FEATUREMARK st2) {
             return st1.Equals(st2);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool operator !=(SUIMGPROC_FEATUREMARK st1, SUIMGPROC_FEATUREMARK st2) {
             return !st1.Equals(st2);
         }

@@ -1,5 +1,4 @@
 using ElriNia;
-using System.Runtime.CompilerServices;
 
 namespace LanmeTra {
 	/// <summary>
@@ -8,7 +7,6 @@ namespace LanmeTra {
 	/// </summary>
 	public static class SuCameraCtrlEnumsExtensions {
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static SUIMGPROC_LINEORIENTATION AsOposLineOrientation(SuRelativePosition ePosition) {
 			// Any value not listed, including Top, falls through to BottomIsTop, so an unknown
 			// position never throws.
@@ -25,7 +23,6 @@ namespace LanmeTra {
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static SUIMGPROC_CORNERORIENTATION AsCornerOrientation(SuRelativeCornerPosition ePosition) {
 			// Any value not listed, including TopRight, falls through to TopRight.
 			switch (ePosition) {
@@ -41,7 +38,6 @@ namespace LanmeTra {
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static SUIMGPROC_PIXELPOSITIONCRITERIUM AsMotionCriterium(SuRelativePosition ePosition) {
 			// The search direction is the extreme pixel on the named side; anything else,
 			// including Top, yields TopMost.
@@ -58,7 +54,6 @@ namespace LanmeTra {
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static SuRelativePosition ToRelativePosition(this SUIMGPROC_MEDIALINETYPE eLineType) {
 			switch (eLineType) {
 				case SUIMGPROC_MEDIALINETYPE.Bottom:
@@ -72,7 +67,6 @@ namespace LanmeTra {
 					return SuRelativePosition.Right;
 			}
 		}
-        [MethodImpl(MethodImplOptions.NoInlining)]
 		public static SUIMGPROC_MEDIALINETYPE ToMediaLineType(this SuRelativePosition eRelativePosition) {
 			// An unknown position becomes Right, so a round trip through ToRelativePosition maps
 			// it to Right as well.

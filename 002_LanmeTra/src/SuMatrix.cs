@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
 namespace LanmeTra
@@ -152,7 +151,6 @@ namespace LanmeTra
 		private static extern bool SUIMGPROC_WriteToBmpFile(IntPtr pMat, string szBmpFilePath, IntPtr pMatDir);
 		#endregion
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		~SuMatrix()
 		{
 			// The finalizer releases the native matrix if Dispose was not called. Dispose sets the
@@ -160,7 +158,6 @@ namespace LanmeTra
 			Dispose();
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public SuMatrix(int width, int height, bool bMsStrictOwnership)
 		{
 			_pImpl = SUIMGPROC_CreateMat(width, height, bMsStrictOwnership);
@@ -169,7 +166,6 @@ namespace LanmeTra
 			imgHeight = height;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public SuMatrix(SuMatrix matToCopy)
 		{
 			_pImpl = SUIMGPROC_CreateMatCopy(matToCopy._pImpl);
@@ -180,18 +176,15 @@ namespace LanmeTra
 
 		public int Height
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get { return imgHeight; }
 		}
 
 		public int Width
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get { return imgWidth; }
 		}
 
 		// destruction of all data stored in the image object
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Clear()
 		{
 			if (_pImpl != IntPtr.Zero)
@@ -199,7 +192,6 @@ namespace LanmeTra
 		}
 
 		// copy all image data from another image to this image
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool CopyDataFrom(SuMatrix matToCopy)
 		{
 			// Both native pointers must be live. A disposed source or target gives false without
@@ -213,7 +205,6 @@ namespace LanmeTra
 		}
 
 		// copy part of image data from another image to this image
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool CopyDataFrom_Partial(SuMatrix matToCopy, int iXorigin, int iYorigin, bool intersectionOnly = false)
 		{
 			if (_pImpl != IntPtr.Zero && matToCopy._pImpl != IntPtr.Zero)
@@ -225,7 +216,6 @@ namespace LanmeTra
 		}
 
 		// copy all image data from a pixel buffer containing bytes/pixels to this image
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool CopyDataFrom8bitPixelBuffer(byte[] pbtBuffer)
 		{
 			// Only the native handle is checked. The buffer is passed as it is, so its length must
@@ -237,7 +227,6 @@ namespace LanmeTra
 		}
 
 		// copy part of image data from a pixel buffer to this image
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool CopyDataFrom8bitPixelBuffer_Partial(byte[] pbtBuffer, int iXorigin, int iYorigin, int iBufferPixelWidth, int iBufferPixelHeight)
 		{
 			if (_pImpl != IntPtr.Zero)
@@ -247,7 +236,6 @@ namespace LanmeTra
 		}
 
 		// opposite way of CopyDataFrom_Partial()
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool CopyDataPartialTo(SuMatrix matPartial, int originXpix, int originYpix)
 		{
 			// Arguments are swapped so that this matrix is the source and matPartial is the
@@ -256,7 +244,6 @@ namespace LanmeTra
 		}
 
 		// copy all image data from this image to a pixel buffer with width and height pixelsizes (each byte represents one pixel)
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool CopyDataTo8bitPixelBuffer(byte[] pbtBuffer)
 		{
 			// Dimensions are read from the native object here, not from the cached Height and
@@ -298,7 +285,6 @@ namespace LanmeTra
 		}
 
 		// deinterlace the data of this image object
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Deinterlace()
 		{
 			// Unlike the accessors, this and the other filter calls do not check the handle, so
@@ -307,7 +293,6 @@ namespace LanmeTra
 		}
 
 		// delete the native image instance
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void Dispose()
 		{
 			// only destroy image if this object owns it
@@ -324,14 +309,12 @@ namespace LanmeTra
 		}
 
 		// set each pixel in the image object to be the average of neighbouring pixels within a certain diameter, iRadius
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void FilterAvg(int iRadius)
 		{
 			SUIMGPROC_FilterAvg(_pImpl, iRadius);
 		}
 
 		// Canny filter (edge detect)
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void FilterCanny(SUIMGPROC_CANNYFILTERSETTINGS stCannySettings, SuMatrix matOutDir, SuMatrix matOutGx, SuMatrix matOutGy)
 		{
 			// All three output matrices must be non-null wrappers. Their handles are filled in by
@@ -340,56 +323,48 @@ namespace LanmeTra
 		}
 
 		// Apply Guassian blur (2nd order derivative of gauss for edge detection)
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void FilterGaussBlur(double dGaussBlurSigma)
 		{
 			SUIMGPROC_FilterGaussBlur(_pImpl, dGaussBlurSigma);
 		}
 
 		// apply edge detection to this image
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void FilterGradient(int iEdgeDetRadius, SUIMGPROC_FILTERDIR eDirection, SuMatrix matOutDir, SuMatrix matOutGx, SuMatrix matOutGy)
 		{
 			SUIMGPROC_FilterGradient(_pImpl, iEdgeDetRadius, eDirection, matOutDir._pImpl, matOutGx._pImpl, matOutGy._pImpl);
 		}
 
 		// compare and write '1' for each pixel in the image that is within the threshold limits
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void FilterHysteresisThreshold(int iThreshLow, int iThreshHigh)
 		{
 			SUIMGPROC_FilterHysteresisThresh(_pImpl, iThreshLow, iThreshHigh);
 		}
 
 		// set each pixel in the image object to be the median value of some pixels around it within a radius of iRadius
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void FilterMedian(int iMedianRadius)
 		{
 			SUIMGPROC_FilterMedian(_pImpl, iMedianRadius);
 		}
 
 		// keep only local maxima and remove other pixels in the edge direction
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void FilterNonMaxSuppr(SUIMGPROC_FILTERDIR eDirection)
 		{
 			SUIMGPROC_FilterNonMaxSuppr(_pImpl, eDirection);
 		}
 
 		// keep only local maxima and remove other pixels in the edge direction
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void FilterNonMaxSupprGradient(SuMatrix matOutDir)
 		{
 			SUIMGPROC_FilterNonMaxSupprGradient(_pImpl, matOutDir._pImpl);
 		}
 
 		// erode and dilate and smoothen out lines of a certain thickness until they are perfectly cut through. Intended for multiple use of the same iThex parameter, but at different size iteration (images must have same size)
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void FilterThickLine(int iLineThicknessPix, bool bDarkLine, bool bHorizontal)
 		{
 			SUIMGPROC_FilterThickLine(_pImpl, iLineThicknessPix, bDarkLine, bHorizontal);
 		}
 
 		// applies some thresholding technique to the image
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void FilterThreshold(int iThresh, SUIMGPROC_MATTHRESH eThreshMethod, bool bNormalize = true)
 		{
 			// The normalizing variant is the default. Passing false selects the native call that
@@ -401,46 +376,39 @@ namespace LanmeTra
 		}
 
 		// applies some thresholding technique to the image
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void FilterThresholdAdaptive(int iRadius, int iConstant)
 		{
 			SUIMGPROC_FilterThresholdAdaptive(_pImpl, iRadius, iConstant);
 		}
 
 		// get the image pixel value
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int Get(int iIdx)
 		{
 			// A zero handle yields 0, which cannot be told apart from a real pixel value of 0.
 			return _pImpl != IntPtr.Zero ? SUIMGPROC_Get(_pImpl, iIdx) : 0;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int Get(int x, int y)
 		{
 			return _pImpl != IntPtr.Zero ? SUIMGPROC_Get2(_pImpl, x, y) : 0;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int GetDataCnt()
 		{
 			return _pImpl != IntPtr.Zero ? SUIMGPROC_GetDataCnt(_pImpl) : 0;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int GetHeight()
 		{
 			return _pImpl != IntPtr.Zero ? SUIMGPROC_GetHeight(_pImpl) : 0;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int GetLower()
 		{
 			return _pImpl != IntPtr.Zero ? SUIMGPROC_GetLower(_pImpl) : 0;
 		}
 
 		// get max value in the image
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int GetMaxValue(out int x, out int y)
 		{
 			// The out parameters are initialised so they can be passed by ref to the native call.
@@ -451,20 +419,17 @@ namespace LanmeTra
 			return SUIMGPROC_GetMaxValue(_pImpl, ref x, ref y);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int GetUpper()
 		{
 			return _pImpl != IntPtr.Zero ? SUIMGPROC_GetUpper(_pImpl) : 0;
 		}
 
 		// get image dimensions [pixels]
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int GetWidth()
 		{
 			return _pImpl != IntPtr.Zero ? SUIMGPROC_GetWidth(_pImpl) : 0;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool HasSameDimensionsAs(ISuMatrix mat)
 		{
 			// The comparison uses live dimensions, so two disposed matrices, or one disposed
@@ -473,7 +438,6 @@ namespace LanmeTra
 		}
 
 		// increment the image pixel value
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Inc(int iValue, int x, int y)
 		{
 			// Writes through a disposed wrapper are ignored silently.
@@ -482,7 +446,6 @@ namespace LanmeTra
 		}
 
 		// set the image pixel value
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Set(int iValue, int x, int y)
 		{
 			if (_pImpl != IntPtr.Zero)
@@ -490,7 +453,6 @@ namespace LanmeTra
 		}
 
 		// save all bitmap data to a file, only intended for analysis and saving masks
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void WriteToBmpFile(string filePath, SuMatrix matDir = null)
 		{
 			// A null matDir is passed as a zero pointer. The native success result is discarded,

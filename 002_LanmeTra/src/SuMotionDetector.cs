@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using System.Runtime.CompilerServices;
 
 namespace LanmeTra
 {
@@ -22,19 +21,16 @@ namespace LanmeTra
 		static extern bool SUIMGPROC_DetectMotion(IntPtr pMotDet, int iThresh, SUIMGPROC_PIXELPOSITIONCRITERIUM eCriterium, ref SUIMGPROC_DPOINT pntPosition);
 		#endregion
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public SuMotionDetector(SuMatrix pattern, SuMatrix mask, int skipCount)
 		{
 			_pImpl = SUIMGPROC_CreateMotionDet(pattern.Impl, mask.Impl, skipCount);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		~SuMotionDetector()
 		{
 			Dispose();
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool DetectMotion(int iThresh, SUIMGPROC_PIXELPOSITIONCRITERIUM eCriterium, ref SUIMGPROC_DPOINT pntPosition)
 		{
 			// There is no handle check, so after Dispose a zero pointer is passed. pntPosition is
@@ -42,7 +38,6 @@ namespace LanmeTra
 			return SUIMGPROC_DetectMotion(_pImpl, iThresh, eCriterium, ref pntPosition);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void Dispose()
 		{
 			if (_pImpl != IntPtr.Zero)

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 namespace LanmeTra
 {
@@ -60,7 +59,6 @@ namespace LanmeTra
 		// Native code keeps a pointer to this delegate, so it must stay referenced while capture runs.
 		private FrameCapturedEventHandler _frameCapturedHandler;
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public SuVideologyDirectShowGrabber(SuMatrix matCapture)
 		{
 			_pImpl = SUIMGPROC_CreateVidGrab(matCapture.Impl);
@@ -74,7 +72,6 @@ namespace LanmeTra
 		{
 			Dispose();
 		}
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public override void Dispose()
 		{
 			if (_pImpl != IntPtr.Zero)
@@ -86,7 +83,6 @@ namespace LanmeTra
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public SUIMGPROC_HEADCAMTYPE GetCamType()
 		{
 			if (_pImpl == IntPtr.Zero)
@@ -97,7 +93,6 @@ namespace LanmeTra
 			return SUIMGPROC_GetCamType(_pImpl);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int GetCaptureHeight()
 		{
 			if (_pImpl == IntPtr.Zero)
@@ -109,7 +104,6 @@ namespace LanmeTra
 			return SUIMGPROC_GetCaptureHeight(_pImpl);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int GetCaptureWidth()
 		{
 			if (_pImpl == IntPtr.Zero)
@@ -119,7 +113,6 @@ namespace LanmeTra
 			return SUIMGPROC_GetCaptureWidth(_pImpl);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public double GetCurrentTimeMs()
 		{
 			// Unlike the size and camera-type getters, this passes the handle without a zero
@@ -127,7 +120,6 @@ namespace LanmeTra
 			return SUIMGPROC_GetCurrentTime(_pImpl);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int GetVideoHeight()
 		{
 			if (_pImpl == IntPtr.Zero)
@@ -137,7 +129,6 @@ namespace LanmeTra
 			return SUIMGPROC_GetVideoHeight(_pImpl);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public int GetVideoWidth()
 		{
 			if (_pImpl == IntPtr.Zero)
@@ -147,37 +138,31 @@ namespace LanmeTra
 			return SUIMGPROC_GetVideoWidth(_pImpl);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool HasRollingShutter()
 		{
 			return SUIMGPROC_HasRollingShutter(_pImpl);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool IsDeviceConnected()
 		{
 			return SUIMGPROC_IsDeviceConnected(_pImpl);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool IsValid()
 		{
 			return _pImpl != IntPtr.Zero;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetColorFilterSettings(SUIMGPROC_COLORFILTERSETTINGS stSettings)
 		{
 			SUIMGPROC_SetColorFilterSettings(_pImpl, ref stSettings);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetDeinterlacingEnabled(bool bDeinterlacingEnabled)
 		{
 			SUIMGPROC_SetDeinterlacingEnabled(_pImpl, bDeinterlacingEnabled);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void SetOnFrameCaptureCB(FrameCapturedEventHandler frameCapturedHandler)
 		{
 			// Native code keeps this function pointer, so the grabber holds the delegate until it
@@ -186,14 +171,12 @@ namespace LanmeTra
 			SUIMGPROC_SetOnFrameCaptureCB(_pImpl, frameCapturedHandler);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool Start()
 		{
 			// Returns the native result; false means capture did not start.
 			return SUIMGPROC_Start(_pImpl);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void Stop()
 		{
 			SUIMGPROC_Stop(_pImpl);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 namespace ElriNia;
 
@@ -23,7 +22,6 @@ public partial class Arc
     /// Both halves share the center and half the sweep; the second starts at the midpoint, so
     /// together they cover the same path.
     /// </summary>
-    [MethodImpl(MethodImplOptions.NoInlining)]
     private void SplitInTwo(
         out Arc o_A,
         out Arc o_B)
@@ -34,7 +32,6 @@ public partial class Arc
         o_B = new Arc(midPoint, _center, _sweepAngle/2);
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     private StBezier ToBezier90Degrees()
     {
         // Transform aligning arc start with the positive x axis
@@ -75,11 +72,9 @@ public partial class Arc
 
     public StPoint StartPoint
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get => _startPoint;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public Arc Reverse()
     {
         // The reversed arc starts where this one ends and sweeps back by the same amount, so it
@@ -87,7 +82,6 @@ public partial class Arc
         return new Arc(GetEndPoint(), _center, -_sweepAngle);
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public StPoint GetEndPoint()
     {
         StVector v_start = _startPoint - _center;
@@ -95,7 +89,6 @@ public partial class Arc
         return _center + v_target;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public StPoint GetMidPoint()
     {
         StVector v_start = _startPoint - _center;
@@ -103,7 +96,6 @@ public partial class Arc
         return _center + v_target;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public double GetRadius()
     {
         // Radius is taken from the start point, so a start point equal to the center gives zero.
@@ -113,7 +105,6 @@ public partial class Arc
     /// <summary>
     /// <para/>Divides arc into 1 or more sections and creates a spline equivalent (2D bezier) for every section.
     /// </summary>
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public List<StBezier> ToBezier()
     {
         List<Arc> sectionArcs = new List<Arc>();
@@ -148,7 +139,6 @@ public partial class Arc
         return convertedArcs;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public StRect GetBoundingBox()
     {
         List<StBezier> beziers = ToBezier();

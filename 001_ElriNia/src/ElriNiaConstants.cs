@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 
 namespace ElriNia;
 
@@ -18,7 +17,6 @@ public class ElriNiaConstants
     /// </summary>
     public const double BezierRootsEpsilon = 1E-06;
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public ElriNiaConstants()
     {
     }

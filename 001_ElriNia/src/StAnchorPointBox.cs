@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 
 namespace ElriNia;
 
@@ -22,7 +21,6 @@ public struct StAnchorPointBox
     /// Parameter order is corners first (top-left, top-right, bottom-left, bottom-right), then edge
     /// midpoints, then center; swapping arguments silently misplaces points.
     /// </summary>
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public StAnchorPointBox(
         StPoint topLeft,
         StPoint topRight,
@@ -47,59 +45,49 @@ public struct StAnchorPointBox
 
     public StPoint Bottom
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get => _bottom;
     }
 
     public StPoint BottomLeft
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get => _bottomLeft;
     }
 
     public StPoint BottomRight
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get => _bottomRight;
     }
 
     public StPoint Center
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get => _center;
     }
 
     public StPoint Left
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get => _left;
     }
 
     public StPoint Right
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get => _right;
     }
 
     public StPoint Top
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get => _top;
     }
 
     public StPoint TopLeft
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get => _topLeft;
     }
 
     public StPoint TopRight
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get => _topRight;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public StPoint Get(SuAnchorPoint anchorPoint)
     {
         // Any value outside the nine named anchors falls back to the center point rather than
@@ -137,25 +125,21 @@ public struct StAnchorPointBox
     /// <summary>
     /// Each edge line runs between its two corners, so the edge midpoints play no part in it.
     /// </summary>
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public StLine GetCornerLineBottom()
     {
         return new StLine(BottomLeft, BottomRight);
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public StLine GetCornerLineLeft()
     {
         return new StLine(TopLeft, BottomLeft);
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public StLine GetCornerLineRight()
     {
         return new StLine(TopRight, BottomRight);
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public StLine GetCornerLineTop()
     {
         return new StLine(TopLeft, TopRight);
@@ -165,7 +149,6 @@ public struct StAnchorPointBox
     /// Corners are passed top-left, top-right, bottom-left, bottom-right, not in the order one
     /// would walk around the outline.
     /// </summary>
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public StQuadrangle GetCornersAsQuadrangle()
     {
         return new StQuadrangle(

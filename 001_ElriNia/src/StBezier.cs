@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.CompilerServices;
 
 namespace ElriNia
 {
@@ -41,7 +40,6 @@ namespace ElriNia
         /// piece of bezier2. Returns false once 10 values are collected, and the caller then treats
         /// the curves as overlapping.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static bool AddBezierIntersectionTvalues(
           StBezier bezier1,
           StBezier bezier2,
@@ -109,7 +107,6 @@ namespace ElriNia
         /// Evaluates one coordinate of a cubic in Bernstein form: a(1-t)^3 + 3b(1-t)^2 t +
         /// 3c(1-t)t^2 + d t^3. At t = 0.5 this gives (a + 3b + 3c + d) / 8.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static double EvaluateCubic(
           double aDouble,
           double bDouble,
@@ -123,7 +120,6 @@ namespace ElriNia
             return aDouble * (num1 * num2) + bDouble * 3.0 * num2 * tDouble + cDouble * 3.0 * num1 * num3 + dDouble * num3 * tDouble;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static bool IsValidTvalue(double dDouble)
         {
             // Accepts exactly the closed range [0,1]. The NaN test rejects results such as a 0/0
@@ -136,7 +132,6 @@ namespace ElriNia
         /// along the positive X axis from the origin. Its crossings then become roots of y(t) = 0
         /// on the transformed curve.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void CheckIntersectionWithAxisAlignedLine(StLine line, List<double> lstTvalues, double dCalcConst)
         {
             if (!line.BoundingBox.IntersectsWith(BoundingBox, dCalcConst))
@@ -171,7 +166,6 @@ namespace ElriNia
             lstTvalues.AddRange(lstLineTvalues);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void AddIntersectionsWithBezier(
           StBezier bez,
           List<double> lstTvalues,
@@ -190,7 +184,6 @@ namespace ElriNia
         /// Shifts a copy so the line becomes x = 0, and then solves x(t) = 0. This curve itself is
         /// not modified.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void AddIntersectionsWithVerticalLine(double xValue, List<double> lstTvalues)
         {
             StBezier bez = new StBezier(this);
@@ -198,7 +191,6 @@ namespace ElriNia
             bez.AddAxisCrossingTvalues(lstTvalues, true, false, 0.0);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void AddIntersectionsWithHorizontalLine(double yValue, List<double> lstTvalues)
         {
             StBezier bez = new StBezier(this);
@@ -212,7 +204,6 @@ namespace ElriNia
         /// differences. Only roots strictly inside (0,1) are kept, because the ends are covered
         /// separately.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void AddExtremaTvalues(List<double> lstTvaluesForX, List<double> lstTvaluesForY)
         {
             StPoint point1 = new StPoint(3.0 * (ControlPoint2.X - PntFirst.X), 3.0 * (ControlPoint2.Y - PntFirst.Y));
@@ -285,7 +276,6 @@ namespace ElriNia
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void AddAxisCrossingTvalues(List<double> lstTvalues, bool bForX, bool bCheckEndPoints, double dCalcConst)
         {
             // Ends that lie within the tolerance of the axis are added directly, because the exact
@@ -427,7 +417,6 @@ namespace ElriNia
         /// first.ControlPoint2 = (P0 + P1) / 2, and the shared point equals GetPosition(0.5). At t
         /// = 0 or 1 the empty side is null and the other side is a copy.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void SplitAt(double t, out StBezier first, out StBezier second)
         {
             if (t == 0.0)
@@ -456,7 +445,6 @@ namespace ElriNia
             second.PntFirst = first.EndPoint;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private List<StPoint> GetSortedPositions(List<double> lstTvalues)
         {
             List<StPoint> lstPoints = new List<StPoint>();
@@ -467,19 +455,16 @@ namespace ElriNia
             return lstPoints;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private double GetXAt(double t)
         {
             return EvaluateCubic(_controlPoint1.X, _controlPoint2.X, _controlPoint3.X, _endPoint.X, t);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private double GetYAt(double t)
         {
             return EvaluateCubic(_controlPoint1.Y, _controlPoint2.Y, _controlPoint3.Y, _endPoint.Y, t);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private bool IsWithinHorizontalRange(double xValue)
         {
             // BoundingBox is recalculated here if it is stale.
@@ -488,7 +473,6 @@ namespace ElriNia
             return false;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private bool IsWithinVerticalRange(double yValue)
         {
             // Top is the smaller Y, as in the rect built from the end points, where Bottom = Top +
@@ -498,7 +482,6 @@ namespace ElriNia
             return false;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void InvalidateBoundingBox()
         {
             _boundingBoxDirty = true;
@@ -508,7 +491,6 @@ namespace ElriNia
         /// Starts from the box through the two end points and widens it at each interior X or Y
         /// extremum. The control points themselves are not used, so the box is tight to the curve.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void RecalculateBoundingBox()
         {
             List<double> lstTvaluesForX = new List<double>();
@@ -550,7 +532,6 @@ namespace ElriNia
         /// Shifts the cached box by the same amount as the points, so a valid cache stays valid
         /// without being recalculated.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void OffsetX(double dx)
         {
             _controlPoint1.X += dx;
@@ -560,7 +541,6 @@ namespace ElriNia
             _boundingBox.X += dx;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void OffsetY(double dy)
         {
             _controlPoint1.Y += dy;
@@ -570,7 +550,6 @@ namespace ElriNia
             _boundingBox.Y += dy;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void AddIntersectionsWith(StRect rect, List<double> lstIntersectionTvalues, double dCalculationErrorConstant)
         {
             // Only edges whose coordinate falls within the curve's box can be crossed, so the
@@ -591,7 +570,6 @@ namespace ElriNia
             CleanupTvalues(lstIntersectionTvalues, dCalculationErrorConstant);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void AddIntersectionsWith(StQuadrangle q, List<double> lstIntersectionTvalues, double dCalculationErrorConstant)
         {
             if (!HasBoundingBoxOverlapWith(q.GetOuterRect()))
@@ -603,7 +581,6 @@ namespace ElriNia
             CleanupTvalues(lstIntersectionTvalues, dCalculationErrorConstant);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void AddIntersectionsWith(IEnumerable<StLine> lines, List<double> lstIntersectionTvalues, double dCalculationErrorConstant)
         {
             foreach (StLine line in lines)
@@ -616,7 +593,6 @@ namespace ElriNia
         /// </summary>
         public override StRect BoundingBox
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 if (_boundingBoxDirty)
@@ -630,9 +606,7 @@ namespace ElriNia
 
         public StPoint ControlPoint1
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return _controlPoint1; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _controlPoint1 = value;
@@ -642,9 +616,7 @@ namespace ElriNia
 
         public StPoint ControlPoint2
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return _controlPoint2; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _controlPoint2 = value;
@@ -654,9 +626,7 @@ namespace ElriNia
 
         public StPoint ControlPoint3
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return _controlPoint3; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _controlPoint3 = value;
@@ -666,9 +636,7 @@ namespace ElriNia
 
         public StPoint EndPoint
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return _endPoint; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _endPoint = value;
@@ -678,9 +646,7 @@ namespace ElriNia
 
         public override StPoint PntFirst
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return _controlPoint1; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _controlPoint1 = value;
@@ -690,19 +656,15 @@ namespace ElriNia
 
         public override StPoint PntLast
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return EndPoint; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { EndPoint = value; }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool operator !=(StBezier bez1, StBezier bez2)
         {
             return !(bez1 == bez2);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool operator ==(StBezier bez1, StBezier bez2)
         {
             // Two nulls are equal, and one null is unequal to anything. Otherwise all four points
@@ -718,7 +680,6 @@ namespace ElriNia
             return bez1.EndPoint == bez2.EndPoint;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override List<StSegment> BreakAtIntersections(StRect rect, double dCalculationErrorConstant)
         {
             List<double> lstTvalues = new List<double>();
@@ -726,7 +687,6 @@ namespace ElriNia
             return BreakAtTvalues(lstTvalues, false);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override List<StSegment> BreakAtIntersections(StQuadrangle q, double dCalculationErrorConstant)
         {
             List<double> lstTvalues = new List<double>();
@@ -734,7 +694,6 @@ namespace ElriNia
             return BreakAtTvalues(lstTvalues, false);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override List<StSegment> BreakAtIntersections(IEnumerable<StLine> lines, double dCalculationErrorConstant)
         {
             List<double> lstTvalues = new List<double>();
@@ -748,7 +707,6 @@ namespace ElriNia
         /// remainder at (0.5 - 0.25) / 0.75 = 1/3. Values 0 and 1 are ignored unless
         /// bBreakAtEndPoints is set.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override List<StSegment> BreakAtTvalues(IEnumerable<double> lstTvalues, bool bBreakAtEndPoints = false)
         {
             List<StSegment> lstSegments = new List<StSegment>();
@@ -790,31 +748,26 @@ namespace ElriNia
             return lstSegments;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override StSegment Copy()
         {
             return new StBezier(this);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool Equals(object obj)
         {
             return obj as StBezier == this;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Equals(StBezier bezier)
         {
             return this == bezier;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override int GetHashCode()
         {
             return base.GetHashCode();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<StPoint> GetIntersections(StLine line, double dCalculationErrorConstant)
         {
             List<double> lstTvalues = new List<double>();
@@ -825,7 +778,6 @@ namespace ElriNia
             return lstPoints;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override List<double> GetIntersectionTvalues(StSegment segm, double dCalculationErrorConstant)
         {
             List<double> lstTvalues = new List<double>();
@@ -836,7 +788,6 @@ namespace ElriNia
             return lstTvalues;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override StPoint GetPosition(double t)
         {
             // Exact end points are returned at t = 0 and t = 1, so joins are not shifted by
@@ -853,13 +804,11 @@ namespace ElriNia
             return new StPoint(x, y);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool HasBoundingBoxOverlapWith(StRect rect)
         {
             return rect.Contains(BoundingBox) || rect.IntersectsWith(BoundingBox);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<StPoint> Intersect(StLine line, bool bSegmentsOnly, double dCalculationErrorConstant)
         {
             List<double> lstTvalues = new List<double>();
@@ -890,7 +839,6 @@ namespace ElriNia
             return lstOnSegment;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool IsDouble(StSegment segm, double dMargin)
         {
             StBezier bez = segm as StBezier;

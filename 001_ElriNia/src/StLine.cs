@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.CompilerServices;
 
 namespace ElriNia {
     [Serializable]
@@ -16,7 +15,6 @@ namespace ElriNia {
 
         public StLine(StLine line) : this(line.PntFirst, line.PntLast) { }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private List<StSegment> SplitAtPoints(List<StPoint> points, double dCalculationErrorConstant) {
             var segments = new List<StSegment>();
             if (points.Count == 0) {
@@ -69,7 +67,6 @@ namespace ElriNia {
             }
             return segments;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void SplitAt(double t, out StLine lineBefore, out StLine lineAfter) {
             if (t == 0) {
                 lineBefore = null;
@@ -86,7 +83,6 @@ namespace ElriNia {
             lineBefore = new StLine(PntFirst, pntSplit);
             lineAfter = new StLine(pntSplit, PntLast);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private List<StPoint> GetIntersectionPoints(StLine[] lines) {
             var points = new List<StPoint>();
             for (int i = 0; i < lines.Length; i++) {
@@ -100,17 +96,14 @@ namespace ElriNia {
 
             return points;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private double GetTvalueOf(StPoint pnt) {
             // This ratio is a distance, so it is never negative. A point before PntFirst gets the
             // same t as its mirror point after it. A zero-length line divides by zero here.
             return (pnt - pntFirst).Length / (pntLast - pntFirst).Length;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private double DistanceToClosestEnd(StPoint pnt) {
             return Math.Min((pntFirst - pnt).Length, (pntLast - pnt).Length);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void AddIntersectionsWith(StRect rect, List<double> lstIntersectionTvalues, double dCalculationErrorConstant) {
             foreach (StPoint pnt in GetIntersections(rect)) {
                 double t = GetTvalueOf(pnt);
@@ -130,7 +123,6 @@ namespace ElriNia {
                 CleanupTvalues(lstIntersectionTvalues, dCalculationErrorConstant);
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void AddIntersectionsWith(StQuadrangle q, List<double> lstIntersectionTvalues, double dCalculationErrorConstant) {
             foreach (StPoint pnt in GetIntersections(q)) {
                 double t = GetTvalueOf(pnt);
@@ -146,7 +138,6 @@ namespace ElriNia {
                 CleanupTvalues(lstIntersectionTvalues, dCalculationErrorConstant);
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void AddIntersectionsWith(IEnumerable<StLine> lines, List<double> lstIntersectionTvalues, double dCalculationErrorConstant) {
             foreach (StPoint pnt in GetIntersectionPoints(lines.ToArray())) {
                 double t = GetTvalueOf(pnt);
@@ -162,11 +153,9 @@ namespace ElriNia {
                 CleanupTvalues(lstIntersectionTvalues, dCalculationErrorConstant);
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool operator !=(StLine line1, StLine line2) {
             return !(line1 == line2);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool operator ==(StLine line1, StLine line2) {
             if ((object)line1 != null && (object)line2 != null) {
                 // Equality is directional: a line and its reverse are not equal. IsDouble accepts
@@ -177,19 +166,15 @@ namespace ElriNia {
             // Both null gives true, and exactly one null gives false.
             return ((object)line1 == null) == ((object)line2 == null);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override List<StSegment> BreakAtIntersections(StQuadrangle q, double dCalculationErrorConstant) {
             return SplitAtPoints(GetIntersections(q), dCalculationErrorConstant);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override List<StSegment> BreakAtIntersections(StRect rect, double dCalculationErrorConstant) {
             return SplitAtPoints(GetIntersections(rect), dCalculationErrorConstant);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override List<StSegment> BreakAtIntersections(IEnumerable<StLine> lines, double dCalculationErrorConstant) {
             return SplitAtPoints(GetIntersectionPoints(lines.ToArray()), dCalculationErrorConstant);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override List<StSegment> BreakAtTvalues(IEnumerable<double> lstTvalues, bool bBreakAtEndPoints = false) {
             List<StSegment> lstSplit = new List<StSegment>();
             double dTlast = 0;
@@ -233,11 +218,9 @@ namespace ElriNia {
 
             return lstSplit;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override StSegment Copy() {
             return new StLine(this);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public double DistanceTo(StPoint pnt, bool bCurrentLineSegmentOnly, bool bSpecifiedLineSegmentOnly) {
             // The distance is measured along the perpendicular through pnt. -1 means the foot of
             // the perpendicular falls outside the specified segment while this line counts as
@@ -258,15 +241,12 @@ namespace ElriNia {
             return (pnt - pnt_inter.Value).Length;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool Equals(object obj) {
             return (obj as StLine) == this;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Equals(StLine line) {
             return this == line;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StPoint GetClosestPosition(StPoint pntPos) {
             StVector perpendicular = (pntLast - pntFirst).GetPerpendicular();
             var line = new StLine(pntPos, pntPos + perpendicular);
@@ -283,16 +263,13 @@ namespace ElriNia {
 
             return pntLast;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StVector GetDirection() {
             return pntLast - pntFirst;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override int GetHashCode() {
             // The hash comes from the base class, while equality compares endpoints.
             return base.GetHashCode();
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StLine GetInsideLine(StRect rect) {
             List<StPoint> pnts_inters = GetIntersections(rect);
             // Two edge hits give the clipped piece between them, ordered as found rather than in
@@ -317,11 +294,9 @@ namespace ElriNia {
 
             return null;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<StPoint> GetIntersections(StQuadrangle q) {
             return GetIntersectionPoints(new StLine[4] { q.TopLine, q.BottomLine, q.LeftLine, q.RightLine });
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<StPoint> GetIntersections(StRect rect) {
             var line = new StLine(rect.TopLeft, rect.TopRight);
             var line2 = new StLine(rect.TopLeft, rect.BottomLeft);
@@ -329,7 +304,6 @@ namespace ElriNia {
             var line4 = new StLine(rect.BottomLeft, rect.BottomRight);
             return GetIntersectionPoints(new StLine[4] { line, line2, line3, line4 });
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override List<double> GetIntersectionTvalues(StSegment segm, double dCalculationErrorConstant) {
             var lstTs = new List<double>();
             // A quick bounding-box rejection is done with tolerance before the exact intersection
@@ -355,7 +329,6 @@ namespace ElriNia {
             CleanupTvalues(lstTs, dCalculationErrorConstant);
             return lstTs;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public double GetTvalue(StPoint pnt, double dCalculationErrorConstant) {
             StVector stVector = pnt - pntFirst;
             // Points within the tolerance of an end snap to exactly 0 or 1. Other points use the
@@ -373,7 +346,6 @@ namespace ElriNia {
             stVector = pntLast - pntFirst;
             return length / stVector.Length;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StPoint GetPointFurthestFrom(StPoint pnt) {
             if ((PntFirst - pnt).Length > (PntLast - pnt).Length) {
                 return PntFirst;
@@ -381,7 +353,6 @@ namespace ElriNia {
 
             return PntLast;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override StPoint GetPosition(double t) {
             // The ends are returned exactly, with no rounding from normalizing.
             if (t == 0) {
@@ -400,18 +371,15 @@ namespace ElriNia {
             stVector *= length * t;
             return pntFirst + stVector;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool HasBoundingBoxOverlapWith(StRect rect) {
             StRect boundingBox = BoundingBox;
             // Containment is tested as well as intersection, so a line lying wholly inside the
             // rectangle counts as overlapping.
             return rect.Contains(boundingBox) || rect.IntersectsWith(boundingBox);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StPoint? Intersect(StLine line, bool bSegmentsOnly, double dCalculationErrorConstant = 0) {
             return Intersect(line, bSegmentsOnly, bSegmentsOnly, dCalculationErrorConstant);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StPoint? Intersect(StLine line, bool bCurrentLineSegmentOnly, bool bSpecifiedLineSegmentOnly, double dCalculationErrorConstant = 0) {
             // Get the segments' parameters.
             var self_dir = (StVector)(PntLast - PntFirst);
@@ -450,11 +418,9 @@ namespace ElriNia {
             // slightly beyond either end of this segment.
             return PntFirst + num * self_dir;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IntersectsWith(StRect rect) {
             return HasBoundingBoxOverlapWith(rect);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool IsDouble(StSegment segm, double dMargin) {
             StLine stLine = segm as StLine;
             if (stLine == null) {
@@ -479,13 +445,11 @@ namespace ElriNia {
             stVector = PntFirst - stLine.PntLast;
             return stVector.Length <= dMargin;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IsSameLine(StLine line, double dMargin) {
             // Each end of the other line only has to be near some end of this line. Both could
             // match the same end, so a very short line near one endpoint passes.
             return DistanceToClosestEnd(line.PntFirst) <= dMargin && DistanceToClosestEnd(line.PntLast) <= dMargin;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool PointIsAtLeftSide(StPoint pnt) {
             StVector v = PntLast - PntFirst;
             StVector self_to_pnt = pnt - PntFirst;
@@ -495,31 +459,24 @@ namespace ElriNia {
         }
 
         public override StRect BoundingBox {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get => new StRect(PntFirst, PntLast);
         }
 
         public double Length {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get => (PntLast - PntFirst).Length;
         }
 
         public override StPoint PntFirst {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get => pntFirst;
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set => pntFirst = value;
         }
 
         public override StPoint PntLast {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get => pntLast;
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set => pntLast = value;
         }
         
         public StPoint PntMid {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get {
                 var v = (pntLast - pntFirst);
                 v /= 2;
@@ -528,7 +485,6 @@ namespace ElriNia {
         }
 
         public StPoint PntOneFourth {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get {
                 var v = (pntLast - pntFirst);
                 v /= 4;
@@ -537,7 +493,6 @@ namespace ElriNia {
         }
 
         public StPoint PntThreeFourth {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get {
                 var v = (pntLast - pntFirst);
                 v *= 0.75;

@@ -11,7 +11,6 @@ namespace ElriNia
         readonly List<StPoint> lstControlPoint;
         readonly List<double> lstKnot;
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static void InterChangeLine(List<BracketSolver> lstLine1, List<BracketSolver> lstLine2)
         {
             bool bFinish = false;
@@ -57,7 +56,6 @@ namespace ElriNia
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static void RemoveInterChangeLine(List<BracketSolver> lstLine1,  double dMaxX, double dMinX)
         {
             List<BracketSolver> lstRemove = new List<BracketSolver>();
@@ -83,7 +81,6 @@ namespace ElriNia
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static void InterChangeControlPoint(List<BracketSolver> lstLine1, List<BracketSolver> lstLine2)
         {
             foreach (var line1 in lstLine1)
@@ -101,7 +98,6 @@ namespace ElriNia
 
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static List<StBezier> MakeBezier(int nDegree, List<BracketSolver> lstLine1)
         {
             List<StBezier> lstBezier = new List<StBezier>();
@@ -144,7 +140,6 @@ namespace ElriNia
             return lstBezier;
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         List<BracketSolver> MakeLines()
         {
             List<double> lstNew = new List<double>();
@@ -181,7 +176,6 @@ namespace ElriNia
             }
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         List<BracketSolver> ConvertLines()
         {
             // De Bor 알고리즘
@@ -224,7 +218,6 @@ namespace ElriNia
             this.iDegree = iDegree;
         }
 
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public List<StBezier> ToBezier()
         {
             // Curve를 Bezier로 변환한다. 

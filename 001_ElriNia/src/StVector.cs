@@ -1,19 +1,16 @@
 using ElriNia;
 using System;
-using System.Runtime.CompilerServices;
 using xGoUON1jpOT5jpoOAZ;
 
 namespace ElriNia
 {
     public struct StVector
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static StVector ApplyTransform(StVector vector, Matrix matrix)
         {
             return matrix.r0TOaVwhhD(vector);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StVector(double x, double y)
         {
             this.xComponent = x;
@@ -22,7 +19,6 @@ namespace ElriNia
 
         public double Length
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return Math.Sqrt(this.xComponent * this.xComponent + this.yComponent * this.yComponent);
@@ -31,7 +27,6 @@ namespace ElriNia
 
         public double LengthSquared
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.xComponent * this.xComponent + this.yComponent * this.yComponent;
@@ -40,12 +35,10 @@ namespace ElriNia
 
         public double X
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.xComponent;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.xComponent = value;
@@ -54,12 +47,10 @@ namespace ElriNia
 
         public double Y
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.yComponent;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this.yComponent = value;
@@ -71,7 +62,6 @@ namespace ElriNia
         /// opposite and perpendicular pairs give 0, 0 and 90. For example -30 becomes 150 and then
         /// 30.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static double AbsAngleBetweenFrom0to90(StVector v, StVector v2)
         {
             double num = StVector.AngleBetween(v, v2);
@@ -86,19 +76,16 @@ namespace ElriNia
             return num;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static StVector Add(StVector vector1, StVector vector2)
         {
             return new StVector(vector1.xComponent + vector2.xComponent, vector1.yComponent + vector2.yComponent);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static StPoint Add(StVector vector, StPoint point)
         {
             return new StPoint(point.XCoord + vector.xComponent, point.YCoord + vector.yComponent);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static double AngleBetween(StVector vector1, StVector vector2)
         {
             // Signed angle in degrees from vector1 to vector2, in the range -180 to 180, positive
@@ -107,19 +94,16 @@ namespace ElriNia
             return Math.Atan2(vector1.xComponent * vector2.yComponent - vector2.xComponent * vector1.yComponent, vector1.xComponent * vector2.xComponent + vector1.yComponent * vector2.yComponent) * 57.29577951308232;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static double CrossProduct(StVector vector1, StVector vector2)
         {
             return vector1.xComponent * vector2.yComponent - vector1.yComponent * vector2.xComponent;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static double Determinant(StVector vector1, StVector vector2)
         {
             return vector1.xComponent * vector2.yComponent - vector1.yComponent * vector2.xComponent;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static StVector Divide(StVector vector, double scalar)
         {
             // Multiplies by the reciprocal, which can differ from direct division in the last bit.
@@ -127,7 +111,6 @@ namespace ElriNia
             return vector * (1.0 / scalar);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool Equals(StVector vector1, StVector vector2)
         {
             // Double.Equals treats NaN as equal to NaN, while == below does not; so a vector with
@@ -135,116 +118,97 @@ namespace ElriNia
             return vector1.X.Equals(vector2.X) && vector1.Y.Equals(vector2.Y);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static explicit operator StPoint(StVector vector)
         {
             return new StPoint(vector.xComponent, vector.yComponent);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static explicit operator StSize(StVector vector)
         {
             // A size cannot be negative, so the absolute value of each component is taken.
             return new StSize(Math.Abs(vector.xComponent), Math.Abs(vector.yComponent));
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static StVector Multiply(StVector vector, double scalar)
         {
             return new StVector(vector.xComponent * scalar, vector.yComponent * scalar);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static StVector Multiply(double scalar, StVector vector)
         {
             return new StVector(vector.xComponent * scalar, vector.yComponent * scalar);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static double Multiply(StVector vector1, StVector vector2)
         {
             return vector1.xComponent * vector2.xComponent + vector1.yComponent * vector2.yComponent;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static StVector operator -(StVector vector)
         {
             return new StVector(-vector.xComponent, -vector.yComponent);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static StVector operator -(StVector vector1, StVector vector2)
         {
             return new StVector(vector1.xComponent - vector2.xComponent, vector1.yComponent - vector2.yComponent);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool operator !=(StVector vector1, StVector vector2)
         {
             return !(vector1 == vector2);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static StVector operator *(StVector vector, double scalar)
         {
             return new StVector(vector.xComponent * scalar, vector.yComponent * scalar);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static StVector operator *(double scalar, StVector vector)
         {
             return new StVector(vector.xComponent * scalar, vector.yComponent * scalar);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static double operator *(StVector vector1, StVector vector2)
         {
             return vector1.xComponent * vector2.xComponent + vector1.yComponent * vector2.yComponent;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static StVector operator /(StVector vector, double scalar)
         {
             return vector * (1.0 / scalar);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static StVector operator +(StVector vector1, StVector vector2)
         {
             return new StVector(vector1.xComponent + vector2.xComponent, vector1.yComponent + vector2.yComponent);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static StPoint operator +(StVector vector, StPoint point)
         {
             return new StPoint(point.XCoord + vector.xComponent, point.YCoord + vector.yComponent);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool operator ==(StVector vector1, StVector vector2)
         {
             return vector1.X == vector2.X && vector1.Y == vector2.Y;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static StVector Subtract(StVector vector1, StVector vector2)
         {
             return new StVector(vector1.xComponent - vector2.xComponent, vector1.yComponent - vector2.yComponent);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public double AngleWithXaxisDegr()
         {
             return StVector.AngleBetween(new StVector(1.0, 0.0), this);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public double AngleWithYaxisDegr()
         {
             return StVector.AngleBetween(new StVector(0.0, 1.0), this);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool Equals(object o)
         {
             bool result;
@@ -259,13 +223,11 @@ namespace ElriNia
             return result;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Equals(StVector value)
         {
             return StVector.Equals(this, value);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override int GetHashCode()
         {
             int num = this.X.GetHashCode();
@@ -275,7 +237,6 @@ namespace ElriNia
             return num ^ num2;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StVector GetPerpendicular()
         {
             // Rotates by -90 degrees in a Y-up frame: (x, y) becomes (y, -x), so the result has
@@ -283,7 +244,6 @@ namespace ElriNia
             return new StVector(this.Y, -this.X);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StVector GetPerpendicularWithPositiveX()
         {
             StVector perpendicular = this.GetPerpendicular();
@@ -296,7 +256,6 @@ namespace ElriNia
             return perpendicular;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StVector GetVectorWithComponentLength(double dLength, bool bIsXcomponent)
         {
             // The component chosen is scaled to dLength in magnitude and the other keeps its
@@ -306,14 +265,12 @@ namespace ElriNia
             return this / num * dLength;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StVector GetVectorWithLargestComponentLength(double dLength)
         {
             // When both components have equal magnitude the Y component is scaled.
             return this.GetVectorWithComponentLength(dLength, Math.Abs(this.X) > Math.Abs(this.Y));
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StVector GetVectorWithLength(double dLength)
         {
             // A zero vector is returned unchanged because Normalize would turn it into NaN
@@ -328,25 +285,21 @@ namespace ElriNia
             return vector;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StVector GetVectorWithXlength(double dLength)
         {
             return this.GetVectorWithComponentLength(dLength, true);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StVector GetVectorWithYlength(double dLength)
         {
             return this.GetVectorWithComponentLength(dLength, false);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool IsMainDirectionInX()
         {
             return Math.Abs(this.X) > Math.Abs(this.Y);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public double MainDirectionValue()
         {
             // Ties return Y.
@@ -357,14 +310,12 @@ namespace ElriNia
             return this.X;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Negate()
         {
             this.xComponent = -this.xComponent;
             this.yComponent = -this.yComponent;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Normalize()
         {
             // Dividing by the larger absolute component first keeps the squares in Length from
@@ -375,7 +326,6 @@ namespace ElriNia
             this /= this.Length;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StVector PointTowards(SuRelativePosition eValue)
         {
             // The struct is copied, so this vector is left unchanged. A component of exactly zero
@@ -412,13 +362,11 @@ namespace ElriNia
             return result;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StVector Rotate(double dAngleDegrees)
         {
             return this.RotateRadians(SuConvertUnits.DegreesToRadians(dAngleDegrees));
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StVector RotateRadians(double dAngleRadians)
         {
             double num = Math.Cos(dAngleRadians);
@@ -428,14 +376,12 @@ namespace ElriNia
             return new StVector(num * this.X - num2 * this.Y, num2 * this.X + num * this.Y);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StVector Round()
         {
             // Math.Round uses banker's rounding by default, so 2.5 becomes 2 and 3.5 becomes 4.
             return new StVector(Math.Round(this.X), Math.Round(this.Y));
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public SuRelativePosition ToRelativePosition()
         {
             SuRelativePosition result;

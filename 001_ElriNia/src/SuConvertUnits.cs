@@ -1,6 +1,5 @@
 using ElriNia;
 using System;
-using System.Runtime.CompilerServices;
 
 namespace ElriNia;
 
@@ -51,7 +50,6 @@ public static class SuConvertUnits
     /// </summary>
     public static double dDtpPerWpfUnits;
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double AngstromToMmh(double dNm)
     {
         // Dividing by 1e7 turns angstroms into millimetres, then times 100 gives Mmh: 1e7 angstrom
@@ -59,100 +57,84 @@ public static class SuConvertUnits
         return dNm / 10000000.0 * dMmhPerMm;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double AstronomicalUnitsToMmh(double dAstronomicalUnits)
     {
         return dAstronomicalUnits * 149597870691000.0 * dMmhPerMm;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double CmToDtp(double dCm)
     {
         // Centimetres are taken to millimetres first; 1 cm = 10 mm, about 28.35 points.
         return dCm * DtpPerMm * 10.0;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double CmToInch(double dCm)
     {
         return dCm / dCmPerInch;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double CmToMm(double dCm)
     {
         return dCm * 10.0;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double CmToMmh(double dCm)
     {
         return dCm * 10.0 * dMmhPerMm;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double DamToMmh(double dDam)
     {
         return dDam * 10000.0 * dMmhPerMm;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double DegreesToRadians(double dDegrees)
     {
         return dDegrees / dDegreesPerRadian;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double DmToMmh(double dDm)
     {
         return dDm * 100.0 * dMmhPerMm;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double DtpToCm(double dDtp)
     {
         // Inverse of CmToDtp, so a value sent through both comes back up to rounding.
         return dDtp / (DtpPerMm * 10.0);
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double DtpToInch(double dDtp)
     {
         return dDtp / dDtpPerInch;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double DtpToMm(double dDtp)
     {
         return dDtp / DtpPerMm;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double DtpToMmh(double dDtp)
     {
         return dDtp / DtpPerMm * dMmhPerMm;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double DtpToWpfUnits(double dDtp)
     {
         return dDtp / dDtpPerWpfUnits;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double FeetToMmh(double dFeet)
     {
         return dFeet * dMmPerFoot * dMmhPerMm;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double GmToMmh(double dGm)
     {
         // Gigametres: 1 Gm = 1e12 mm = 1e14 Mmh.
         return dGm * 1E+12 * dMmhPerMm;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double GunitsToMmss(double dGunits)
     {
         // Standard-gravity multiples in millimetres per second squared: 1 g = 9.81 m/s² = 9810
@@ -160,55 +142,46 @@ public static class SuConvertUnits
         return 1000.0 * GunitsToMss(dGunits);
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double GunitsToMss(double dGunits)
     {
         return dGunits * dStandardGravity;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double HmToMmh(double dHm)
     {
         return dHm * 100000.0 * dMmhPerMm;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double InchToCm(double dInch)
     {
         return dInch * dCmPerInch;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double InchToDtp(double dInch)
     {
         return dInch * dDtpPerInch;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double InchToMm(double dInch)
     {
         return dInch * dMmPerInch;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double InchToMmh(double dInch)
     {
         return dInch * dMmPerInch * dMmhPerMm;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static void Init(double dHpglStepsPerMm)
     {
         SuConvertUnits.dHpglStepsPerMm = dHpglStepsPerMm;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double KmToMmh(double dKm)
     {
         return dKm * 1000000.0 * dMmhPerMm;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double LyToMmh(double dly)
     {
         // Light years in millimetres; large counts in Mmh rise past 1e20 and keep only about 15
@@ -219,85 +192,71 @@ public static class SuConvertUnits
     /// <summary>
     /// Microns, despite the parameter name: 1000 µm = 1 mm = 100 Mmh.
     /// </summary>
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double MicronsToMmh(double dNm)
     {
         return dNm / 1000.0 * dMmhPerMm;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double MileToMmh(double dMile)
     {
         return dMile * dMmPerMile * dMmhPerMm;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double MilToMm(double dMil)
     {
         return dMil * dMmPerMil;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double MilToMmh(double dMil)
     {
         return dMil * dMmPerMil * dMmhPerMm;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double MmhToMm(double dMmh)
     {
         return dMmh / dMmhPerMm;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double MmhToSpaceUnit(double dValue, SpaceUnit eUnit)
     {
         return MmToSpaceUnit(MmhToMm(dValue), eUnit);
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double MmssToGunits(double dMmss)
     {
         return MssToGunits(dMmss / 1000.0);
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double MmToCm(double dMm)
     {
         return dMm / 10.0;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double MmToDtp(double dMm)
     {
         return dMm * DtpPerMm;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double MmToInch(double dMm)
     {
         return dMm / dMmPerInch;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double MmToMil(double dMm)
     {
         return dMm / dMmPerMil;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double MmToMmh(double dMm)
     {
         return dMm * dMmhPerMm;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double MmToMmt(double dMm)
     {
         return dMm * dMmtPerMm;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double MmToSpaceUnit(double dValue, SpaceUnit eUnit)
     {
         // Each case must invert its counterpart in SpaceUnitToMm so that a round trip through
@@ -334,43 +293,36 @@ public static class SuConvertUnits
         }
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double MssToGunits(double dMss)
     {
         return dMss / dStandardGravity;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double MToMmh(double dM)
     {
         return dM * 1000.0 * dMmhPerMm;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double NmToMmh(double dNm)
     {
         return dNm / 1000000.0 * dMmhPerMm;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double ParsecToMmh(double dParsec)
     {
         return dParsec * 3.0856778199999996E+19 * dMmhPerMm;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double RadiansToDegrees(double dRadians)
     {
         return dRadians * dDegreesPerRadian;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double SpaceUnitToMmh(double dValue, SpaceUnit eUnit)
     {
         return MmToMmh(SpaceUnitToMm(dValue, eUnit));
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double SpaceUnitToMm(double dValue, SpaceUnit eUnit)
     {
         // Kept parallel to MmToSpaceUnit; a unit handled in one switch and not the other throws in
@@ -402,7 +354,6 @@ public static class SuConvertUnits
         }
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double SpaceUnitToSpaceUnit(double dValue, SpaceUnit eUnitFrom, SpaceUnit eUnitTo)
     {
         // Returning early skips the round trip through millimetres, so same-unit calls are exact
@@ -415,27 +366,23 @@ public static class SuConvertUnits
         return MmToSpaceUnit(SpaceUnitToMm(dValue, eUnitFrom), eUnitTo);
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static StRect SpaceUnitToSpaceUnit(StRect rect, SpaceUnit eUnitFrom, SpaceUnit eUnitTo)
     {
         // The position and the size are both converted.
         return new StRect(new StPoint(SpaceUnitToSpaceUnit(rect.Left, eUnitFrom, eUnitTo), SpaceUnitToSpaceUnit(rect.Top, eUnitFrom, eUnitTo)), new StSize(SpaceUnitToSpaceUnit(rect.Width, eUnitFrom, eUnitTo), SpaceUnitToSpaceUnit(rect.Height, eUnitFrom, eUnitTo)));
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double UinchToMmh(double dUinch)
     {
         // Microinches: 1e6 µin = 1 inch = 25.4 mm = 2540 Mmh.
         return dUinch / 1000000.0 * dMmPerInch * dMmhPerMm;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public static double YardToMmh(double dYard)
     {
         return dYard * dMmPerYard * dMmhPerMm;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     static SuConvertUnits()
     {
         dStandardGravity = 9.81;

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 
 namespace ElriNia
 {
@@ -13,7 +12,6 @@ namespace ElriNia
         /// </summary>
         /// <param name="b"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static double CubeRoot(double b)
         {
             // Math.Pow returns NaN for a negative base with a fractional exponent, so negatives
@@ -34,7 +32,6 @@ namespace ElriNia
         /// </summary>
         /// <param name="value"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static double RoundWithConvertedDecimalValues(this double value)
         {
             // Decimal rounding defaults to banker's rounding, so 2.5 gives 2 and 3.5 gives 4;

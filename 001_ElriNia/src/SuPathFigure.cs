@@ -2,7 +2,6 @@ using ElriNia.Converters;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.CompilerServices;
 
 namespace ElriNia
 {
@@ -19,7 +18,6 @@ namespace ElriNia
       endPnt = startPnt;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     private static void AddChamferPoints(double distance, List<SuPathPoint> points, SuPathPoint corner, double startAngle, double stopAngle)
     {
       double num = Math.Cos(startAngle) * distance;
@@ -32,7 +30,6 @@ namespace ElriNia
       points.Add(new SuPathPoint(value2, SuPathPointType.End));
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     private static void AddRoundedCornerPoints(double distance, List<SuPathPoint> points, SuPathPoint corner, double startAngle, double stopAngle, double cornerAngle)
     {
       double num = Math.Cos(startAngle) * distance;
@@ -65,7 +62,6 @@ namespace ElriNia
       }
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     private static void BuildFigure(List<SuPathPoint> points, int startIndex, ref SuPathFigure figure)
     {
       bool flag = false;
@@ -110,7 +106,6 @@ namespace ElriNia
       }
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     private static bool IsCornerApplicable(double distance, SuCornerType mode, bool clockWise, SuPathPoint corner, out double startAngle, out double stopAngle, out double cornerAngle)
     {
       StPoint value = corner.Value;
@@ -125,7 +120,6 @@ namespace ElriNia
       return false;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     private static void LinkPoints(List<SuPathPoint> points)
     {
       for (int c = 0; c < points.Count; c++)
@@ -136,7 +130,6 @@ namespace ElriNia
       }
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     private static void JoinFirstAndLastFigure(List<SuPathFigure> figures, double margin, bool round = false)
     {
       if (figures.Count >= 2)
@@ -155,7 +148,6 @@ namespace ElriNia
       }
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     private static void JoinIfClose(List<SuPathFigure> figures, double margin, StPoint start, StPoint end)
     {
       // When the ends are within margin and CanClose allows it, the last figure takes in the
@@ -175,7 +167,6 @@ namespace ElriNia
       }
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     private static int FindStartIndex(List<SuPathPoint> points)
     {
       int result = 0;
@@ -191,7 +182,6 @@ namespace ElriNia
       return result;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     private static void FlushFigure(ref SuPathFigure figure, List<SuPathFigure> figures)
     {
       if (figure != null)
@@ -201,7 +191,6 @@ namespace ElriNia
       figure = null;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     private static double CalculateCornerAngle(StPoint previous, StPoint corner, StPoint next, bool clockWise, out double startAngle, out double stopAngle)
     {
       startAngle = Math.Atan2(previous.Y - corner.Y, previous.X - corner.X);
@@ -215,7 +204,6 @@ namespace ElriNia
       return num;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     private static bool IsOnSameSide(StVector direction, StVector first, StVector second)
     {
       double num = StVector.AngleBetween(direction, first);
@@ -231,7 +219,6 @@ namespace ElriNia
       return num2 == 0.0;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     private static bool IsOnLine(SuPathPoint point, SuPathPoint next, SuPathPoint previous, double margin)
     {
       StPoint value = previous.Value;
@@ -248,7 +235,6 @@ namespace ElriNia
       return stLine.DistanceTo(value3, true, false) <= margin;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     private static void AppendSegment(ref SuPathFigure figure, StSegment segment)
     {
       if (figure == null)
@@ -258,7 +244,6 @@ namespace ElriNia
       figure.AddSegment(segment);
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     private static bool IsCorner(SuPathPoint point, bool clockWise, out double startAngle, out double stopAngle, out double cornerAngle, SuCornerType mode)
     {
       StPoint value = point.Value;
@@ -289,7 +274,6 @@ namespace ElriNia
       return false;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     private StSegment CreateSegment(SuPathPoint point, SuTransform tfm)
     {
       if (point.PointType == SuPathPointType.Control)
@@ -303,7 +287,6 @@ namespace ElriNia
       return new StBezier(tfm.Transform(point.PrevMo.PrevMo.PrevMo.Value), tfm.Transform(point.PrevMo.PrevMo.Value), tfm.Transform(point.PrevMo.Value), tfm.Transform(point.Value));
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     private void OpenFigure()
     {
       // A closed figure has its last end sharing startPnt. The closing link is swapped for a
@@ -317,7 +300,6 @@ namespace ElriNia
       }
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     private void RemovePoint(SuPathPoint point)
     {
       // The ends of an open figure are never removed.
@@ -346,7 +328,6 @@ namespace ElriNia
       }
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     private StVector? FindOrientationVector(SuPathPoint origin, SuPathPoint point, bool reversed)
     {
       SuPathPoint suPathPoint = point;
@@ -365,7 +346,6 @@ namespace ElriNia
       return vector;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     private bool IsInvalidVector(StVector vector)
     {
       if (!(vector.Length <= 0.0 || double.IsNaN(vector.X)))
@@ -375,12 +355,10 @@ namespace ElriNia
 
     public SuPathPoint EndPnt
     {
-      [MethodImpl(MethodImplOptions.NoInlining)]
       get
       {
         return endPnt;
       }
-      [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
         endPnt = value;
@@ -389,12 +367,10 @@ namespace ElriNia
 
     public bool HasLeadInLeadOut
     {
-      [MethodImpl(MethodImplOptions.NoInlining)]
       get
       {
         return hasLeadInLeadOut;
       }
-      [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
         hasLeadInLeadOut = value;
@@ -404,7 +380,6 @@ namespace ElriNia
     public bool IsClosed
     {
       // Closed means the start and end are the same object and something links into it.
-      [MethodImpl(MethodImplOptions.NoInlining)]
       get
       {
         if (object.ReferenceEquals(startPnt, endPnt))
@@ -418,7 +393,6 @@ namespace ElriNia
 
     public int PntCnt
     {
-      [MethodImpl(MethodImplOptions.NoInlining)]
       get
       {
         return GetPntCnt();
@@ -427,19 +401,16 @@ namespace ElriNia
 
     public SuPathPoint StartPnt
     {
-      [MethodImpl(MethodImplOptions.NoInlining)]
       get
       {
         return startPnt;
       }
-      [MethodImpl(MethodImplOptions.NoInlining)]
       set
       {
         startPnt = value;
       }
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void AddArcSegment(Arc stArc)
     {
       StPoint startPoint = stArc.StartPoint;
@@ -454,7 +425,6 @@ namespace ElriNia
       }
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void AddArcSegment(StEllipticalArc arc)
     {
       foreach (StBezier item in Converters.EllipticArcToBezierConverter.Convert(arc))
@@ -463,7 +433,6 @@ namespace ElriNia
       }
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void AddBezierSegment(StPoint pntC1, StPoint pntC2, StPoint pntEnd)
     {
       StPoint value = startPnt.Value;
@@ -493,7 +462,6 @@ namespace ElriNia
       suPathPoint5.Append(endPnt);
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public SuPathFigure AddIntersectionPoints(IEnumerable<StLine> lines)
     {
       List<StSegment> list = CreateSegmentLst(new SuTransform());
@@ -517,7 +485,6 @@ namespace ElriNia
       return SuPathFigureFactory.Create(new StFigure(list2));
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void AddSegment(StSegment segment)
     {
       if (segment is StLine)
@@ -530,7 +497,6 @@ namespace ElriNia
       }
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void AddVectorSegment(StPoint pntTo)
     {
       StPoint value = startPnt.Value;
@@ -551,7 +517,6 @@ namespace ElriNia
       endPnt = suPathPoint;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public bool CanClose(SuPathFigure pathFigure)
     {
       // Both figures must be open and hold at least one segment.
@@ -562,7 +527,6 @@ namespace ElriNia
       return false;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void Close(SuPathFigure pathFigure, bool useStartPointOfCurrent, bool useStartPointOfSpecified)
     {
       if (useStartPointOfCurrent)
@@ -579,7 +543,6 @@ namespace ElriNia
       endPnt = pathFigure.endPnt;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void Close()
     {
       if (!IsClosed && startPnt.NextMo != null)
@@ -607,7 +570,6 @@ namespace ElriNia
       }
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public bool Contains(SuPathPoint moPathPoint)
     {
       SuPathPoint nextMo = startPnt;
@@ -622,7 +584,6 @@ namespace ElriNia
       return true;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public SuPathFigure CreateChamferFigure(out int count, double distance, SuCornerType mode)
     {
       List<SuPathPoint> list = new List<SuPathPoint>();
@@ -653,7 +614,6 @@ namespace ElriNia
       return suPathFigure;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public List<StPoint> CreatePointLst(SuTransform tfm)
     {
       List<StPoint> list = new List<StPoint>();
@@ -667,7 +627,6 @@ namespace ElriNia
       return list;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public SuPathFigure CreateRoundedCornerFigure(out int count, double distance, SuCornerType mode)
     {
       List<SuPathPoint> list = new List<SuPathPoint>();
@@ -704,7 +663,6 @@ namespace ElriNia
       return suPathFigure;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public List<StSegment> CreateSegmentLst(SuTransform tfm)
     {
       List<StSegment> list = new List<StSegment>();
@@ -736,13 +694,11 @@ namespace ElriNia
       return list;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public StFigure CreateStFigure(SuTransform tfm)
     {
       return new StFigure(CreateSegmentLst(tfm));
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public SuPathPoint FindClosestPointOnFigure(StPoint pnt)
     {
       double num = (pnt - startPnt.Value).Length;
@@ -766,7 +722,6 @@ namespace ElriNia
       return result;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public StRect GetBoundingBox(SuTransform tfm)
     {
       StRect result = new StRect(tfm.Transform(StartPnt.Value), new StSize(0.0, 0.0));
@@ -777,7 +732,6 @@ namespace ElriNia
       return result;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public List<StPoint> GetIntersections(StLine line, double dMinDistanceIntersections, double dCalculationErrorConstant, bool bSegmentOnly = true, bool bIgnoreTangentPoints = false)
     {
       List<StPoint> list = new List<StPoint>();
@@ -898,13 +852,11 @@ namespace ElriNia
       return list;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public StVector? GetOrientationVector()
     {
       return GetOrientationVectorFromSpecificPoint(StartPnt, isReversed: false);
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public StVector? GetOrientationVectorFromSpecificPoint(SuPathPoint pathPoint, bool isReversed)
     {
       if (pathPoint == null)
@@ -919,7 +871,6 @@ namespace ElriNia
       return FindOrientationVector(pathPoint, suPathPoint, isReversed);
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public int GetPntCnt()
     {
       // Counts every node, control points included; a lone start point gives 1.
@@ -931,7 +882,6 @@ namespace ElriNia
       return num;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public List<SuPathPoint> GetPointList()
     {
       List<SuPathPoint> list = new List<SuPathPoint>();
@@ -944,7 +894,6 @@ namespace ElriNia
       return list;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public List<SuPathPoint> GetPossibleStartPntLst()
     {
       List<SuPathPoint> list = new List<SuPathPoint>();
@@ -960,13 +909,11 @@ namespace ElriNia
       return list;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public bool HasPathData()
     {
       return startPnt.NextMo != null;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public bool IsClockWise(SuTransform tfm)
     {
       SuPathPoint suPathPoint = startPnt.NextMo;
@@ -992,7 +939,6 @@ namespace ElriNia
       return num > 0.0;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public bool IsDoubleLineOrBezier(double dMargin, SuTransform tfm, SuPathFigure pathFigureCompare)
     {
       List<StSegment> list2 = CreateSegmentLst(tfm);
@@ -1008,7 +954,6 @@ namespace ElriNia
       return false;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public bool IsFlattened()
     {
       SuPathPoint suPathPoint = startPnt;
@@ -1024,7 +969,6 @@ namespace ElriNia
       return true;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void PocketConnect(SuPathFigure moFigure, SuPocketConnectMode eMode)
     {
       // This figure's end is replaced by a copy, and so is the end of the other figure, so that
@@ -1052,7 +996,6 @@ namespace ElriNia
       endPnt = moFigure.EndPnt;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void PopEndPointIfOpen()
     {
       if (!IsClosed)
@@ -1063,7 +1006,6 @@ namespace ElriNia
       }
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void PrependVectorSegment(StPoint pntTo)
     {
       StPoint value = startPnt.Value;
@@ -1077,7 +1019,6 @@ namespace ElriNia
       startPnt = suPathPoint;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public int ReduceNodes(double dMarge)
     {
       int pntCnt = GetPntCnt();
@@ -1253,7 +1194,6 @@ namespace ElriNia
       return num;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void RemoveBadRoundingVectors(SuTransform tfm)
     {
       if (GetPntCnt() <= 2)
@@ -1302,7 +1242,6 @@ namespace ElriNia
       while (suPathPoint != null && suPathPoint != StartPnt);
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void RemoveNode(SuPathPoint moNode)
     {
       if (Contains(moNode))
@@ -1311,7 +1250,6 @@ namespace ElriNia
       }
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void Reverse()
     {
       SuPathPoint point = startPnt;
@@ -1334,7 +1272,6 @@ namespace ElriNia
       endPnt = item;
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void Round()
     {
       SuPathPoint suPathPoint = StartPnt;
@@ -1346,7 +1283,6 @@ namespace ElriNia
       while (suPathPoint != null && suPathPoint != StartPnt);
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void SetStartPnt(SuPathPoint value)
     {
       // A closed figure can start at any node reached through IsSibling. An open one can only be
@@ -1363,7 +1299,6 @@ namespace ElriNia
       }
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void Split(double margin, bool bInsideOnly, SuTransform tfm, StQuadrangle q, out List<SuPathFigure> lstFigureInside, out List<SuPathFigure> lstFigureOutside)
     {
       lstFigureInside = new List<SuPathFigure>();
@@ -1449,7 +1384,6 @@ namespace ElriNia
       }
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void Split(bool bInsideOnly, SuTransform tfm, StRect rect, out List<SuPathFigure> lstFigureInside, out List<SuPathFigure> lstFigureOutside)
     {
       lstFigureInside = new List<SuPathFigure>();
@@ -1542,7 +1476,6 @@ namespace ElriNia
       }
     }
 
-    [MethodImpl(MethodImplOptions.NoInlining)]
     public void Transform(SuTransform tfm)
     {
       if (tfm.IsIdentity)

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Runtime.CompilerServices;
 
 namespace ElriNia
 {
@@ -14,7 +13,6 @@ namespace ElriNia
         /// </summary>
         /// <param name="stFigure"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static SuPathFigure Create(StFigure stFigure)
         {
             // An empty segment list gives null instead of a figure.
@@ -66,7 +64,6 @@ namespace ElriNia
         /// <param name="dSize"></param>
         /// <param name="pntCenter"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static SuPathFigure CreateCircle(double dSize, StPoint pntCenter)
         {
             double num = dSize / 2.0;
@@ -97,7 +94,6 @@ namespace ElriNia
         /// </summary>
         /// <param name="triangle"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static SuPathFigure CreateEquilateralTriangle(StEquilateralTriangle triangle)
         {
             SuPathFigure suPathFigure = new SuPathFigure(triangle.BasePoint1);
@@ -118,7 +114,6 @@ namespace ElriNia
         /// <param name="pntStart"></param>
         /// <param name="pntEnd"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static SuPathFigure CreateLine(StPoint pntStart, StPoint pntEnd)
         {
             SuPathFigure suPathFigure = new SuPathFigure(pntStart);
@@ -134,7 +129,6 @@ namespace ElriNia
         /// <param name="dSizeY"></param>
         /// <param name="pntCenter"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static SuPathFigure CreateRectangle(double dSizeX, double dSizeY, StPoint pntCenter)
         {
             // The size is split evenly around the center, so 4 by 2 at (10, 10) gives a top-left
@@ -149,7 +143,6 @@ namespace ElriNia
         /// </summary>
         /// <param name="rect"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static SuPathFigure CreateRectangle(StRect rect)
         {
             _ = rect.TopLeft;
@@ -173,7 +166,6 @@ namespace ElriNia
         /// <param name="rxVal"></param>
         /// <param name="ryVal"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static SuPathFigure CreateRoundedRectangle(double xVal, double yVal, double heightVal, double widthVal, double rxVal, double ryVal)
         {
             // Y shrinks going down this outline, so (xVal, yVal) is the top-left corner and
@@ -214,7 +206,6 @@ namespace ElriNia
         /// <param name="dSize"></param>
         /// <param name="pntCenter"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static SuPathFigure CreateSquare(double dSize, StPoint pntCenter)
         {
             return CreateRectangle(dSize, dSize, pntCenter);
@@ -230,7 +221,6 @@ namespace ElriNia
         /// <param name="pntCenter"></param>
         /// <param name="isAlongXaxis"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static SuPathFigure CreateStraightLine(double dLength, StPoint pntCenter, bool isAlongXaxis)
         {
             // The line is centered on pntCenter, so length 10 along X at (0, 0) runs from (-5, 0)

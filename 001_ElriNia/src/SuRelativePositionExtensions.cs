@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 
 namespace ElriNia
 {
@@ -14,7 +13,6 @@ namespace ElriNia
         /// <param name="ePos"></param>
         /// <param name="ePosHor"></param>
         /// <param name="ePosVer"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Break(this SuRelativeCornerPosition ePos, out SuRelativePosition ePosHor, out SuRelativePosition ePosVer)
         {
             // Any value other than the four named corners falls into the BottomRight branch, so an
@@ -58,7 +56,6 @@ namespace ElriNia
         /// <param name="ePos1"></param>
         /// <param name="ePos2"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static SuRelativeCornerPosition Combine(this SuRelativePosition ePos1, SuRelativePosition ePos2)
         {
             // Only a horizontal side paired with a vertical side names a corner; opposite or equal
@@ -123,7 +120,6 @@ namespace ElriNia
         /// <param name="ePos1"></param>
         /// <param name="ePos2"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static SuRelativePosition Combine(this SuRelativeCornerPosition ePos1, SuRelativeCornerPosition ePos2)
         {
             // Two corners are adjacent when they share one side; the shared side is returned, so
@@ -186,7 +182,6 @@ namespace ElriNia
         /// </summary>
         /// <param name="eValue"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static StVector GetDirectionVector(this SuRelativePosition eValue)
         {
             // Screen coordinates grow downward, so Bottom is +Y and Top is -Y; any unnamed value
@@ -225,7 +220,6 @@ namespace ElriNia
         /// <param name="dXsize"></param>
         /// <param name="dYsize"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static StVector GetDirectionVector(this SuRelativePosition eDirection, double dXsize, double dYsize)
         {
             var vector = eDirection.GetDirectionVector();
@@ -252,7 +246,6 @@ namespace ElriNia
         /// </summary>
         /// <param name="ePos"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static SuRelativePosition GetOpposite(this SuRelativePosition ePos)
         {
             // Any unnamed value is treated as Right, so its opposite is Left.
@@ -277,7 +270,6 @@ namespace ElriNia
         /// <param name="ePos"></param>
         /// <param name="ePos2"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static SuRelativePosition GetOtherAdjacent(this SuRelativeCornerPosition ePos, SuRelativePosition ePos2)
         {
             // ePos2 must be one of the corner's two sides; the other side is returned, so TopLeft
@@ -307,7 +299,6 @@ namespace ElriNia
         /// <param name="ePos"></param>
         /// <param name="ePos2"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsAdjacent(this SuRelativeCornerPosition ePos, SuRelativeCornerPosition ePos2)
         {
             // Diagonal corners and a corner paired with itself are never adjacent.
@@ -369,7 +360,6 @@ namespace ElriNia
         /// <param name="ePos"></param>
         /// <param name="ePos2"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsAdjacent(this SuRelativePosition ePos, SuRelativePosition ePos2)
         {
             // Top and Bottom are adjacent to Left and Right and the reverse; a side is never
@@ -406,7 +396,6 @@ namespace ElriNia
         /// <param name="ePos"></param>
         /// <param name="ePos2"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsAdjacent(this SuRelativePosition ePos, SuRelativeCornerPosition ePos2)
         {
             // A side touches a corner when it is one of the two sides the corner splits into, so
@@ -421,7 +410,6 @@ namespace ElriNia
         /// </summary>
         /// <param name="ePos"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsTop(this SuRelativeCornerPosition ePos)
         {
             switch (ePos)
@@ -442,7 +430,6 @@ namespace ElriNia
         /// </summary>
         /// <param name="ePos"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsLeft(this SuRelativeCornerPosition ePos)
         {
             switch (ePos)

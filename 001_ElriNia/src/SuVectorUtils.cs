@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 
 namespace ElriNia
 {
@@ -11,7 +10,6 @@ namespace ElriNia
         /// 180도 회전후 값 반환
         /// </summary>
         /// <param name="v"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Rotate180(ref StVector v)
         {
             // Turning by 180 degrees flips both signs, so the turn direction does not matter and
@@ -25,7 +23,6 @@ namespace ElriNia
         /// 180도 회전후 값 반환
         /// </summary>
         /// <param name="v"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Rotate180Neg(ref StVector v)
         {
             v.Negate();
@@ -37,7 +34,6 @@ namespace ElriNia
         /// 270도 회전후 값 반환
         /// </summary>
         /// <param name="v"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Rotate270(ref StVector v)
         {
             // Maps (x, y) to (y, -x), so (1, 0) becomes (0, -1); with Y growing downward that
@@ -53,7 +49,6 @@ namespace ElriNia
         /// 270도 Neg 회전후 값 반환
         /// </summary>
         /// <param name="v"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Rotate270Neg(ref StVector v)
         {
             // Turning 270 degrees the other way lands where a 90-degree turn does.
@@ -67,7 +62,6 @@ namespace ElriNia
         /// 90도 회전후 값 반환
         /// </summary>
         /// <param name="v"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Rotate90(ref StVector v)
         {
             // Maps (x, y) to (-y, x), so (1, 0) becomes (0, 1); applying it after Rotate270
@@ -84,7 +78,6 @@ namespace ElriNia
         /// 90도 Neg 회전후 값 반환
         /// </summary>
         /// <param name="v"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void Rotate90Neg(ref StVector v)
         {
             // Turning 90 degrees the other way lands where a 270-degree turn does.

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 namespace ElriNia
 {
@@ -40,7 +39,6 @@ namespace ElriNia
 
         public abstract bool IsDouble(StSegment segm, double dMargin);
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void ClampTvalues(List<double> values)
         {
             for (var i = 0; i < values.Count; i++)
@@ -49,7 +47,6 @@ namespace ElriNia
                 else if (values[i] > 1.0) values[i] = 1.0;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected void AddIntersectionsWithOverlapping(StSegment segm,
             List<double> lstIntersectionTvalues, double dCalculationErrorConstant)
         {
@@ -125,7 +122,6 @@ namespace ElriNia
                 }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected void CleanupTvalues(
             List<double> lstIntersectionTvalues, double dCalculationErrorConstant)
         {

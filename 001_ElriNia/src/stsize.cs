@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 
 namespace ElriNia
 {
@@ -12,7 +11,6 @@ namespace ElriNia
         internal double HeightValue;
         internal double WidthValue;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         static StSize CreateEmpty()
         {
             StSize size;
@@ -21,7 +19,6 @@ namespace ElriNia
             return size;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public StSize(double width, double height)
         {
             // Negative sizes are rejected, so only Empty can hold a negative width; IsEmpty
@@ -34,15 +31,12 @@ namespace ElriNia
 
         public static StSize Empty
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get => EmptyValue;
         }
 
         public double Height
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get => HeightValue;
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 // An empty size cannot be changed in place, so it never becomes half-valid.
@@ -56,15 +50,12 @@ namespace ElriNia
         {
             // Only the width is checked; the constructor and setters keep it non-negative for
             // every size except Empty.
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get => WidthValue < 0.0;
         }
 
         public double Width
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get => WidthValue;
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 if (IsEmpty) throw new System.InvalidOperationException();
@@ -73,7 +64,6 @@ namespace ElriNia
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool Equals(StSize size1, StSize size2)
         {
             // All empty sizes compare equal. Otherwise a double comparison with Equals is used,
@@ -87,26 +77,22 @@ namespace ElriNia
             return size2.IsEmpty;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static explicit operator StPoint(StSize size)
         {
             // Empty converts to a point with two negative-infinity coordinates.
             return new StPoint(size.WidthValue, size.HeightValue);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static explicit operator StVector(StSize size)
         {
             return new StVector(size.WidthValue, size.HeightValue);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool operator !=(StSize size1, StSize size2)
         {
             return !(size1 == size2);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool operator ==(StSize size1, StSize size2)
         {
             // This uses ==, unlike Equals: Empty still equals Empty here because -infinity ==
@@ -114,20 +100,17 @@ namespace ElriNia
             return size1.Width == size2.Width && size1.Height == size2.Height;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override bool Equals(object o)
         {
             if (o == null || !(o is StSize)) return false;
             return Equals(this, (StSize) o);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool Equals(StSize value)
         {
             return Equals(this, value);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override int GetHashCode()
         {
             // Matches Equals, where all empty sizes are equal. Example: Width 2, Height 2 hashes
@@ -136,7 +119,6 @@ namespace ElriNia
             return Width.GetHashCode() ^ Height.GetHashCode();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         static StSize()
         {
             EmptyValue = CreateEmpty();

@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using ElriNia;
 
 namespace Geometry.Markers;
@@ -18,25 +17,19 @@ internal struct OriginOffset
     /// </summary>
     public double OffsetX
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get => _offsetX;
-        [MethodImpl(MethodImplOptions.NoInlining)]
         set => _offsetX = value;
     }
 
     public double OffsetY
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get => _offsetY;
-        [MethodImpl(MethodImplOptions.NoInlining)]
         set => _offsetY = value;
     }
 
     public StPoint Origin
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         get => _origin;
-        [MethodImpl(MethodImplOptions.NoInlining)]
         set => _origin = value;
     }
 }

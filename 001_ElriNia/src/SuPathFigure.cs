@@ -20,37 +20,37 @@ namespace ElriNia
 
     private static void AddChamferPoints(double distance, List<SuPathPoint> points, SuPathPoint corner, double startAngle, double stopAngle)
     {
-      double num = Math.Cos(startAngle) * distance;
-      double num2 = Math.Sin(startAngle) * distance;
-      double num3 = Math.Cos(stopAngle) * distance;
-      double num4 = Math.Sin(stopAngle) * distance;
-      StPoint value = new StPoint(corner.Value.X + num, corner.Value.Y + num2);
-      StPoint value2 = new StPoint(corner.Value.X + num3, corner.Value.Y + num4);
-      points.Add(new SuPathPoint(value, SuPathPointType.End));
-      points.Add(new SuPathPoint(value2, SuPathPointType.End));
+      double startDx = Math.Cos(startAngle) * distance;
+      double startDy = Math.Sin(startAngle) * distance;
+      double stopDx = Math.Cos(stopAngle) * distance;
+      double stopDy = Math.Sin(stopAngle) * distance;
+      StPoint chamferStart = new StPoint(corner.Value.X + startDx, corner.Value.Y + startDy);
+      StPoint chamferEnd = new StPoint(corner.Value.X + stopDx, corner.Value.Y + stopDy);
+      points.Add(new SuPathPoint(chamferStart, SuPathPointType.End));
+      points.Add(new SuPathPoint(chamferEnd, SuPathPointType.End));
     }
 
     private static void AddRoundedCornerPoints(double distance, List<SuPathPoint> points, SuPathPoint corner, double startAngle, double stopAngle, double cornerAngle)
     {
-      double num = Math.Cos(startAngle) * distance;
-      double num2 = Math.Sin(startAngle) * distance;
-      double num3 = Math.Cos(stopAngle) * distance;
-      double num4 = Math.Sin(stopAngle) * distance;
-      StPoint startPoint = new StPoint(corner.Value.X + num, corner.Value.Y + num2);
-      StPoint value = new StPoint(corner.Value.X + num3, corner.Value.Y + num4);
+      double startDx = Math.Cos(startAngle) * distance;
+      double startDy = Math.Sin(startAngle) * distance;
+      double stopDx = Math.Cos(stopAngle) * distance;
+      double stopDy = Math.Sin(stopAngle) * distance;
+      StPoint startPoint = new StPoint(corner.Value.X + startDx, corner.Value.Y + startDy);
+      StPoint stopPoint = new StPoint(corner.Value.X + stopDx, corner.Value.Y + stopDy);
       // For a right-angle corner, stepping from the stop point along the start direction reaches
       // the square's corner opposite the original corner. With distance 2, a corner at (0,0), a
-      // start direction along +X and a stop direction along +Y, this gives start (2,0), value
+      // start direction along +X and a stop direction along +Y, this gives start (2,0), stopPoint
       // (0,2) and end (2,2).
-      StPoint endPoint = new StPoint(value.X + num, value.Y + num2);
+      StPoint endPoint = new StPoint(stopPoint.X + startDx, stopPoint.Y + startDy);
       // The sweep is 90 degrees with its sign set by the corner side: inside corners (angle above
       // pi) turn the other way from outside ones.
-      int num5 = -90;
-      if (cornerAngle > 3.141592653589793)
+      int sweepAngle = -90;
+      if (cornerAngle > Math.PI)
       {
-        num5 = 90;
+        sweepAngle = 90;
       }
-      foreach (StBezier item in new Arc(startPoint, endPoint, num5).ToBezier())
+      foreach (StBezier item in new Arc(startPoint, endPoint, sweepAngle).ToBezier())
       {
         // Every Bezier is written as end, control, control, end, so a following Bezier repeats the
         // previous end point. BuildFigure reads a segment only where an end point has two controls
@@ -64,10 +64,10 @@ namespace ElriNia
 
     private static void BuildFigure(List<SuPathPoint> points, int startIndex, ref SuPathFigure figure)
     {
-      bool flag = false;
+      bool started = false;
       int j = startIndex;
-      bool flag2 = false;
-      while (!flag2)
+      bool done = false;
+      while (!done)
       {
         SuPathPoint suPathPoint = points[j];
         // Points with a missing neighbour have not been relinked into the ring and are treated as
@@ -80,15 +80,15 @@ namespace ElriNia
         {
           if (suPathPoint.PrevMo.IsControlPoint() && suPathPoint.PrevMo.PrevMo.IsControlPoint())
           {
-            if (!flag)
+            if (!started)
             {
-              flag = true;
+              started = true;
               for (int k = 0; k < points.Count; k++)
               {
-                SuPathPoint suPathPoint2 = (k == 0) ? points[0] : points[points.Count - k];
-                if (suPathPoint2.IsEndPoint())
+                SuPathPoint candidate = (k == 0) ? points[0] : points[points.Count - k];
+                if (candidate.IsEndPoint())
                 {
-                  figure = new SuPathFigure(suPathPoint2.Value);
+                  figure = new SuPathFigure(candidate.Value);
                   break;
                 }
               }
@@ -97,11 +97,11 @@ namespace ElriNia
           }
           else
           {
-            flag = true;
+            started = true;
             figure.AddVectorSegment(suPathPoint.Value);
           }
         }
-        flag2 = ((startIndex == 0) ? (j == points.Count - 1) : (j == startIndex - 1));
+        done = ((startIndex == 0) ? (j == points.Count - 1) : (j == startIndex - 1));
         j = (j + 1) % points.Count;
       }
     }
@@ -134,17 +134,17 @@ namespace ElriNia
     {
       if (figures.Count >= 2)
       {
-        StPoint stPoint = figures[0].StartPnt.Value;
+        StPoint start = figures[0].StartPnt.Value;
         if (round)
         {
-          stPoint = stPoint.Round();
+          start = start.Round();
         }
-        StPoint stPoint2 = figures[figures.Count - 1].EndPnt.Value;
+        StPoint end = figures[figures.Count - 1].EndPnt.Value;
         if (round)
         {
-          stPoint2 = stPoint2.Round();
+          end = end.Round();
         }
-        JoinIfClose(figures, margin, stPoint, stPoint2);
+        JoinIfClose(figures, margin, start, end);
       }
     }
 
@@ -154,15 +154,14 @@ namespace ElriNia
       // first and moves into slot 0, so the count drops by one.
       if ((start - end).Length <= margin)
       {
-        int index = figures.Count - 1;
-        int num = 0;
-        SuPathFigure suPathFigure = figures[index];
-        SuPathFigure suPathFigure2 = figures[num];
-        if (suPathFigure.CanClose(suPathFigure2))
+        int lastIndex = figures.Count - 1;
+        SuPathFigure last = figures[lastIndex];
+        SuPathFigure first = figures[0];
+        if (last.CanClose(first))
         {
-          suPathFigure.Close(suPathFigure2, false, true);
-          figures[num] = figures[index];
-          figures.RemoveAt(index);
+          last.Close(first, false, true);
+          figures[0] = figures[lastIndex];
+          figures.RemoveAt(lastIndex);
         }
       }
     }
@@ -195,44 +194,43 @@ namespace ElriNia
     {
       startAngle = Math.Atan2(previous.Y - corner.Y, previous.X - corner.X);
       stopAngle = Math.Atan2(next.Y - corner.Y, next.X - corner.X);
-      double num = (clockWise ? (stopAngle - startAngle) : (startAngle - stopAngle));
-      if (num < 0.0)
+      double angle = (clockWise ? (stopAngle - startAngle) : (startAngle - stopAngle));
+      if (angle < 0.0)
       {
-        num += 6.283185307179586;
+        angle += 2.0 * Math.PI;
       }
 
-      return num;
+      return angle;
     }
 
     private static bool IsOnSameSide(StVector direction, StVector first, StVector second)
     {
-      double num = StVector.AngleBetween(direction, first);
-      double num2 = StVector.AngleBetween(direction, second);
-      if (num > 0.0 == num2 > 0.0)
+      double firstAngle = StVector.AngleBetween(direction, first);
+      double secondAngle = StVector.AngleBetween(direction, second);
+      if (firstAngle > 0.0 == secondAngle > 0.0)
       {
         return true;
       }
-      if (num == 0.0)
+      if (firstAngle == 0.0)
       {
         return true;
       }
-      return num2 == 0.0;
+      return secondAngle == 0.0;
     }
 
     private static bool IsOnLine(SuPathPoint point, SuPathPoint next, SuPathPoint previous, double margin)
     {
-      StPoint value = previous.Value;
-      StPoint value3 = point.Value;
-      StPoint value2 = next.Value;
-      StVector vector = value3 - value;
+      StPoint previousPnt = previous.Value;
+      StPoint pnt = point.Value;
+      StPoint nextPnt = next.Value;
+      StVector vector = pnt - previousPnt;
       // A point within margin of the previous point always counts as on the line.
-      bool flag = vector.Length <= margin;
-      if (flag)
+      if (vector.Length <= margin)
       {
-        return flag;
+        return true;
       }
-      StLine stLine = new StLine(value, value2);
-      return stLine.DistanceTo(value3, true, false) <= margin;
+      StLine stLine = new StLine(previousPnt, nextPnt);
+      return stLine.DistanceTo(pnt, true, false) <= margin;
     }
 
     private static void AppendSegment(ref SuPathFigure figure, StSegment segment)
@@ -246,28 +244,28 @@ namespace ElriNia
 
     private static bool IsCorner(SuPathPoint point, bool clockWise, out double startAngle, out double stopAngle, out double cornerAngle, SuCornerType mode)
     {
-      StPoint value = point.Value;
-      StVector vector = value - point.PrevMo.Value;
-      StVector vector2 = point.NextMo.Value - value;
-      double dDot = StVector.AngleBetween(vector, vector2);
+      StPoint pnt = point.Value;
+      StVector incoming = pnt - point.PrevMo.Value;
+      StVector outgoing = point.NextMo.Value - pnt;
+      double dDot = StVector.AngleBetween(incoming, outgoing);
       // 100 lies outside every Atan2 result and every corner angle, so these outputs only mean
       // anything when the method returns true.
       startAngle = 100.0;
       stopAngle = 100.0;
       cornerAngle = 100.0;
-      int num = 5;
-      if (!(Math.Abs(Math.Abs(dDot) - 90.0) <= Math.Abs(num)))
+      int angleTolerance = 5;
+      if (!(Math.Abs(Math.Abs(dDot) - 90.0) <= Math.Abs(angleTolerance)))
       {
         return false;
       }
       cornerAngle = CalculateCornerAngle(point.PrevMo.Value, point.Value, point.NextMo.Value, clockWise, out startAngle, out stopAngle);
       // Below pi the corner belongs to Outside and above pi to Inside, with the sense set by the
       // winding passed in; a corner of exactly pi matches no mode.
-      if (cornerAngle < 3.141592653589793)
+      if (cornerAngle < Math.PI)
       {
         return mode == SuCornerType.Outside || mode == SuCornerType.All;
       }
-      if (cornerAngle > 3.141592653589793)
+      if (cornerAngle > Math.PI)
       {
         return mode == SuCornerType.Inside || mode == SuCornerType.All;
       }
@@ -415,7 +413,7 @@ namespace ElriNia
     {
       StPoint startPoint = stArc.StartPoint;
       // An arc not starting at the current end (tolerance 1e-10) is ignored without any error.
-      if (startPoint.DistanceTo(endPnt.Value) > 1E-10)
+      if (startPoint.DistanceTo(endPnt.Value) > ElriNiaConstants.VerySmallError)
       {
         return;
       }
@@ -435,54 +433,54 @@ namespace ElriNia
 
     public void AddBezierSegment(StPoint pntC1, StPoint pntC2, StPoint pntEnd)
     {
-      StPoint value = startPnt.Value;
+      StPoint start = startPnt.Value;
       // A curve ending on the start point closes the figure through startPnt instead of adding a
       // duplicate end node. A degenerate curve whose controls also sit on the start is dropped.
-      if (Math.Abs(pntEnd.X - value.X) < 1E-10 && Math.Abs(pntEnd.Y - value.Y) < 1E-10)
+      if (Math.Abs(pntEnd.X - start.X) < ElriNiaConstants.VerySmallError && Math.Abs(pntEnd.Y - start.Y) < ElriNiaConstants.VerySmallError)
       {
-        if (pntC1.DistanceTo(value) < 1E-10 && pntC2.DistanceTo(value) < 1E-10)
+        if (pntC1.DistanceTo(start) < ElriNiaConstants.VerySmallError && pntC2.DistanceTo(start) < ElriNiaConstants.VerySmallError)
         {
           return;
         }
         OpenFigure();
-        SuPathPoint suPathPoint = new SuPathPoint(pntC1, SuPathPointType.Control);
-        endPnt.Append(suPathPoint);
-        SuPathPoint suPathPoint2 = new SuPathPoint(pntC2, SuPathPointType.Control);
-        suPathPoint.Append(suPathPoint2);
-        suPathPoint2.Append(startPnt);
+        SuPathPoint closingControl1 = new SuPathPoint(pntC1, SuPathPointType.Control);
+        endPnt.Append(closingControl1);
+        SuPathPoint closingControl2 = new SuPathPoint(pntC2, SuPathPointType.Control);
+        closingControl1.Append(closingControl2);
+        closingControl2.Append(startPnt);
         endPnt = startPnt;
         return;
       }
       OpenFigure();
-      SuPathPoint suPathPoint4 = new SuPathPoint(pntC1, SuPathPointType.Control);
-      endPnt.Append(suPathPoint4);
-      SuPathPoint suPathPoint5 = new SuPathPoint(pntC2, SuPathPointType.Control);
-      suPathPoint4.Append(suPathPoint5);
+      SuPathPoint control1 = new SuPathPoint(pntC1, SuPathPointType.Control);
+      endPnt.Append(control1);
+      SuPathPoint control2 = new SuPathPoint(pntC2, SuPathPointType.Control);
+      control1.Append(control2);
       endPnt = new SuPathPoint(pntEnd, SuPathPointType.End);
-      suPathPoint5.Append(endPnt);
+      control2.Append(endPnt);
     }
 
     public SuPathFigure AddIntersectionPoints(IEnumerable<StLine> lines)
     {
-      List<StSegment> list = CreateSegmentLst(new SuTransform());
-      List<StSegment> list2 = new List<StSegment>();
-      foreach (StSegment item in list)
+      List<StSegment> segments = CreateSegmentLst(new SuTransform());
+      List<StSegment> result = new List<StSegment>();
+      foreach (StSegment item in segments)
       {
-        List<StSegment> list3 = item.BreakAtIntersections(lines, 0.0);
+        List<StSegment> pieces = item.BreakAtIntersections(lines, 0.0);
         // Segments with no breaks are kept whole, otherwise the pieces go in, in order.
-        if (list3.Count <= 1)
+        if (pieces.Count <= 1)
         {
-          list2.Add(item);
+          result.Add(item);
         }
-        else if (list3.Count > 0)
+        else if (pieces.Count > 0)
         {
-          foreach (StSegment item2 in list3)
+          foreach (StSegment piece in pieces)
           {
-            list2.Add(item2);
+            result.Add(piece);
           }
         }
       }
-      return SuPathFigureFactory.Create(new StFigure(list2));
+      return SuPathFigureFactory.Create(new StFigure(result));
     }
 
     public void AddSegment(StSegment segment)
@@ -499,15 +497,15 @@ namespace ElriNia
 
     public void AddVectorSegment(StPoint pntTo)
     {
-      StPoint value = startPnt.Value;
+      StPoint start = startPnt.Value;
       // A line back to the start of an already closed figure adds nothing; a line to within 1e-10
       // of the start closes it.
-      if (IsClosed && pntTo == value)
+      if (IsClosed && pntTo == start)
       {
         return;
       }
       OpenFigure();
-      if (Math.Abs(pntTo.X - value.X) < 1E-10 && Math.Abs(pntTo.Y - value.Y) < 1E-10)
+      if (Math.Abs(pntTo.X - start.X) < ElriNiaConstants.VerySmallError && Math.Abs(pntTo.Y - start.Y) < ElriNiaConstants.VerySmallError)
       {
         Close();
         return;
@@ -605,11 +603,11 @@ namespace ElriNia
           list.Add(current);
         }
       }
-      int num = FindStartIndex(list);
+      int startIndex = FindStartIndex(list);
       // The list holds new end points mixed with the original ring nodes, which keep their links.
       // BuildFigure rebuilds the figure from those links.
-      SuPathFigure suPathFigure = new SuPathFigure(list[num].Value);
-      BuildFigure(list, num, ref suPathFigure);
+      SuPathFigure suPathFigure = new SuPathFigure(list[startIndex].Value);
+      BuildFigure(list, startIndex, ref suPathFigure);
       suPathFigure.Close();
       return suPathFigure;
     }
@@ -656,9 +654,9 @@ namespace ElriNia
       }
       // Relinking makes the new arc points and the old nodes one ring that BuildFigure can walk.
       LinkPoints(list);
-      int num = FindStartIndex(list);
-      SuPathFigure suPathFigure = new SuPathFigure(list[num].Value);
-      BuildFigure(list, num, ref suPathFigure);
+      int startIndex = FindStartIndex(list);
+      SuPathFigure suPathFigure = new SuPathFigure(list[startIndex].Value);
+      BuildFigure(list, startIndex, ref suPathFigure);
       suPathFigure.Close();
       return suPathFigure;
     }
@@ -701,7 +699,7 @@ namespace ElriNia
 
     public SuPathPoint FindClosestPointOnFigure(StPoint pnt)
     {
-      double num = (pnt - startPnt.Value).Length;
+      double minDistance = (pnt - startPnt.Value).Length;
       SuPathPoint result = startPnt;
       SuPathPoint nextMo = startPnt.NextMo;
       while (nextMo != null && nextMo != startPnt)
@@ -710,9 +708,9 @@ namespace ElriNia
         {
           StVector stVector = pnt - nextMo.Value;
           double length = stVector.Length;
-          if (length < num)
+          if (length < minDistance)
           {
-            num = length;
+            minDistance = length;
             result = nextMo;
           }
         }
@@ -743,108 +741,104 @@ namespace ElriNia
         StLine stLine = stSegment as StLine;
         if (stLine != null)
         {
-          StPoint? intersectionPoint3D = (stSegment as StLine).Intersect(line, bSegmentOnly, 0.0);
-          if (intersectionPoint3D.HasValue)
+          StPoint? lineIntersection = stLine.Intersect(line, bSegmentOnly, 0.0);
+          if (lineIntersection.HasValue)
           {
-            if (!list.Any((StPoint pntInter) => (pntInter - intersectionPoint3D.Value).Length <= dMinDistanceIntersections))
+            if (!list.Any((StPoint pntInter) => (pntInter - lineIntersection.Value).Length <= dMinDistanceIntersections))
             {
               if (bIgnoreTangentPoints)
               {
                 // At a shared vertex the line only touches the outline when the neighbouring
                 // segments leave on the same side, so that point is skipped. On an open figure the
                 // outer ends have no neighbour and are always kept.
-                if (intersectionPoint3D.Value.DistanceTo(stLine.PntFirst) <= 1E-10)
+                if (lineIntersection.Value.DistanceTo(stLine.PntFirst) <= ElriNiaConstants.VerySmallError)
                 {
                   if (IsClosed || i != 0)
                   {
-                    StSegment stSegment2 = (i == 0) ? allSegments[allSegments.Count - 1] : allSegments[i - 1];
-                    StVector pnt = stSegment2.PntFirst - intersectionPoint3D.Value;
-                    StBezier stBezier = stSegment2 as StBezier;
-                    if (stBezier != null)
+                    StSegment previousSegment = (i == 0) ? allSegments[allSegments.Count - 1] : allSegments[i - 1];
+                    StVector previousDirection = previousSegment.PntFirst - lineIntersection.Value;
+                    StBezier previousBezier = previousSegment as StBezier;
+                    if (previousBezier != null)
                     {
                       // For a curve, its tangent at the vertex comes from its nearest control
                       // point, not its far end.
-                      pnt = (stSegment2 as StBezier).ControlPoint3 - intersectionPoint3D.Value;
+                      previousDirection = previousBezier.ControlPoint3 - lineIntersection.Value;
                     }
-                    StVector pnt2 = stLine.PntLast - intersectionPoint3D.Value;
-                    if (IsOnSameSide(directionVector, pnt, pnt2))
+                    StVector direction = stLine.PntLast - lineIntersection.Value;
+                    if (IsOnSameSide(directionVector, previousDirection, direction))
                     {
                       continue;
                     }
                   }
                 }
-                else if (intersectionPoint3D.Value.DistanceTo(stLine.PntLast) <= 1E-10 && (IsClosed || i != allSegments.Count - 1))
+                else if (lineIntersection.Value.DistanceTo(stLine.PntLast) <= ElriNiaConstants.VerySmallError && (IsClosed || i != allSegments.Count - 1))
                 {
-                  StSegment stSegment3 = (i == allSegments.Count - 1) ? allSegments[0] : allSegments[i + 1];
-                  StVector pnt3 = stSegment3.PntLast - intersectionPoint3D.Value;
-                  StVector pnt4 = stLine.PntFirst - intersectionPoint3D.Value;
-                  StBezier stBezier2 = stSegment3 as StBezier;
-                  if (stBezier2 != null)
+                  StSegment nextSegment = (i == allSegments.Count - 1) ? allSegments[0] : allSegments[i + 1];
+                  StVector nextDirection = nextSegment.PntLast - lineIntersection.Value;
+                  StVector direction = stLine.PntFirst - lineIntersection.Value;
+                  StBezier nextBezier = nextSegment as StBezier;
+                  if (nextBezier != null)
                   {
-                    pnt3 = (stSegment3 as StBezier).ControlPoint2 - intersectionPoint3D.Value;
+                    nextDirection = nextBezier.ControlPoint2 - lineIntersection.Value;
                   }
-                  if (IsOnSameSide(directionVector, pnt4, pnt3))
+                  if (IsOnSameSide(directionVector, direction, nextDirection))
                   {
                     continue;
                   }
                 }
               }
-              list.Add(intersectionPoint3D.Value);
+              list.Add(lineIntersection.Value);
             }
           }
         }
         else
         {
-          StBezier stBezier3 = stSegment as StBezier;
-          if (stBezier3 != null)
+          StBezier bezier = stSegment as StBezier;
+          if (bezier != null)
           {
-            using (List<StPoint>.Enumerator enumerator = stBezier3.Intersect(line, bSegmentOnly, dCalculationErrorConstant).GetEnumerator())
+            foreach (StPoint curveIntersection in bezier.Intersect(line, bSegmentOnly, dCalculationErrorConstant))
             {
-              while (enumerator.MoveNext())
+              if (list.Any((StPoint pntInter) => (pntInter - curveIntersection).Length <= dMinDistanceIntersections))
               {
-                StPoint intersectionPoint2D = enumerator.Current;
-                if (list.Any((StPoint pntInter) => (pntInter - intersectionPoint2D).Length <= dMinDistanceIntersections))
+                continue;
+              }
+              if (bIgnoreTangentPoints)
+              {
+                if (curveIntersection.DistanceTo(bezier.PntFirst) <= ElriNiaConstants.VerySmallError)
                 {
-                  continue;
-                }
-                if (bIgnoreTangentPoints)
-                {
-                  if (intersectionPoint2D.DistanceTo(stBezier3.PntFirst) <= 1E-10)
+                  if (IsClosed || i != 0)
                   {
-                    if (IsClosed || i != 0)
+                    StSegment previousSegment = (i == 0) ? allSegments[allSegments.Count - 1] : allSegments[i - 1];
+                    StVector previousDirection = previousSegment.PntFirst - curveIntersection;
+                    StBezier previousBezier = previousSegment as StBezier;
+                    if (previousBezier != null)
                     {
-                      StSegment stSegment4 = (i == 0) ? allSegments[allSegments.Count - 1] : allSegments[i - 1];
-                      StVector pnt = stSegment4.PntFirst - intersectionPoint2D;
-                      StBezier stBezier4 = stSegment4 as StBezier;
-                      if (stBezier4 != null)
-                      {
-                        pnt = (stSegment4 as StBezier).ControlPoint3 - intersectionPoint2D;
-                      }
-                      StVector pnt2 = stBezier3.ControlPoint2 - intersectionPoint2D;
-                      if (IsOnSameSide(directionVector, pnt, pnt2))
-                      {
-                        continue;
-                      }
+                      previousDirection = previousBezier.ControlPoint3 - curveIntersection;
                     }
-                  }
-                  else if (intersectionPoint2D.DistanceTo(stBezier3.PntLast) <= 1E-10 && (IsClosed || i != allSegments.Count - 1))
-                  {
-                    StSegment stSegment5 = (i == allSegments.Count - 1) ? allSegments[0] : allSegments[i + 1];
-                    StVector pnt3 = stSegment5.PntLast - intersectionPoint2D;
-                    StVector pnt4 = stBezier3.ControlPoint3 - intersectionPoint2D;
-                    StBezier stBezier5 = stSegment5 as StBezier;
-                    if (stBezier5 != null)
-                    {
-                      pnt3 = (stSegment5 as StBezier).ControlPoint2 - intersectionPoint2D;
-                    }
-                    if (IsOnSameSide(directionVector, pnt4, pnt3))
+                    StVector direction = bezier.ControlPoint2 - curveIntersection;
+                    if (IsOnSameSide(directionVector, previousDirection, direction))
                     {
                       continue;
                     }
                   }
                 }
-                list.Add(intersectionPoint2D);
+                else if (curveIntersection.DistanceTo(bezier.PntLast) <= ElriNiaConstants.VerySmallError && (IsClosed || i != allSegments.Count - 1))
+                {
+                  StSegment nextSegment = (i == allSegments.Count - 1) ? allSegments[0] : allSegments[i + 1];
+                  StVector nextDirection = nextSegment.PntLast - curveIntersection;
+                  StVector direction = bezier.ControlPoint3 - curveIntersection;
+                  StBezier nextBezier = nextSegment as StBezier;
+                  if (nextBezier != null)
+                  {
+                    nextDirection = nextBezier.ControlPoint2 - curveIntersection;
+                  }
+                  if (IsOnSameSide(directionVector, direction, nextDirection))
+                  {
+                    continue;
+                  }
+                }
               }
+              list.Add(curveIntersection);
             }
           }
         }
@@ -874,12 +868,12 @@ namespace ElriNia
     public int GetPntCnt()
     {
       // Counts every node, control points included; a lone start point gives 1.
-      int num = 1;
+      int count = 1;
       for (SuPathPoint suPathPoint = startPnt.NextMo; suPathPoint != null && suPathPoint != startPnt; suPathPoint = suPathPoint.NextMo)
       {
-        num++;
+        count++;
       }
-      return num;
+      return count;
     }
 
     public List<SuPathPoint> GetPointList()
@@ -916,40 +910,40 @@ namespace ElriNia
 
     public bool IsClockWise(SuTransform tfm)
     {
-      SuPathPoint suPathPoint = startPnt.NextMo;
-      SuPathPoint suPathPoint2 = startPnt;
+      SuPathPoint next = startPnt.NextMo;
+      SuPathPoint current = startPnt;
       if (!IsClosed)
       {
         throw new NotSupportedException();
       }
-      double num = 0.0;
+      double sum = 0.0;
       do
       {
-        StPoint stPoint2 = tfm.Transform(suPathPoint2.Value);
-        StPoint stPoint = tfm.Transform(suPathPoint.Value);
+        StPoint currentPnt = tfm.Transform(current.Value);
+        StPoint nextPnt = tfm.Transform(next.Value);
         // Shoelace sum over the edges between consecutive nodes, controls included. A positive sum
         // means clockwise in a Y-up frame. Example: the square (0,0),(0,1),(1,1),(1,0) gives
         // 0+2+0-0 = 2, so clockwise.
-        num += (stPoint.X - stPoint2.X) * (stPoint.Y + stPoint2.Y);
-        suPathPoint2 = suPathPoint2.NextMo;
-        suPathPoint = (suPathPoint2 != null) ? suPathPoint2.NextMo : null;
+        sum += (nextPnt.X - currentPnt.X) * (nextPnt.Y + currentPnt.Y);
+        current = current.NextMo;
+        next = (current != null) ? current.NextMo : null;
       }
-      while (suPathPoint2 != startPnt);
+      while (current != startPnt);
 
-      return num > 0.0;
+      return sum > 0.0;
     }
 
     public bool IsDoubleLineOrBezier(double dMargin, SuTransform tfm, SuPathFigure pathFigureCompare)
     {
-      List<StSegment> list2 = CreateSegmentLst(tfm);
-      if (list2.Count != 1)
+      List<StSegment> segments = CreateSegmentLst(tfm);
+      if (segments.Count != 1)
       {
         return false;
       }
-      List<StSegment> list = pathFigureCompare.CreateSegmentLst(tfm);
-      if (list.Count == 1)
+      List<StSegment> compareSegments = pathFigureCompare.CreateSegmentLst(tfm);
+      if (compareSegments.Count == 1)
       {
-        return list2[0].IsDouble(list[0], dMargin);
+        return segments[0].IsDouble(compareSegments[0], dMargin);
       }
       return false;
     }
@@ -1008,8 +1002,8 @@ namespace ElriNia
 
     public void PrependVectorSegment(StPoint pntTo)
     {
-      StPoint value = startPnt.Value;
-      if (pntTo == value)
+      StPoint start = startPnt.Value;
+      if (pntTo == start)
       {
         return;
       }
@@ -1048,10 +1042,10 @@ namespace ElriNia
       {
         Capacity = pntCnt
       };
-      bool flag;
+      bool changed;
       do
       {
-        flag = false;
+        changed = false;
         for (int k = 0; k < pntCnt; k++)
         {
           if (removed[k])
@@ -1148,21 +1142,21 @@ namespace ElriNia
             continue;
           }
           removed[k] = true;
-          flag = true;
+          changed = true;
         }
       }
-      while (flag);
+      while (changed);
 
-      int num = 0;
-      int num2 = 2;
+      int removedCount = 0;
+      int minRemaining = 2;
       if (isClosed)
       {
-        num2 = 3;
+        minRemaining = 3;
       }
       // Nothing is removed if fewer than 2 nodes would remain (3 when closed).
-      if (removed.Count((bool item) => !item) < num2)
+      if (removed.Count((bool item) => !item) < minRemaining)
       {
-        return num;
+        return removedCount;
       }
       for (int l = 0; l < pntCnt; l++)
       {
@@ -1189,9 +1183,9 @@ namespace ElriNia
         {
           endPnt = prevMo;
         }
-        num++;
+        removedCount++;
       }
-      return num;
+      return removedCount;
     }
 
     public void RemoveBadRoundingVectors(SuTransform tfm)
@@ -1207,16 +1201,16 @@ namespace ElriNia
         SuPathPoint nextMo = suPathPoint.NextMo;
         if (suPathPoint.IsEndPoint() && suPathPoint.NextMo != null && suPathPoint.NextMo.IsEndPoint() && suPathPoint.PrevMo != null && suPathPoint.PrevMo.IsEndPoint())
         {
-          StPoint value = tfm.Transform(suPathPoint.Value);
-          StPoint value2 = value.Round();
-          StPoint value4 = tfm.Transform(suPathPoint.PrevMo.Value);
-          StPoint value5 = value4.Round();
-          StPoint value6 = tfm.Transform(nextMo.Value);
-          StPoint value3 = value6.Round();
+          StPoint pnt = tfm.Transform(suPathPoint.Value);
+          StPoint rounded = pnt.Round();
+          StPoint previous = tfm.Transform(suPathPoint.PrevMo.Value);
+          StPoint roundedPrevious = previous.Round();
+          StPoint next = tfm.Transform(nextMo.Value);
+          StPoint roundedNext = next.Round();
           // The check is made on rounded transformed coordinates. A node is dropped when its
           // neighbours round to the same place as it, or when rounding bends the incoming edge
           // more than the edge leading straight to the next point would.
-          if (value3 == value2)
+          if (roundedNext == rounded)
           {
             RemovePoint(suPathPoint);
           }
@@ -1224,10 +1218,10 @@ namespace ElriNia
           {
             try
             {
-              StVector vector = value - value4;
-              StVector vector2 = value2 - value5;
-              StVector vector3 = value3 - value5;
-              if (vector.Length > 1E-06 && vector2.Length > 1E-06 && vector3.Length > 1E-06 && Math.Abs(StVector.AngleBetween(vector, vector2)) > Math.Abs(StVector.AngleBetween(vector, vector3)))
+              StVector incoming = pnt - previous;
+              StVector roundedIncoming = rounded - roundedPrevious;
+              StVector roundedToNext = roundedNext - roundedPrevious;
+              if (incoming.Length > ElriNiaConstants.SmallError && roundedIncoming.Length > ElriNiaConstants.SmallError && roundedToNext.Length > ElriNiaConstants.SmallError && Math.Abs(StVector.AngleBetween(incoming, roundedIncoming)) > Math.Abs(StVector.AngleBetween(incoming, roundedToNext)))
               {
                 RemovePoint(suPathPoint);
               }
@@ -1262,14 +1256,14 @@ namespace ElriNia
         point.Swap();
         point = point.PrevMo;
       }
-      SuPathPoint item = startPnt;
+      SuPathPoint oldStart = startPnt;
       if (endPnt == null || !endPnt.IsEndPoint())
       {
         throw new Exception(ResourceCrypto.ResourceDecryptor.LoadResourceString(30));
       }
       // Start and end trade places; for a closed ring both stay the same node.
       startPnt = endPnt;
-      endPnt = item;
+      endPnt = oldStart;
     }
 
     public void Round()
@@ -1315,17 +1309,17 @@ namespace ElriNia
       foreach (StSegment item in CreateSegmentLst(tfm))
       {
         StRect boundingBox = item.BoundingBox;
-        StPoint value = boundingBox.Center();
+        StPoint center = boundingBox.Center();
         StRect boundingBox2 = item.BoundingBox;
         // Degenerate segments are skipped in both lists, so they never split a run.
-        if (boundingBox2.Width < 1E-10 && boundingBox2.Height < 1E-10)
+        if (boundingBox2.Width < ElriNiaConstants.VerySmallError && boundingBox2.Height < ElriNiaConstants.VerySmallError)
         {
           continue;
         }
-        List<StSegment> list = item.BreakAtIntersections(q, 0.0);
+        List<StSegment> pieces = item.BreakAtIntersections(q, 0.0);
         // Whole segments are sorted by the center of their bounding box, and each piece of a
         // broken segment is sorted the same way.
-        if (list.Count <= 0 && q.Contains(value))
+        if (pieces.Count <= 0 && q.Contains(center))
         {
           AppendSegment(ref insideFigure, item);
           if (!bInsideOnly)
@@ -1333,20 +1327,20 @@ namespace ElriNia
             FlushFigure(ref outsideFigure, lstFigureOutside);
           }
         }
-        else if (list.Count > 0)
+        else if (pieces.Count > 0)
         {
-          foreach (StSegment item2 in list)
+          foreach (StSegment piece in pieces)
           {
-            boundingBox = item2.BoundingBox;
-            StPoint value2 = boundingBox.Center();
-            boundingBox = item2.BoundingBox;
-            if (boundingBox.Width < 1E-10 && boundingBox.Height < 1E-10)
+            boundingBox = piece.BoundingBox;
+            StPoint pieceCenter = boundingBox.Center();
+            boundingBox = piece.BoundingBox;
+            if (boundingBox.Width < ElriNiaConstants.VerySmallError && boundingBox.Height < ElriNiaConstants.VerySmallError)
             {
               continue;
             }
-            if (q.Contains(value2))
+            if (q.Contains(pieceCenter))
             {
-              AppendSegment(ref insideFigure, item2);
+              AppendSegment(ref insideFigure, piece);
               if (!bInsideOnly)
               {
                 FlushFigure(ref outsideFigure, lstFigureOutside);
@@ -1357,7 +1351,7 @@ namespace ElriNia
               FlushFigure(ref insideFigure, lstFigureInside);
               if (!bInsideOnly)
               {
-                AppendSegment(ref outsideFigure, item2);
+                AppendSegment(ref outsideFigure, piece);
               }
             }
           }
@@ -1402,12 +1396,12 @@ namespace ElriNia
         StRect boundingBox = item.BoundingBox;
         // This overload tests rounded boxes and joins only exact matches after rounding (margin
         // 0).
-        StRect rect2 = boundingBox.Round();
-        if (rect2.Width < 1E-10 && rect2.Height < 1E-10)
+        StRect box = boundingBox.Round();
+        if (box.Width < ElriNiaConstants.VerySmallError && box.Height < ElriNiaConstants.VerySmallError)
         {
           continue;
         }
-        if (rect.Contains(rect2))
+        if (rect.Contains(box))
         {
           AppendSegment(ref insideFigure, item);
           if (!bInsideOnly)
@@ -1415,20 +1409,20 @@ namespace ElriNia
             FlushFigure(ref outsideFigure, lstFigureOutside);
           }
         }
-        else if (rect.IntersectsWith(rect2))
+        else if (rect.IntersectsWith(box))
         {
-          List<StSegment> list = item.BreakAtIntersections(rect, 0.0);
-          foreach (StSegment item2 in list)
+          List<StSegment> pieces = item.BreakAtIntersections(rect, 0.0);
+          foreach (StSegment piece in pieces)
           {
-            boundingBox = item2.BoundingBox;
-            StRect rect3 = boundingBox.Round();
-            if (rect3.Width < 1E-10 && rect3.Height < 1E-10)
+            boundingBox = piece.BoundingBox;
+            StRect pieceBox = boundingBox.Round();
+            if (pieceBox.Width < ElriNiaConstants.VerySmallError && pieceBox.Height < ElriNiaConstants.VerySmallError)
             {
               continue;
             }
-            if (rect.Contains(rect3))
+            if (rect.Contains(pieceBox))
             {
-              AppendSegment(ref insideFigure, item2);
+              AppendSegment(ref insideFigure, piece);
               if (!bInsideOnly)
               {
                 FlushFigure(ref outsideFigure, lstFigureOutside);
@@ -1439,13 +1433,13 @@ namespace ElriNia
               FlushFigure(ref insideFigure, lstFigureInside);
               if (!bInsideOnly)
               {
-                AppendSegment(ref outsideFigure, item2);
+                AppendSegment(ref outsideFigure, piece);
               }
             }
           }
           // If the boxes overlapped but the segment did not break, it is treated as wholly
           // outside.
-          if (list.Count <= 0)
+          if (pieces.Count <= 0)
           {
             FlushFigure(ref insideFigure, lstFigureInside);
             if (!bInsideOnly)

@@ -57,16 +57,16 @@ namespace ElriNia
             // 0.375 give 0.3125.
             if (bezier1.BoundingBox.Width <= dCalculationErrorConstant && bezier1.BoundingBox.Height <= dCalculationErrorConstant && bezier2.BoundingBox.Width <= dCalculationErrorConstant && bezier2.BoundingBox.Height <= dCalculationErrorConstant)
             {
-                double num1 = (t1 + t0) / 2.0;
+                double tMiddle = (t1 + t0) / 2.0;
                 // Clamping keeps the parameter inside [0,1].
-                if (num1 < 0.0)
-                    num1 = 0.0;
-                else if (num1 > 1.0)
-                    num1 = 1.0;
+                if (tMiddle < 0.0)
+                    tMiddle = 0.0;
+                else if (tMiddle > 1.0)
+                    tMiddle = 1.0;
                 // Adjacent tiny pieces usually report the same midpoint, so exact duplicates are
                 // skipped.
-                if (!lstIntersectionTvalues.Contains(num1))
-                    lstIntersectionTvalues.Add(num1);
+                if (!lstIntersectionTvalues.Contains(tMiddle))
+                    lstIntersectionTvalues.Add(tMiddle);
                 // The cap of 10 stops the search on curves that coincide along a stretch, where
                 // every subdivision would keep producing hits.
                 if (lstIntersectionTvalues.Count >= 10)
@@ -76,9 +76,9 @@ namespace ElriNia
             if (bezier1.BoundingBox.IntersectsWith(bezier2.BoundingBox))
             {
                 // These are the midpoints of the parent ranges in global parameters, so the halves
-                // from SplitAt(0.5) map back to [t0,num2], [num2,t1], [u0,num3] and [num3,u1].
-                double num2 = t0 + (t1 - t0) / 2.0;
-                double num3 = u0 + (u1 - u0) / 2.0;
+                // from SplitAt(0.5) map back to [t0,tMiddle], [tMiddle,t1], [u0,uMiddle] and [uMiddle,u1].
+                double tMiddle = t0 + (t1 - t0) / 2.0;
+                double uMiddle = u0 + (u1 - u0) / 2.0;
                 StBezier bez1;
                 StBezier bez2;
                 bezier1.SplitAt(0.5, out bez1, out bez2);
@@ -88,16 +88,16 @@ namespace ElriNia
                 boundingBox1 = bez1.BoundingBox;
                 // Each of the four pairings of halves is searched only when their boxes overlap. A
                 // false result from any branch ends the whole search.
-                if (boundingBox1.IntersectsWith(bez3.BoundingBox) && !AddBezierIntersectionTvalues(bez1, bez3, lstIntersectionTvalues, dCalculationErrorConstant, t0, num2, u0, num3))
+                if (boundingBox1.IntersectsWith(bez3.BoundingBox) && !AddBezierIntersectionTvalues(bez1, bez3, lstIntersectionTvalues, dCalculationErrorConstant, t0, tMiddle, u0, uMiddle))
                     return false;
                 boundingBox1 = bez1.BoundingBox;
-                if (boundingBox1.IntersectsWith(bez4.BoundingBox) && !AddBezierIntersectionTvalues(bez1, bez4, lstIntersectionTvalues, dCalculationErrorConstant, t0, num2, num3, u1))
+                if (boundingBox1.IntersectsWith(bez4.BoundingBox) && !AddBezierIntersectionTvalues(bez1, bez4, lstIntersectionTvalues, dCalculationErrorConstant, t0, tMiddle, uMiddle, u1))
                     return false;
                 boundingBox2 = bez2.BoundingBox;
-                if (boundingBox2.IntersectsWith(bez3.BoundingBox) && !AddBezierIntersectionTvalues(bez2, bez3, lstIntersectionTvalues, dCalculationErrorConstant, num2, t1, u0, num3))
+                if (boundingBox2.IntersectsWith(bez3.BoundingBox) && !AddBezierIntersectionTvalues(bez2, bez3, lstIntersectionTvalues, dCalculationErrorConstant, tMiddle, t1, u0, uMiddle))
                     return false;
                 boundingBox2 = bez2.BoundingBox;
-                if (boundingBox2.IntersectsWith(bez4.BoundingBox) && !AddBezierIntersectionTvalues(bez2, bez4, lstIntersectionTvalues, dCalculationErrorConstant, num2, t1, num3, u1))
+                if (boundingBox2.IntersectsWith(bez4.BoundingBox) && !AddBezierIntersectionTvalues(bez2, bez4, lstIntersectionTvalues, dCalculationErrorConstant, tMiddle, t1, uMiddle, u1))
                     return false;
             }
             return true;
@@ -114,10 +114,10 @@ namespace ElriNia
           double dDouble,
           double tDouble)
         {
-            double num1 = 1.0 - tDouble;
-            double num2 = num1 * num1;
-            double num3 = tDouble * tDouble;
-            return aDouble * (num1 * num2) + bDouble * 3.0 * num2 * tDouble + cDouble * 3.0 * num1 * num3 + dDouble * num3 * tDouble;
+            double oneMinusT = 1.0 - tDouble;
+            double oneMinusTSquared = oneMinusT * oneMinusT;
+            double tSquared = tDouble * tDouble;
+            return aDouble * (oneMinusT * oneMinusTSquared) + bDouble * 3.0 * oneMinusTSquared * tDouble + cDouble * 3.0 * oneMinusT * tSquared + dDouble * tSquared * tDouble;
         }
 
         private static bool IsValidTvalue(double dDouble)
@@ -206,23 +206,23 @@ namespace ElriNia
         /// </summary>
         private void AddExtremaTvalues(List<double> lstTvaluesForX, List<double> lstTvaluesForY)
         {
-            StPoint point1 = new StPoint(3.0 * (ControlPoint2.X - PntFirst.X), 3.0 * (ControlPoint2.Y - PntFirst.Y));
-            StPoint point2 = new StPoint(3.0 * (ControlPoint3.X - ControlPoint2.X), 3.0 * (ControlPoint3.Y - ControlPoint2.Y));
-            StPoint point3 = new StPoint(3.0 * (EndPoint.X - ControlPoint3.X), 3.0 * (EndPoint.Y - ControlPoint3.Y));
-            StPoint point4 = new StPoint(point1.X - 2.0 * point2.X + point3.X, point1.Y - 2.0 * point2.Y + point3.Y);
-            StPoint point1_1 = new StPoint(2.0 * (point2.X - point1.X), 2.0 * (point2.Y - point1.Y));
-            StPoint point2_1 = point1;
+            StPoint d0 = new StPoint(3.0 * (ControlPoint2.X - PntFirst.X), 3.0 * (ControlPoint2.Y - PntFirst.Y));
+            StPoint d1 = new StPoint(3.0 * (ControlPoint3.X - ControlPoint2.X), 3.0 * (ControlPoint3.Y - ControlPoint2.Y));
+            StPoint d2 = new StPoint(3.0 * (EndPoint.X - ControlPoint3.X), 3.0 * (EndPoint.Y - ControlPoint3.Y));
+            StPoint coefA = new StPoint(d0.X - 2.0 * d1.X + d2.X, d0.Y - 2.0 * d1.Y + d2.Y);
+            StPoint coefB = new StPoint(2.0 * (d1.X - d0.X), 2.0 * (d1.Y - d0.Y));
+            StPoint coefC = d0;
             // When A is not zero the derivative is quadratic. A negative discriminant means that
             // axis has no interior extremum.
-            if (point4.X != 0.0)
+            if (coefA.X != 0.0)
             {
-                double d = point1_1.X * point1_1.X - 4.0 * point4.X * point2_1.X;
-                double num = point4.X * 2.0;
+                double d = coefB.X * coefB.X - 4.0 * coefA.X * coefC.X;
+                double twoA = coefA.X * 2.0;
                 if (d > 0.0)
                 {
-                    double dDouble = Math.Sqrt(d);
-                    double tDouble1 = (-point1_1.X + dDouble) / num;
-                    double tDouble2 = (-point1_1.X - dDouble) / num;
+                    double sqrtD = Math.Sqrt(d);
+                    double tDouble1 = (-coefB.X + sqrtD) / twoA;
+                    double tDouble2 = (-coefB.X - sqrtD) / twoA;
                     if (tDouble1 > 0.0 && tDouble1 < 1.0)
                         lstTvaluesForX.Add(tDouble1);
                     if (tDouble2 > 0.0 && tDouble2 < 1.0)
@@ -230,26 +230,26 @@ namespace ElriNia
                 }
                 else if (d == 0.0)
                 {
-                    double tDouble = -point1_1.X / num;
+                    double tDouble = -coefB.X / twoA;
                     if (tDouble > 0.0 && tDouble < 1.0)
                         lstTvaluesForX.Add(tDouble);
                 }
             }
-            else if (point2_1.X != 0.0)
+            else if (coefC.X != 0.0)
             {
-                double tDouble = -point2_1.X / point1_1.X;
+                double tDouble = -coefC.X / coefB.X;
                 if (tDouble > 0.0 && tDouble < 1.0)
                     lstTvaluesForX.Add(tDouble);
             }
-            if (point4.Y != 0.0)
+            if (coefA.Y != 0.0)
             {
-                double d = point1_1.Y * point1_1.Y - 4.0 * point4.Y * point2_1.Y;
-                double num = point4.Y * 2.0;
+                double d = coefB.Y * coefB.Y - 4.0 * coefA.Y * coefC.Y;
+                double twoA = coefA.Y * 2.0;
                 if (d > 0.0)
                 {
-                    double dDouble = Math.Sqrt(d);
-                    double tDouble1 = (-point1_1.Y + dDouble) / num;
-                    double tDouble2 = (-point1_1.Y - dDouble) / num;
+                    double sqrtD = Math.Sqrt(d);
+                    double tDouble1 = (-coefB.Y + sqrtD) / twoA;
+                    double tDouble2 = (-coefB.Y - sqrtD) / twoA;
                     if (tDouble1 > 0.0 && tDouble1 < 1.0)
                         lstTvaluesForY.Add(tDouble1);
                     // The Y branch is last, so returning early skips nothing that follows.
@@ -260,16 +260,16 @@ namespace ElriNia
                 }
                 if (d != 0.0)
                     return;
-                double tDouble = -point1_1.Y / num;
+                double tDouble = -coefB.Y / twoA;
                 if (tDouble <= 0.0 || tDouble >= 1.0)
                     return;
                 lstTvaluesForY.Add(tDouble);
             }
             else
             {
-                if (point2_1.Y == 0.0)
+                if (coefC.Y == 0.0)
                     return;
-                double tDouble = -point2_1.Y / point1_1.Y;
+                double tDouble = -coefC.Y / coefB.Y;
                 if (tDouble <= 0.0 || tDouble >= 1.0)
                     return;
                 lstTvaluesForY.Add(tDouble);

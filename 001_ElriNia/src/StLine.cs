@@ -382,8 +382,8 @@ namespace ElriNia {
         }
         public StPoint? Intersect(StLine line, bool bCurrentLineSegmentOnly, bool bSpecifiedLineSegmentOnly, double dCalculationErrorConstant = 0) {
             // Get the segments' parameters.
-            var self_dir = (StVector)(PntLast - PntFirst);
-            var seg_dir = (StVector)(line.PntLast - line.PntFirst);
+            var self_dir = PntLast - PntFirst;
+            var seg_dir = line.PntLast - line.PntFirst;
 
             // Solve the equation PntFirst + k1 * self_dir = line.PntFirst + k2 * seg_dir.
             var outer_product = StVector.CrossProduct(self_dir, seg_dir);
@@ -397,26 +397,26 @@ namespace ElriNia {
             // The tolerance is given as a distance and is turned into a parameter margin by
             // dividing by the length. For example, a tolerance of 0.5 on a segment of length 10
             // accepts k1 from -0.05 to 1.05.
-            double magicNumber = 0 - dCalculationErrorConstant / (self_dir.Length);
-            double maximum_k1 = 1 + dCalculationErrorConstant / (self_dir.Length);
-            var pos_diff = (StVector)(line.PntFirst - PntFirst);
-            // num is k1, the parameter along this line, found by Cramer's rule on the 2D system.
-            // num2 below is k2, the parameter along the given line.
-            double num = StVector.CrossProduct(pos_diff, seg_dir) / outer_product;
-            if (bCurrentLineSegmentOnly && (num < magicNumber || num > maximum_k1)) {
+            double minimum_k = -dCalculationErrorConstant / (self_dir.Length);
+            double maximum_k = 1 + dCalculationErrorConstant / (self_dir.Length);
+            var pos_diff = line.PntFirst - PntFirst;
+            // k1 is the parameter along this line, found by Cramer's rule on the 2D system; k2
+            // below is the parameter along the given line.
+            double k1 = StVector.CrossProduct(pos_diff, seg_dir) / outer_product;
+            if (bCurrentLineSegmentOnly && (k1 < minimum_k || k1 > maximum_k)) {
                 return null;
             }
             // The margin is recomputed for the other segment because it has its own length.
             // Reusing the first one would widen or narrow the accepted range on the other line.
-            magicNumber = 0 - dCalculationErrorConstant / (seg_dir.Length);
-            maximum_k1 = 1 + dCalculationErrorConstant / (seg_dir.Length);
-            double num2 = StVector.CrossProduct(pos_diff, self_dir) / outer_product;
-            if (bSpecifiedLineSegmentOnly && (num2 < magicNumber || num2 > maximum_k1)) {
+            minimum_k = -dCalculationErrorConstant / (seg_dir.Length);
+            maximum_k = 1 + dCalculationErrorConstant / (seg_dir.Length);
+            double k2 = StVector.CrossProduct(pos_diff, self_dir) / outer_product;
+            if (bSpecifiedLineSegmentOnly && (k2 < minimum_k || k2 > maximum_k)) {
                 return null;
             }
             // The point is always built from this line's parameter, so with tolerance it can sit
             // slightly beyond either end of this segment.
-            return PntFirst + num * self_dir;
+            return PntFirst + k1 * self_dir;
         }
         public bool IntersectsWith(StRect rect) {
             return HasBoundingBoxOverlapWith(rect);

@@ -64,16 +64,16 @@ namespace ElriNia
         /// </summary>
         public static double AbsAngleBetweenFrom0to90(StVector v, StVector v2)
         {
-            double num = StVector.AngleBetween(v, v2);
-            if (num < 0.0)
+            double angle = StVector.AngleBetween(v, v2);
+            if (angle < 0.0)
             {
-                num += 180.0;
+                angle += 180.0;
             }
-            if (num > 90.0)
+            if (angle > 90.0)
             {
-                num = 180.0 - num;
+                angle = 180.0 - angle;
             }
-            return num;
+            return angle;
         }
 
         public static StVector Add(StVector vector1, StVector vector2)
@@ -91,7 +91,7 @@ namespace ElriNia
             // Signed angle in degrees from vector1 to vector2, in the range -180 to 180, positive
             // counter-clockwise in a Y-up frame. Atan2 of cross over dot needs no normalisation
             // and gives 0 when either vector is zero. The constant converts radians to degrees.
-            return Math.Atan2(vector1.xComponent * vector2.yComponent - vector2.xComponent * vector1.yComponent, vector1.xComponent * vector2.xComponent + vector1.yComponent * vector2.yComponent) * 57.29577951308232;
+            return Math.Atan2(vector1.xComponent * vector2.yComponent - vector2.xComponent * vector1.yComponent, vector1.xComponent * vector2.xComponent + vector1.yComponent * vector2.yComponent) * (180.0 / Math.PI);
         }
 
         public static double CrossProduct(StVector vector1, StVector vector2)
@@ -230,11 +230,11 @@ namespace ElriNia
 
         public override int GetHashCode()
         {
-            int num = this.X.GetHashCode();
-            int num2 = this.Y.GetHashCode();
+            int xHash = this.X.GetHashCode();
+            int yHash = this.Y.GetHashCode();
             // XOR of the two hashes is symmetric, so (a, b) and (b, a) share a hash code, and so
             // do all vectors with X equal to Y.
-            return num ^ num2;
+            return xHash ^ yHash;
         }
 
         public StVector GetPerpendicular()
@@ -261,8 +261,8 @@ namespace ElriNia
             // The component chosen is scaled to dLength in magnitude and the other keeps its
             // ratio; for example (2, 1) with X length 6 gives (6, 3). A zero component makes the
             // divisor zero, which gives infinite or NaN components.
-            double num = bIsXcomponent ? Math.Abs(this.X) : Math.Abs(this.Y);
-            return this / num * dLength;
+            double componentLength = bIsXcomponent ? Math.Abs(this.X) : Math.Abs(this.Y);
+            return this / componentLength * dLength;
         }
 
         public StVector GetVectorWithLargestComponentLength(double dLength)
@@ -369,11 +369,11 @@ namespace ElriNia
 
         public StVector RotateRadians(double dAngleRadians)
         {
-            double num = Math.Cos(dAngleRadians);
-            double num2 = Math.Sin(dAngleRadians);
+            double cos = Math.Cos(dAngleRadians);
+            double sin = Math.Sin(dAngleRadians);
             // Standard rotation matrix; a positive angle turns counter-clockwise in a Y-up frame,
             // e.g. (1, 0) by 90 degrees gives about (0, 1).
-            return new StVector(num * this.X - num2 * this.Y, num2 * this.X + num * this.Y);
+            return new StVector(cos * this.X - sin * this.Y, sin * this.X + cos * this.Y);
         }
 
         public StVector Round()

@@ -206,12 +206,12 @@ namespace Geometry.Solving
             {
                 // Zero when both neighbours have equal sums, which makes the ratio infinite or
                 // NaN.
-                double num = upper.GetCoordinateSum() - lower.GetCoordinateSum();
-                double num2 = this.GetCoordinateSum() - lower.GetCoordinateSum();
-                double num3 = num2 / num;
-                StVector value = upper.Location - lower.Location;
-                value *= num3;
-                Resolve(lower.Location + value);
+                double sumRange = upper.GetCoordinateSum() - lower.GetCoordinateSum();
+                double sumOffset = this.GetCoordinateSum() - lower.GetCoordinateSum();
+                double ratio = sumOffset / sumRange;
+                StVector step = upper.Location - lower.Location;
+                step *= ratio;
+                Resolve(lower.Location + step);
                 result = true;
             }
             return result;

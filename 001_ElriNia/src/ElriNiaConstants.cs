@@ -16,8 +16,4 @@ public class ElriNiaConstants
     /// Has the same value as SmallError but is kept as a separate name.
     /// </summary>
     public const double BezierRootsEpsilon = 1E-06;
-
-    public ElriNiaConstants()
-    {
-    }
 }

@@ -21,7 +21,7 @@ namespace ElriNia
                 return Math.Pow(b, 0.3333333333333333);
             }
 
-            return 0.0 - Math.Pow(0.0 - b, 0.3333333333333333);
+            return -Math.Pow(-b, 0.3333333333333333);
         }
 
 

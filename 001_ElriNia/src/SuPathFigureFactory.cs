@@ -66,10 +66,10 @@ namespace ElriNia
         /// <returns></returns>
         public static SuPathFigure CreateCircle(double dSize, StPoint pntCenter)
         {
-            double num = dSize / 2.0;
+            double radius = dSize / 2.0;
             // The circle starts at the leftmost point, and dSize is the diameter, so size 10 at
             // (0, 0) starts at (-5, 0).
-            StPoint pntEnd = pntCenter + new StVector((0.0 - num), 0.0);
+            StPoint pntEnd = pntCenter + new StVector(-radius, 0.0);
             SuPathFigure suPathFigure = new SuPathFigure(pntEnd);
             StPoint sPnt = pntEnd;
             for (int i = 0; i < 4; i++)
@@ -133,7 +133,7 @@ namespace ElriNia
         {
             // The size is split evenly around the center, so 4 by 2 at (10, 10) gives a top-left
             // of (8, 9).
-            StPoint pntLeftTop = pntCenter + new StVector((0.0 - dSizeX) / 2.0, (0.0 - dSizeY) / 2.0);
+            StPoint pntLeftTop = pntCenter + new StVector(-dSizeX / 2.0, -dSizeY / 2.0);
             return CreateRectangle(new StRect(pntLeftTop, new StSize(dSizeX, dSizeY)));
         }
 

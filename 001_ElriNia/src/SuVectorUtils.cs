@@ -40,7 +40,7 @@ namespace ElriNia
             // points to Top.
             double x = v.X;
             v.X = v.Y;
-            v.Y = 0.0 - x;
+            v.Y = -x;
         }
 
 

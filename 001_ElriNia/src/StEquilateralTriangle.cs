@@ -91,48 +91,47 @@ namespace ElriNia
 		/// <param name="topOrientation">Top orientation.</param>
 		public StEquilateralTriangle(StPoint baseCenter, double sideLength, SuRelativePosition topOrientation)
 		{
-			StVector vector1;
-			StVector vector2;
-			StVector vector3;
+			StVector halfBase;
+			StVector toTop;
 			height = System.Math.Sqrt(3.0) / 2.0 * sideLength;
 			lengthSize = sideLength;
 			switch (topOrientation)
 			{
 				case SuRelativePosition.Top:
 				{
-					vector1 = new StVector(sideLength / 2.0, 0.0);
-					vector2 = new StVector(0.0, height);
-					basePoint1 = baseCenter + vector1;
-					basePoint2 = baseCenter - vector1;
-					_TopPoint = baseCenter - vector2;
+					halfBase = new StVector(sideLength / 2.0, 0.0);
+					toTop = new StVector(0.0, height);
+					basePoint1 = baseCenter + halfBase;
+					basePoint2 = baseCenter - halfBase;
+					_TopPoint = baseCenter - toTop;
 					break;
 				}
 				case SuRelativePosition.Bottom:
 				{
-					vector1 = new StVector(sideLength / 2.0, 0.0);
-					vector2 = new StVector(0.0, height);
-					basePoint1 = baseCenter + vector1;
-					basePoint2 = baseCenter - vector1;
-					_TopPoint = baseCenter + vector2;
+					halfBase = new StVector(sideLength / 2.0, 0.0);
+					toTop = new StVector(0.0, height);
+					basePoint1 = baseCenter + halfBase;
+					basePoint2 = baseCenter - halfBase;
+					_TopPoint = baseCenter + toTop;
 					break;
 				}
 				case SuRelativePosition.Right:
 				default:
 				{
-					vector3 = new StVector(0.0, sideLength / 2.0);
-					vector2 = new StVector(height, 0.0);
-					basePoint1 = baseCenter + vector3;
-					basePoint2 = baseCenter - vector3;
-					_TopPoint = baseCenter + vector2;
+					halfBase = new StVector(0.0, sideLength / 2.0);
+					toTop = new StVector(height, 0.0);
+					basePoint1 = baseCenter + halfBase;
+					basePoint2 = baseCenter - halfBase;
+					_TopPoint = baseCenter + toTop;
 					break;
 				}
 				case SuRelativePosition.Left:
 				{
-					vector3 = new StVector(0.0, sideLength / 2.0);
-					vector2 = new StVector(height, 0.0);
-					basePoint1 = baseCenter + vector3;
-					basePoint2 = baseCenter - vector3;
-					_TopPoint = baseCenter - vector2;
+					halfBase = new StVector(0.0, sideLength / 2.0);
+					toTop = new StVector(height, 0.0);
+					basePoint1 = baseCenter + halfBase;
+					basePoint2 = baseCenter - halfBase;
+					_TopPoint = baseCenter - toTop;
 					break;
 				}
 			}

@@ -1,7 +1,6 @@
 using System;
-using ElriNia;
 
-namespace xGoUON1jpOT5jpoOAZ
+namespace ElriNia
 {
 	/// <summary>
 	/// 2D affine matrix for row vectors: x' = x*M11 + y*M21 + OffsetX, y' = x*M12 + y*M22 + OffsetY.
@@ -37,32 +36,24 @@ namespace xGoUON1jpOT5jpoOAZ
 			if (!_isSet) this = Identity;
 		}
 
-		internal double OQROddwIRh() { return _isSet ? _m11 : 1.0; }
-		internal void nTbOzbHmnc(double value) { EnsureSet(); _m11 = value; }
-		internal double t7JYruxNct() { return _m12; }
-		internal void rMMYfZmrFS(double value) { EnsureSet(); _m12 = value; }
-		internal double PZpYYbbaw1() { return _m21; }
-		internal void ubmYVU4KUD(double value) { EnsureSet(); _m21 = value; }
-		internal double dJGYy98VfV() { return _isSet ? _m22 : 1.0; }
-		internal void NA9YFL29Dl(double value) { EnsureSet(); _m22 = value; }
-		internal double QqhYuUyq6v() { return _offsetX; }
-		internal void exjYAXF7hE(double value) { EnsureSet(); _offsetX = value; }
-		internal double ruWYXiZkyI() { return _offsetY; }
-		internal void nNRYhNhqlP(double value) { EnsureSet(); _offsetY = value; }
+		internal double M11 { get { return _isSet ? _m11 : 1.0; } set { EnsureSet(); _m11 = value; } }
+		internal double M12 { get { return _m12; } set { EnsureSet(); _m12 = value; } }
+		internal double M21 { get { return _m21; } set { EnsureSet(); _m21 = value; } }
+		internal double M22 { get { return _isSet ? _m22 : 1.0; } set { EnsureSet(); _m22 = value; } }
+		internal double OffsetX { get { return _offsetX; } set { EnsureSet(); _offsetX = value; } }
+		internal double OffsetY { get { return _offsetY; } set { EnsureSet(); _offsetY = value; } }
 
-		/// <summary>IsIdentity</summary>
-		internal bool DfbOgdYEYD() { return this == Identity; }
+		internal bool IsIdentity { get { return this == Identity; } }
 
 		/// <summary>Append: this becomes this * matrix.</summary>
-		internal void mqSORuitjP(Matrix matrix) { this = this * matrix; }
+		internal void Append(Matrix matrix) { this = this * matrix; }
 
 		/// <summary>Prepend: this becomes matrix * this.</summary>
-		internal void PupOk97WYS(Matrix matrix) { this = matrix * this; }
+		internal void Prepend(Matrix matrix) { this = matrix * this; }
 
-		/// <summary>Invert</summary>
-		internal void UdTOeBIh4x()
+		internal void Invert()
 		{
-			double m11 = OQROddwIRh(), m12 = _m12, m21 = _m21, m22 = dJGYy98VfV();
+			double m11 = M11, m12 = _m12, m21 = _m21, m22 = M22;
 			double det = m11 * m22 - m12 * m21;
 			if (det == 0.0)
 			{
@@ -73,37 +64,35 @@ namespace xGoUON1jpOT5jpoOAZ
 		}
 
 		/// <summary>Scale (appended)</summary>
-		internal void LDsOJgBrfv(double scaleX, double scaleY) { mqSORuitjP(new Matrix(scaleX, 0, 0, scaleY, 0, 0)); }
+		internal void Scale(double scaleX, double scaleY) { Append(new Matrix(scaleX, 0, 0, scaleY, 0, 0)); }
 
-		/// <summary>ScalePrepend</summary>
-		internal void e0qOIiRphC(double scaleX, double scaleY) { PupOk97WYS(new Matrix(scaleX, 0, 0, scaleY, 0, 0)); }
+		internal void ScalePrepend(double scaleX, double scaleY) { Prepend(new Matrix(scaleX, 0, 0, scaleY, 0, 0)); }
 
-		/// <summary>TranslatePrepend</summary>
-		internal void pYBOCeeLhX(double offsetX, double offsetY) { PupOk97WYS(new Matrix(1, 0, 0, 1, offsetX, offsetY)); }
+		internal void TranslatePrepend(double offsetX, double offsetY) { Prepend(new Matrix(1, 0, 0, 1, offsetX, offsetY)); }
 
 		/// <summary>Rotate (appended, degrees): (1,0) maps to (cos, sin).</summary>
-		internal void l7qOpt7mQR(double degrees) { mqSORuitjP(CreateRotation(degrees, 0, 0)); }
+		internal void Rotate(double degrees) { Append(CreateRotation(degrees, 0, 0)); }
 
 		/// <summary>RotateAt (appended, degrees)</summary>
-		internal void VQIOMEAeom(double degrees, double centerX, double centerY) { mqSORuitjP(CreateRotation(degrees, centerX, centerY)); }
+		internal void RotateAt(double degrees, double centerX, double centerY) { Append(CreateRotation(degrees, centerX, centerY)); }
 
 		/// <summary>Skew (appended, degrees)</summary>
-		internal void WpjOvhVmiU(double skewXDegrees, double skewYDegrees)
+		internal void Skew(double skewXDegrees, double skewYDegrees)
 		{
-			mqSORuitjP(new Matrix(1, Math.Tan(SuConvertUnits.DegreesToRadians(skewYDegrees)),
+			Append(new Matrix(1, Math.Tan(SuConvertUnits.DegreesToRadians(skewYDegrees)),
 				Math.Tan(SuConvertUnits.DegreesToRadians(skewXDegrees)), 1, 0, 0));
 		}
 
 		/// <summary>Transform of a point</summary>
-		internal StPoint MuOO5NQfL1(StPoint point)
+		internal StPoint Transform(StPoint point)
 		{
-			return new StPoint(point.X * OQROddwIRh() + point.Y * _m21 + _offsetX, point.X * _m12 + point.Y * dJGYy98VfV() + _offsetY);
+			return new StPoint(point.X * M11 + point.Y * _m21 + _offsetX, point.X * _m12 + point.Y * M22 + _offsetY);
 		}
 
 		/// <summary>Transform of a vector, without translation</summary>
-		internal StVector r0TOaVwhhD(StVector vector)
+		internal StVector Transform(StVector vector)
 		{
-			return new StVector(vector.X * OQROddwIRh() + vector.Y * _m21, vector.X * _m12 + vector.Y * dJGYy98VfV());
+			return new StVector(vector.X * M11 + vector.Y * _m21, vector.X * _m12 + vector.Y * M22);
 		}
 
 		private static Matrix CreateRotation(double degrees, double centerX, double centerY)
@@ -116,7 +105,7 @@ namespace xGoUON1jpOT5jpoOAZ
 
 		public static Matrix operator *(Matrix a, Matrix b)
 		{
-			double a11 = a.OQROddwIRh(), a22 = a.dJGYy98VfV(), b11 = b.OQROddwIRh(), b22 = b.dJGYy98VfV();
+			double a11 = a.M11, a22 = a.M22, b11 = b.M11, b22 = b.M22;
 			return new Matrix(
 				a11 * b11 + a._m12 * b._m21, a11 * b._m12 + a._m12 * b22,
 				a._m21 * b11 + a22 * b._m21, a._m21 * b._m12 + a22 * b22,
@@ -125,8 +114,8 @@ namespace xGoUON1jpOT5jpoOAZ
 
 		public static bool operator ==(Matrix a, Matrix b)
 		{
-			return a.OQROddwIRh() == b.OQROddwIRh() && a._m12 == b._m12 && a._m21 == b._m21
-				&& a.dJGYy98VfV() == b.dJGYy98VfV() && a._offsetX == b._offsetX && a._offsetY == b._offsetY;
+			return a.M11 == b.M11 && a._m12 == b._m12 && a._m21 == b._m21
+				&& a.M22 == b.M22 && a._offsetX == b._offsetX && a._offsetY == b._offsetY;
 		}
 
 		public static bool operator !=(Matrix a, Matrix b) { return !(a == b); }
@@ -135,7 +124,7 @@ namespace xGoUON1jpOT5jpoOAZ
 
 		public override int GetHashCode()
 		{
-			return HashCode.Combine(OQROddwIRh(), _m12, _m21, dJGYy98VfV(), _offsetX, _offsetY);
+			return HashCode.Combine(M11, _m12, _m21, M22, _offsetX, _offsetY);
 		}
 	}
 
@@ -148,8 +137,8 @@ namespace xGoUON1jpOT5jpoOAZ
 		internal static void Transform(ref StRect rect, ref Matrix matrix)
 		{
 			if (rect.IsEmpty) return;
-			rect = StRect.Create(new[] { matrix.MuOO5NQfL1(rect.TopLeft), matrix.MuOO5NQfL1(rect.TopRight),
-				matrix.MuOO5NQfL1(rect.BottomLeft), matrix.MuOO5NQfL1(rect.BottomRight) });
+			rect = StRect.Create(new[] { matrix.Transform(rect.TopLeft), matrix.Transform(rect.TopRight),
+				matrix.Transform(rect.BottomLeft), matrix.Transform(rect.BottomRight) });
 		}
 	}
 }

@@ -10,9 +10,9 @@ namespace ElriNia
         internal double XCoord;
         internal double YCoord;
 
-        internal static StPoint Transform(StPoint point, xGoUON1jpOT5jpoOAZ.Matrix matrix)
+        internal static StPoint Transform(StPoint point, Matrix matrix)
         {
-            return matrix.MuOO5NQfL1(point);
+            return matrix.Transform(point);
         }
 
         public double X

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using xGoUON1jpOT5jpoOAZ;
 
 namespace ElriNia
 

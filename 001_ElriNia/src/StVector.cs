@@ -1,6 +1,4 @@
-using ElriNia;
 using System;
-using xGoUON1jpOT5jpoOAZ;
 
 namespace ElriNia
 {
@@ -8,7 +6,7 @@ namespace ElriNia
     {
         internal static StVector ApplyTransform(StVector vector, Matrix matrix)
         {
-            return matrix.r0TOaVwhhD(vector);
+            return matrix.Transform(vector);
         }
 
         public StVector(double x, double y)

@@ -1,4 +1,3 @@
-using ElriNia;
 using System;
 
 namespace ElriNia;
@@ -388,7 +387,7 @@ public static class SuConvertUnits
         dStandardGravity = 9.81;
         dHpglStepsPerMm = 40.0;
         dCmPerInch = 2.54;
-        dDegreesPerRadian = 57.29577951308232;
+        dDegreesPerRadian = 180.0 / Math.PI;
         dDtpPerInch = 72.0;
         dMmhPerMm = 100.0;
         dMmPerFoot = 304.8;

@@ -1,5 +1,4 @@
 using System;
-using xGoUON1jpOT5jpoOAZ;
 
 namespace ElriNia
 {
@@ -17,38 +16,38 @@ namespace ElriNia
 
 		double M11
 		{
-			get { return _matrix.OQROddwIRh(); }
-			set { _matrix.nTbOzbHmnc(value); }
+			get { return _matrix.M11; }
+			set { _matrix.M11 = value; }
 		}
 
 		double M12
 		{
-			get { return _matrix.t7JYruxNct(); }
-			set { _matrix.rMMYfZmrFS(value); }
+			get { return _matrix.M12; }
+			set { _matrix.M12 = value; }
 		}
 
 		double M21
 		{
-			get { return _matrix.PZpYYbbaw1(); }
-			set { _matrix.ubmYVU4KUD(value); }
+			get { return _matrix.M21; }
+			set { _matrix.M21 = value; }
 		}
 
 		double M22
 		{
-			get { return _matrix.dJGYy98VfV(); }
-			set { _matrix.NA9YFL29Dl(value); }
+			get { return _matrix.M22; }
+			set { _matrix.M22 = value; }
 		}
 
 		double OffsetX
 		{
-			get { return _matrix.QqhYuUyq6v(); }
-			set { _matrix.exjYAXF7hE(value); }
+			get { return _matrix.OffsetX; }
+			set { _matrix.OffsetX = value; }
 		}
 
 		double OffsetY
 		{
-			get { return _matrix.ruWYXiZkyI(); }
-			set { _matrix.nNRYhNhqlP(value); }
+			get { return _matrix.OffsetY; }
+			set { _matrix.OffsetY = value; }
 		}
 
 
@@ -57,7 +56,7 @@ namespace ElriNia
 		/// </summary>
 		public bool IsIdentity
 		{
-			get { return _matrix.DfbOgdYEYD(); }
+			get { return _matrix.IsIdentity; }
 		}
 
 
@@ -113,7 +112,7 @@ namespace ElriNia
 		/// <param name="tfm"></param>
 		public void Append(SuTransform tfm)
 		{
-			_matrix.mqSORuitjP(tfm._matrix);
+			_matrix.Append(tfm._matrix);
 		}
 
 
@@ -156,7 +155,7 @@ namespace ElriNia
 		{
 			SuTransform tfm = new SuTransform();
 			tfm._matrix = this._matrix;
-			tfm._matrix.UdTOeBIh4x();
+			tfm._matrix.Invert();
 			return tfm;
 		}
 
@@ -167,7 +166,7 @@ namespace ElriNia
 		public void MirrorX()
 		{
 			// Scaling x by -1 reflects across the y-axis, so points are flipped horizontally.
-			_matrix.LDsOJgBrfv(-1.0, 1.0);
+			_matrix.Scale(-1.0, 1.0);
 		}
 
 
@@ -176,7 +175,7 @@ namespace ElriNia
 		/// </summary>
 		public void MirrorXandY()
 		{
-			_matrix.LDsOJgBrfv(-1.0, -1.0);
+			_matrix.Scale(-1.0, -1.0);
 		}
 
 
@@ -185,7 +184,7 @@ namespace ElriNia
 		/// </summary>
 		public void MirrorY()
 		{
-			_matrix.LDsOJgBrfv(1.0, -1.0);
+			_matrix.Scale(1.0, -1.0);
 		}
 
 
@@ -195,7 +194,7 @@ namespace ElriNia
 		/// <param name="tfm">Transformation</param>
 		public void Prepend(SuTransform tfm)
 		{
-			_matrix.PupOk97WYS(tfm._matrix);
+			_matrix.Prepend(tfm._matrix);
 		}
 
 
@@ -224,7 +223,7 @@ namespace ElriNia
 		/// <param name="dOffsetY"></param>
 		public void PreTranslate(double dOffsetX, double dOffsetY)
 		{
-			_matrix.pYBOCeeLhX(dOffsetX, dOffsetY);
+			_matrix.TranslatePrepend(dOffsetX, dOffsetY);
 		}
 
 
@@ -234,7 +233,7 @@ namespace ElriNia
 		/// <param name="dDegrees"></param>
 		public void Rotate(double dDegrees)
 		{
-			_matrix.l7qOpt7mQR(dDegrees);
+			_matrix.Rotate(dDegrees);
 		}
 
 
@@ -246,7 +245,7 @@ namespace ElriNia
 		/// <param name="centerY">PositionY</param>
 		public void RotateAt(double dDegrees, double centerX, double centerY)
 		{
-			_matrix.VQIOMEAeom(dDegrees, centerX, centerY);
+			_matrix.RotateAt(dDegrees, centerX, centerY);
 		}
 
 
@@ -258,7 +257,7 @@ namespace ElriNia
 			// Fixed 180 degree matrix with exact zeros, so the parallel-line tests stay true,
 			// which a Rotate(180) could spoil through rounding.
 			Matrix matrix = new Matrix(-1, 0, 0, -1, 0, 0);
-			_matrix.mqSORuitjP(matrix);
+			_matrix.Append(matrix);
 		}
 
 
@@ -269,7 +268,7 @@ namespace ElriNia
 		{
 			// Exact 270 degree matrix: (x,y) maps to (y,-x).
 			Matrix matrix = new Matrix(0, -1, +1, 0, 0, 0);
-			_matrix.mqSORuitjP(matrix);
+			_matrix.Append(matrix);
 		}
 
 
@@ -280,7 +279,7 @@ namespace ElriNia
 		{
 			// Exact 90 degree matrix: (x,y) maps to (-y,x).
 			Matrix matrix = new Matrix(0, +1, -1, 0, 0, 0);
-			_matrix.mqSORuitjP(matrix);
+			_matrix.Append(matrix);
 		}
 
 
@@ -301,7 +300,7 @@ namespace ElriNia
 		/// <param name="dScaleY"></param>
 		public void Scale(double dScaleX, double dScaleY)
 		{
-			_matrix.LDsOJgBrfv(dScaleX, dScaleY);
+			_matrix.Scale(dScaleX, dScaleY);
 		}
 
 
@@ -311,7 +310,7 @@ namespace ElriNia
 		/// <param name="dScale"></param>
 		public void ScalePrepend(double dScale)
 		{
-			_matrix.e0qOIiRphC(dScale,dScale);
+			_matrix.ScalePrepend(dScale,dScale);
 		}
 
 
@@ -335,7 +334,7 @@ namespace ElriNia
 		/// <param name="dSkewAngleDegrY"></param>
 		public void Skew(double dSkewAngleDegrX, double dSkewAngleDegrY)
 		{
-			_matrix.WpjOvhVmiU(dSkewAngleDegrX, dSkewAngleDegrY);
+			_matrix.Skew(dSkewAngleDegrX, dSkewAngleDegrY);
 		}
 			
 		
